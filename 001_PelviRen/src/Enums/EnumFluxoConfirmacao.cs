@@ -1,0 +1,12 @@
+namespace PelviRen.Enums
+{
+    /// <summary>
+    /// Which flow the password confirmation screen belongs to.
+    /// </summary>
+    public enum EnumFluxoConfirmacao
+    {
+        Investimento,
+        Agendamento,
+        Resgate
+    }
+}

@@ -1,0 +1,11 @@
+namespace PelviRen.Enums
+{
+    /// <summary>
+    /// First calculation versus recalculation of a simulation.
+    /// </summary>
+    public enum EnumFluxoSimulacao
+    {
+        CALCULAR,
+        RECALCULAR
+    }
+}

@@ -1,0 +1,13 @@
+namespace PelviRen.Enums
+{
+    /// <summary>
+    /// Animation state of an expandable view.
+    /// </summary>
+    public enum ExpandStatus
+    {
+        Expanding,
+        Expanded,
+        Collapsing,
+        Collapsed
+    }
+}

@@ -1,0 +1,14 @@
+using System.Threading.Tasks;
+using PelviRen.Models;
+using PelviRen.Models.Servicos;
+
+namespace PelviRen.Features.Consulta.Domain
+{
+    public interface IConsultarOperacoesUseCase
+    {
+        /// <summary>
+        /// All arguments are optional; pass page and page size together for paging.
+        /// </summary>
+        Task<OperationGetResponse> ConsultarOperacoes(FiltroConsulta filtro = null, int? numeroDaPagina = null, int? numeroItensPorPagina = null);
+    }
+}

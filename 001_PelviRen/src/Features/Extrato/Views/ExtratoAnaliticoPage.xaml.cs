@@ -1,0 +1,16 @@
+using PelviRen.Features.Extrato.Views.Cell;
+using Xamarin.Forms;
+namespace PelviRen.Features.Extrato.Views {
+    
+    
+    public partial class ExtratoAnaliticoPage : global::Xamarin.Forms.ContentPage {
+        
+        /// <summary>
+        /// Builds a new cell on each call, so every row gets its own ExtratoAnaliticoCell instance.
+        /// </summary>
+        private object LoadDataTemplate() {
+            ExtratoAnaliticoCell __valueNode = new ExtratoAnaliticoCell();
+            return __valueNode;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using CarouselView.FormsPlugin.Abstractions;
+using PelviRen.Basico.Views;
+using PelviRen.Features.Simulador.ViewModels;
+using PelviRen.Features.Simulador.Views.Cell;
+using PelviRen.Util;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelviRen.Features.Simulador.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OrientadorSelecaoTempoPage : ContentPage
+    {
+        /// <summary>
+        /// Prism's AutowireViewModel in the XAML sets the binding context, so the constructor
+        /// assigns no view model.
+        /// </summary>
+        public OrientadorSelecaoTempoPage()
+        {
+			InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelviRen.Features.Tutorial.Views.CarouselComoInvestir
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CarouselComoInvPasso1 : ContentView
+    {
+        public CarouselComoInvPasso1()
+        {
+            // Builds the slide from XAML; without this call the view stays blank.
+            InitializeComponent();
+        }
+    }
+}

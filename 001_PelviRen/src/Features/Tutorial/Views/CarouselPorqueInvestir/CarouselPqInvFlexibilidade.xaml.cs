@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelviRen.Features.Tutorial.Views.CarouselPorqueInvestir
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CarouselPqInvFlexibilidade : ContentView
+    {
+        public CarouselPqInvFlexibilidade()
+        {
+            // Builds the slide from XAML; without this call the view stays blank.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Newtonsoft.Json;
+
+namespace PelviRen.Models
+{
+    /// <summary>
+    /// Retorna o rendimento líquido do título mais coeficiente.
+    /// </summary>
+    public class ProdutoRentabilidade
+    {
+        /// <summary>
+        /// Título a calcular.
+        /// </summary>
+        [JsonProperty("TrsrBd")]
+        public Titulo Titulo { get; set; }
+
+        /// <summary>
+        /// Rendimento líquido do resgate
+        /// </summary>
+        [JsonProperty("netPrb")]
+        public double RentabilidadeLiquida { get; set; }
+    }
+}
