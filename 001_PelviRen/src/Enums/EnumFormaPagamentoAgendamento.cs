@@ -5,6 +5,8 @@ namespace PelviRen.Enums
     /// </summary>
     public enum EnumFormaPagamentoAgendamento
     {
-        AGENTE_CUSTODIA = 1
+        AGENTE_CUSTODIA = 1,
+        // The custody agent debits the investor's bank account; no other code is known.
+        ContaBancaria = AGENTE_CUSTODIA
     }
 }

@@ -8,6 +8,10 @@ namespace PelviRen.Enums
         TODOS = 0,
         INVESTIMENTO = 1,
         RESGATE = 2,
-        REINVESTIMENTO = 3
+        REINVESTIMENTO = 3,
+
+        // Schedule kinds by how the bonds are sent: investment by value, redemption by quantity.
+        Valor = INVESTIMENTO,
+        Quantidade = RESGATE
     }
 }

@@ -13,6 +13,7 @@ namespace PelviRen.Enums
         REINVESTIMENTO = 5,
         TRANSFERENCIA = 6,
         RETIRADA = 7,
-        DEPOSITO = 8
+        DEPOSITO = 8,
+        TodasOperacoes = TODOS
     }
 }

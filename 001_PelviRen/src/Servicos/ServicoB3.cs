@@ -465,7 +465,7 @@ namespace PelviRen.Servicos
                 Agendamento = new SchedulingRequestAgendamento()
                 {
                     CodigoTipo = codigoTipoAgendamento,
-                    CodigoPeriodo = (int)EnumPeriodicidadeAgendamento.Mensal,
+                    CodigoPeriodo = (int)EnumPeriodoAgendamento.MENSAL,
                     CodigoFormaPagamento = (int)EnumFormaPagamentoAgendamento.ContaBancaria,
                     CodigoDuracao = (int)codigoDuracao,
                     DataPrimeiraOperacao = dataPrimeiraAplicacao.ToString("yyyy-MM-dd"),
