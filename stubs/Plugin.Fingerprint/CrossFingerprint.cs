@@ -3,6 +3,7 @@
 // AuthenticateAsync answers with the value of CrossFingerprint.ProximaResposta, which the host sets:
 //   true  -> Authenticated, Status Succeeded;
 //   false -> not authenticated, Status Failed (the default, so nothing signs in unless the host says so).
+// The dialog's title and the answer are printed on standard output, as the phone would show them.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
