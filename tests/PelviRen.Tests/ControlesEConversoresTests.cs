@@ -10,10 +10,12 @@ using Xunit;
 
 namespace PelviRen.Tests
 {
+    // Rules of the shared controls and converters that the amount entries, buttons, tabs, menu and
+    // date reading of the jobs rest on.
     public class ControlesEConversoresTests
     {
         [Fact]
-        public void EntradaMonetaria_LeDigitosComoCentavosEEscreveTextoQueOsViewModelsLeem()
+        public void TesouroDecimalEntry_le_digitos_como_centavos_e_escreve_texto_que_os_view_models_leem()
         {
             var entrada = new TesouroDecimalEntry();
 
@@ -29,7 +31,7 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void EntradaMonetaria_ValorDefinidoPorCodigoReescreveTexto()
+        public void TesouroDecimalEntry_reescreve_o_texto_quando_o_valor_muda_por_codigo()
         {
             var entrada = new TesouroBorderlessDecimalEntry { Value = 50m };
 
@@ -37,7 +39,7 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void ConversoresDeBotao_NomesUsadosPelosViewModelsTemAsCoresDoEstilo()
+        public void Conversores_de_botao_dao_as_cores_do_estilo_aos_nomes_dos_view_models()
         {
             var fundo = new CorBotaoConverter();
 
@@ -47,7 +49,7 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void AbaDaConsulta_SoAAbaSelecionadaFicaMarcada()
+        public void BooleanToVisibleConverter_marca_so_a_aba_selecionada_da_consulta()
         {
             var visivel = new BooleanToVisibleConverter();
 
@@ -56,7 +58,7 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void ItemTocadoDoMenu_ChegaAoComandoComoOItem()
+        public void ItemTappedEventArgsConverter_entrega_o_item_tocado_ao_comando()
         {
             var item = new object();
 
@@ -69,7 +71,7 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void DatasDoServidor_SaoLidasNosFormatosQueEleEnvia()
+        public void TesouroDateTimeConverter_le_as_datas_nos_formatos_do_servidor()
         {
             var configuracao = new JsonSerializerSettings { Converters = { new TesouroDateTimeConverter() } };
 
