@@ -389,7 +389,15 @@ namespace PelviRen
         /// <summary>
         /// Must match the custom URL scheme the platforms register for the login return.
         /// </summary>
-        public static string RedirectUri => "dratadex://retornologinunico";
+        public static string RedirectUri => ConfiguracoesCidadao.SchemaURLRetornaLogin + "://retornologinunico";
+
+        /// <summary>
+        /// Constant because the Android callback activity names the scheme in an attribute.
+        /// </summary>
+        public static class ConfiguracoesCidadao
+        {
+            public const string SchemaURLRetornaLogin = "dratadex";
+        }
 
         public static string InfoBaseAddress => GetInfoBaseAdressGovBr();
 

@@ -69,7 +69,7 @@ namespace PelviRen.Configuration
 
         public bool ServiceLocator(EnumAmbiente ambiente)
         {
-            return EnumAmbiente.CERTIFICACAO == ambiente;
+            return EnumAmbiente.HOMOLOGACAO == ambiente;
         }
 
         public string GetSegurancaBaseAdressGovBr()

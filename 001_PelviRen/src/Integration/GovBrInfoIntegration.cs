@@ -1,7 +1,6 @@
 namespace PelviRen.Integration
 {
     using Models;
-    using Models.Dto;
     using Models.Servicos;
 
     using System;

@@ -1,7 +1,6 @@
 namespace PelviRen.Models
 {
     using Enums;
-    using Extensions;
     using Newtonsoft.Json;
     using Prism.Commands;
     using Prism.Mvvm;

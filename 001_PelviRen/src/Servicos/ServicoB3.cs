@@ -428,10 +428,10 @@ namespace PelviRen.Servicos
 
             foreach (TituloOperacao tituloOperacao in listaTituloOperacao)
             {
-                // Value schedules use the scheduling cart value when TipoInvestimento is given,
-                // and the regular cart value otherwise. Quantity schedules also send the adjusted
-                // quantity. Titles under any other schedule type are left out of the request.
-                if (codigoTipoAgendamento == (int)EnumTipoAgendamento.Valor)
+                // Investment schedules go by value: the scheduling cart value when TipoInvestimento
+                // is given, the regular cart value otherwise. Redemption schedules also send the
+                // adjusted quantity. Titles under any other schedule type are left out.
+                if (codigoTipoAgendamento == (int)EnumTipoAgendamento.INVESTIMENTO)
                 {
                     var tituloRequest = new SchedulingRequestTituloOperacao()
                     {
@@ -442,7 +442,7 @@ namespace PelviRen.Servicos
                     listaTituloOperacaoAgendamento.Add(tituloRequest);
                 }
                 else
-                    if (codigoTipoAgendamento == (int)EnumTipoAgendamento.Quantidade)
+                    if (codigoTipoAgendamento == (int)EnumTipoAgendamento.RESGATE)
                 {
                     var tituloRequest = new SchedulingRequestTituloOperacao()
                     {
@@ -465,8 +465,8 @@ namespace PelviRen.Servicos
                 Agendamento = new SchedulingRequestAgendamento()
                 {
                     CodigoTipo = codigoTipoAgendamento,
-                    CodigoPeriodo = (int)EnumPeriodicidadeAgendamento.Mensal,
-                    CodigoFormaPagamento = (int)EnumFormaPagamentoAgendamento.ContaBancaria,
+                    CodigoPeriodo = (int)EnumPeriodoAgendamento.MENSAL,
+                    CodigoFormaPagamento = (int)EnumFormaPagamentoAgendamento.AGENTE_CUSTODIA,
                     CodigoDuracao = (int)codigoDuracao,
                     DataPrimeiraOperacao = dataPrimeiraAplicacao.ToString("yyyy-MM-dd"),
                     DetalheDuracao = detalheDuracao,

@@ -617,23 +617,42 @@ namespace PelviRen.Servicos
 
         /// <summary>
         /// The path is code/quantity/application date/position date, with the strings inserted
-        /// verbatim, so callers must already format them the way the endpoint expects.
+        /// verbatim, so callers must already format them the way the endpoint expects. The
+        /// contracted rate is not used: the mock always reads the legacy profitability endpoint.
         /// </summary>
-        public async Task<InvestmentProfitabilityResponse> ObterDadosGraficoRentabilidadeTituloAsync(int codigoTitulo, string qtdTitulo, string dtAplicacao, string dtPosicao)
+        public async Task<BaseB3OpenBankingResponse<CurvaTitulo>> ObterDadosGraficoRentabilidadeTituloAsync(int codigoTitulo, string qtdTitulo, string dtAplicacao, string dtPosicao, string rentabilidadeContratada)
         {
             string queryString = "/" + codigoTitulo.ToString() + "/" + qtdTitulo + "/" + dtAplicacao + "/" + dtPosicao;
 
 
             var response = await _conexaoHttp.GetAsync<InvestmentProfitabilityResponse>(AppSettings.ENDPOINT_InvestmentProfitability + queryString);
-            // On failure the status code and description are copied from the received response's
-            // ProcessingStatus rather than from the connection.
+            // On failure the connection's error message becomes the error of the response.
             if (!_conexaoHttp.SucessoChamadaHTTP)
-                return new InvestmentProfitabilityResponse()
-                {
-                    ProcessingStatus = new ProcessingStatus(response.ProcessingStatus.StatusCode,response.ProcessingStatus.StatusDescription)
-                };
+                return BaseB3OpenBankingResponse<CurvaTitulo>.ResponseError(false, "Dados indisponíveis", _conexaoHttp.MensagemErroChamadaHttp);
 
-            return response;
+            return BaseB3OpenBankingResponse<CurvaTitulo>.ResponseData(new CurvaTitulo
+            {
+                CodigoSelic = string.Empty,
+                Curvas = response.ListaRentabilidade.Select(r => new Curva
+                {
+                    DataReferencia = r.DataInvestimento,
+                    ValorReal = (decimal)r.PrecoReal,
+                    ValorTeorico = (decimal)r.PrecoTeorico
+                }).ToArray()
+            });
+        }
+
+        /// <summary>
+        /// Same query as ObterDadosGraficoRentabilidadeTituloAsync, with the path built the way the
+        /// legacy endpoint expects.
+        /// </summary>
+        public Task<BaseB3OpenBankingResponse<CurvaTitulo>> ConsultarCurva(CurvaTituloConsulta parametros)
+        {
+            return ObterDadosGraficoRentabilidadeTituloAsync(parametros.CodigoTituloPublico,
+                parametros.QuantidadeTitulo.ToString("N2", System.Globalization.CultureInfo.GetCultureInfo("en-US")).Replace(",", string.Empty),
+                parametros.DataReferencia.ToString("yyyy-MM-ddTHHmm"),
+                (parametros.DataCorte ?? DateTime.Today).ToString("yyyy-MM-dd"),
+                null);
         }
 
         public async Task<DreamAvailableBondsResponse> ObterTitulosDisponiveisParaSonhoAsync()

@@ -1,7 +1,6 @@
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using PelviRen.DadosLocais;
-using PelviRen.Encriptacao;
 using PelviRen.Utils;
 using System;
 using System.Collections.Generic;

@@ -5,9 +5,7 @@ using PelviRen.Extensions;
 using PelviRen.Features.Inicio.ViewModels;
 using PelviRen.Features.Login.ViewModels;
 using PelviRen.Features.Mensagens.ViewModels;
-using PelviRen.Resources;
 using PelviRen.Utils;
-using PelviRen.Utils.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

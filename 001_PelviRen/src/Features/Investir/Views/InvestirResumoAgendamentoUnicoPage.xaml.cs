@@ -2,8 +2,6 @@ using Prism.Mvvm;
 using Prism.Navigation;
 using PelviRen.Features.Investir.Models.Response;
 using PelviRen.Features.Investir.ViewModels;
-using PelviRen.NetCore.Services;
-using PelviRen.NetCore.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

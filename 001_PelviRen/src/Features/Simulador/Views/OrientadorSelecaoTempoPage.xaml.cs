@@ -1,8 +1,6 @@
 using CarouselView.FormsPlugin.Abstractions;
-using PelviRen.Basico.Views;
 using PelviRen.Features.Simulador.ViewModels;
 using PelviRen.Features.Simulador.Views.Cell;
-using PelviRen.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

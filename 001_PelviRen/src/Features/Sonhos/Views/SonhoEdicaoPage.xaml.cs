@@ -1,4 +1,3 @@
-using PelviRen.Cross;
 using PelviRen.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

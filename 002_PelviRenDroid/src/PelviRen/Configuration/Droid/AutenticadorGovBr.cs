@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using Xamarin.Forms;
-using PelviRen.Login;
 
 namespace PelviRen.Configuration.Droid
 {

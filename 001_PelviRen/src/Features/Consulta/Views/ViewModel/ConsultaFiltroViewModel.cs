@@ -9,7 +9,6 @@ using PelviRen.DadosLocais;
 using PelviRen.Enums;
 using PelviRen.Models;
 using PelviRen.Servicos;
-using PelviRen.Util;
 using PelviRen.Utils;
 
 namespace PelviRen.Features.Consulta.Views.ViewModel

@@ -11,7 +11,6 @@ using PelviRen.DadosLocais;
 using PelviRen.Features.Consulta.Domain;
 using PelviRen.Features.Menu.Views.ViewModel;
 using PelviRen.Models;
-using PelviRen.Resource;
 using PelviRen.Servicos;
 
 namespace PelviRen.Features.Consulta.Views.ViewModel

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using PelviRen.Models;
 using Prism.Services;
 using Prism.Navigation;
-using PelviRen.Resource;
 using System.Threading.Tasks;
 using PelviRen.Features.Consulta.Domain;
 using PelviRen.DadosLocais;
@@ -143,7 +142,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
             {
                 _dadosSessao.LimparUltimoFiltroConsulta();
                 CdTipoConsultaSelecionadoAtual = (int)EnumTipoConsulta.Operacao;
-                await ExecuteTipoConsultaAsync(CdTipoConsultaSelecionadoAtual, new FiltroConsulta() { TipoOperacao = ((int)EnumTipoOperacao.TodasOperacoes).ToString() });
+                await ExecuteTipoConsultaAsync(CdTipoConsultaSelecionadoAtual, new FiltroConsulta() { TipoOperacao = ((int)EnumTipoOperacao.TODOS).ToString() });
             }
             else if (parameters.GetNavigationMode().Equals(NavigationMode.Back))
             {
@@ -214,7 +213,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
             _dadosSessao.LimparUltimoFiltroConsulta();
 
-            await ExecuteTipoConsultaAsync(cdTipoConsulta, new FiltroConsulta() { TipoOperacao = ((int)EnumTipoOperacao.TodasOperacoes).ToString() });
+            await ExecuteTipoConsultaAsync(cdTipoConsulta, new FiltroConsulta() { TipoOperacao = ((int)EnumTipoOperacao.TODOS).ToString() });
         }
 
         private async Task ExecuteTipoConsultaAsync(int? cdTipoConsulta, FiltroConsulta filtro)

@@ -3,7 +3,6 @@ using PelviRen.Commando;
 using PelviRen.Extensions;
 using PelviRen.Features.Investir.Views.ViewModel;
 using PelviRen.Models;
-using PelviRen.Models.Commons;
 using PelviRen.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -239,7 +239,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             ListaTitulosCarrinho.Remove(item);
 
             // Remove da lista de códigos no storage
-            bry.RemoverTituloCarrinhoInvestir(titulo.Codigo.ToString());
+            DadosSettings.RemoverTituloCarrinhoInvestir(titulo.Codigo.ToString());
 
             // Remove na Sessão
             _dadosSessao.RemoverTituloEValorParaInvestir(titulo.Codigo);
@@ -304,11 +304,11 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 }
                 
                 // Stored codes and session values are cleared only after the title has been found.
-                bry.LimparCarrinhoInvestir();
+                DadosSettings.LimparCarrinhoInvestir();
                 _dadosSessao.LimparListaTituloEValorParaInvestir();
                 // Adiciona o Título na lista de códigos
                 // A propris busca para pegar os dados na lista de titulo sera efetuada na chamada seguinte !AtualizarListaTitulosCarrinhoAsync();!
-                bry.AdicionarTituloCarrinhoInvestir(cod);
+                DadosSettings.AdicionarTituloCarrinhoInvestir(cod);
             });
         }        
 
@@ -466,12 +466,12 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
             await doAsync(async () =>
             {
-                var response = await _consultarOperacoesUseCase.ConsultarOperacoes(new FiltroConsulta { TipoOperacao = ((int)TipoOperacao.Investimento).ToString() }, 1, 1);
+                var response = await _consultarOperacoesUseCase.ConsultarOperacoes(new FiltroConsulta { TipoOperacao = ((int)Enums.EnumTipoOperacao.INVESTIMENTO).ToString() }, 1, 1);
                 if (response != null)
                 {
                     if (response.ListaOperacoes.Count() > 0)
                     {
-                        responseDetail = await _getDetalheOperacaoUseCase.GetDetalheOperacao((int)TipoOperacao.Investimento, response.ListaOperacoes[0].NumeroProtocolo);
+                        responseDetail = await _getDetalheOperacaoUseCase.GetDetalheOperacao((int)Enums.EnumTipoOperacao.INVESTIMENTO, response.ListaOperacoes[0].NumeroProtocolo);
                     }
                 }
             });
@@ -612,11 +612,11 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 // Limpa a lista de titulos                
                 ListaTitulosCarrinho.Clear();
                 ListaInstituicoesFinanceiras.Clear();
-                var listaCodigosBuscar = bry.ObtemTitulosCarrinhoInvestir();
+                var listaCodigosBuscar = DadosSettings.ObtemTitulosCarrinhoInvestir();
                 
                 // With a connection, the full catalogue is fetched and filtered by the stored
                 // codes. Without one, the local copy is used instead.
-                if (UtilConexao.ConexaoInternetAtiva(bry))
+                if (UtilConexao.ConexaoInternetAtiva(DadosSettings))
                 {
                    await BuscaDadosServicoB3Async(listaCodigosBuscar);
                 }
@@ -654,7 +654,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
         private void BuscaDadosOffline(List<string> listaCodigosBuscar)
         {
-            var listaTitulosOffline = bry.ObterListaTitulosOffline((int) TipoMercado.MercadoSecundario, 9999);
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline((int) TipoMercado.MercadoSecundario, 9999);
             foreach (var titulo in listaTitulosOffline)
             {
                 if (listaCodigosBuscar.Contains(titulo.Codigo.ToString()))
@@ -712,7 +712,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 // This is reached only when logged in, where validation has already required a
                 // selected brokerage.
                 var calculaValorTaxaResponse =
-                    await _calcularTaxasUseCase.CalcularTaxas((int)TipoOperacao.Investimento, InstituicaoFinanceiraSelectedItem.Codigo,
+                    await _calcularTaxasUseCase.CalcularTaxas((int)Enums.EnumTipoOperacao.INVESTIMENTO, InstituicaoFinanceiraSelectedItem.Codigo,
                         new List<Titulo>(ListaTitulosCarrinho));
 
                 if (TipoInvestimento == (int)TipoInvestimentoEnum.TipoInvestimentoImediato)

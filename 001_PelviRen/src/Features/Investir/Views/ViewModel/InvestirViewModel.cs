@@ -13,7 +13,6 @@ using PelviRen.Models;
 using PelviRen.Models.Servicos;
 using PelviRen.Servicos;
 using PelviRen.Utils;
-using PelviRen.ViewModel;
 
 namespace PelviRen.Features.Investir.Views.ViewModel
 {
@@ -208,13 +207,13 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             // amount typed for that bond from the session and from the bond.
             if (titulo.Selecionado)
             {
-                bry.RemoverTituloCarrinhoInvestir(titulo.Codigo.ToString());
+                DadosSettings.RemoverTituloCarrinhoInvestir(titulo.Codigo.ToString());
                 _dadosSessao.RemoverTituloEValorParaInvestir(titulo.Codigo);
                 titulo.ValorOperacaoInformadoCarrinho = null;
             }
             else
             {
-                bry.AdicionarTituloCarrinhoInvestir(titulo.Codigo.ToString());
+                DadosSettings.AdicionarTituloCarrinhoInvestir(titulo.Codigo.ToString());
             }
             SincronizaInformacoesCarrinho();
         }
@@ -225,11 +224,11 @@ namespace PelviRen.Features.Investir.Views.ViewModel
         private void SincronizaInformacoesCarrinho()
         {
             // Selection is rebuilt from the stored cart codes, compared as strings.
-            List<string> listaCodCarrinho = bry.ObtemTitulosCarrinhoInvestir();
+            List<string> listaCodCarrinho = DadosSettings.ObtemTitulosCarrinhoInvestir();
             foreach (var titulo in ListaTitulosInvestir)
             {
                 titulo.Selecionado = listaCodCarrinho.Contains(titulo.Codigo.ToString());
-                titulo.TipoBotaoItem = titulo.Selecionado ? EnumTipoBotao.Selecionado : EnumTipoBotao.Nao_Selecionado;
+                titulo.TipoBotaoItem = titulo.Selecionado ? EnumTipoBotao.SELECIONADO : EnumTipoBotao.PRIMARIO;
             }
 
             // Verifica se há algum título no carrrinho, mas que não está na nova lista.
@@ -238,12 +237,12 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 Titulo tituloDisponivelNovaLista = ListaTitulosInvestirDisponiveis.FirstOrDefault((Titulo t) => t.Codigo.ToString().Equals(codTituloCarrinho));
                 if (tituloDisponivelNovaLista == null)
                 {
-                    bry.RemoverTituloCarrinhoInvestir(codTituloCarrinho);
+                    DadosSettings.RemoverTituloCarrinhoInvestir(codTituloCarrinho);
                 }
             }
             
             // Read again after pruning so the count matches what was just removed.
-            QuantidadeItensCarrinho = bry.ObtemTitulosCarrinhoInvestir().Count();
+            QuantidadeItensCarrinho = DadosSettings.ObtemTitulosCarrinhoInvestir().Count();
         }
 
         /// <summary>
@@ -342,21 +341,21 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
                 // The market, the list per type and the quote time are saved after display so the
                 // offline path can replay them. A failed call saves nothing.
-                bry.SalvarMercadoOffline(response.Mercado);
-                bry.SalvarListaTitulosOffline(response.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 1, cdTipoTitulo);
-                bry.SalvarDataHoraUltimaAtualizacaoCotacoes(response.Mercado.DataHoraUltimaAtualizacaoCotacoes);
+                DadosSettings.SalvarMercadoOffline(response.Mercado);
+                DadosSettings.SalvarListaTitulosOffline(response.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 1, cdTipoTitulo);
+                DadosSettings.SalvarDataHoraUltimaAtualizacaoCotacoes(response.Mercado.DataHoraUltimaAtualizacaoCotacoes);
             });
         }
 
         private void BuscaDadosOffline(int cdTipoTitulo)
         {
-            Mercado mercado = bry.ObterMercadoOffline();
+            Mercado mercado = DadosSettings.ObterMercadoOffline();
             // With no saved market nothing is shown at all, even if bonds were saved.
             if (mercado == null)
                 return;
             
             SetarInformacoesMercado(mercado);
-            var listaTitulosOffline = bry.ObterListaTitulosOffline(1, cdTipoTitulo);
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline(1, cdTipoTitulo);
             if (cdTipoTitulo == 9999 && ListaTitulosInvestirDisponiveis.Count == 0)
             {
                 ListaTitulosInvestirDisponiveis.AddRange(listaTitulosOffline.Select(t => t).ToList());
@@ -415,7 +414,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             {
                 // Every bond starts unselected; the cart sync that follows sets the real state.
                 titulo.Selecionado = false;
-                titulo.TipoBotaoItem = titulo.Selecionado ? EnumTipoBotao.Selecionado : EnumTipoBotao.Nao_Selecionado;
+                titulo.TipoBotaoItem = titulo.Selecionado ? EnumTipoBotao.SELECIONADO : EnumTipoBotao.PRIMARIO;
                 // Redemption fields appear only when logged in, and never for "RendA+" or
                 // "Educa+".
                 titulo.IsExibirCamposResgate = IsLogado && !titulo.Nome.Equals("RendA+") && !titulo.Nome.Equals("Educa+");

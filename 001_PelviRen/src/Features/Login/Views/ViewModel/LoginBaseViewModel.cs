@@ -88,7 +88,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             if (!sessaoInicializadaComSucesso) { return; }
 
             // With the mock on, the menu is not notified.
-            if (!bry.IsMockLigado()) { _eventAggregator.GetEvent<NotificaMenuEvent>().Publish(); }
+            if (!DadosSettings.IsMockLigado()) { _eventAggregator.GetEvent<NotificaMenuEvent>().Publish(); }
 
             // The absolute URI resets the navigation stack, so the user cannot go back to the
             // login pages.
@@ -134,7 +134,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                     break;
                 case ("3"):
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
-                    bry.SalvarCpfUltimoUsuario(_cpfUsuario);
+                    DadosSettings.SalvarCpfUltimoUsuario(_cpfUsuario);
                     // The password field is cleared because the expired password must not be
                     // reused.
                     SenhaUsuario = string.Empty;
@@ -148,7 +148,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task SalvarDadosUsuarioLogadoNoSettingsAsync(string cpfUsuarioLogado)
         {
-            bry.SalvarCpfUltimoUsuario(cpfUsuarioLogado);
+            DadosSettings.SalvarCpfUltimoUsuario(cpfUsuarioLogado);
             await _dadosSeguranca.SalvarSenhaUsuarioAsync(cpfUsuarioLogado, _senhaUsuario);
         }
 

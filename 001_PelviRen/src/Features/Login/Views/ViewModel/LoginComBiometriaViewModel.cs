@@ -43,8 +43,8 @@ namespace PelviRen.Features.Login.Views.ViewModel
             // wiped and the normal login replaces the stack.
             if (await _biometria.AparelhoPossuiBiometriaAsync() == false)
             {
-                bry.SalvarUsarBiometria(false);
-                await _dadosSeguranca.LimparSenhaUsuarioAsync(bry.ObtemCpfUltimoUsuario());
+                DadosSettings.SalvarUsarBiometria(false);
+                await _dadosSeguranca.LimparSenhaUsuarioAsync(DadosSettings.ObtemCpfUltimoUsuario());
                 await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
             }
         }
@@ -89,7 +89,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task ProcessaBiometriaOkAsync()
         {
-            var cpfUltimoUsuarioLogado = bry.ObtemCpfUltimoUsuario();
+            var cpfUltimoUsuarioLogado = DadosSettings.ObtemCpfUltimoUsuario();
             var senhaUsuario = await _dadosSeguranca.ObterSenhaUsuarioAsync(cpfUltimoUsuarioLogado);
             var tokenResponse = await _servicoAutenticacao.LoginAsync(cpfUltimoUsuarioLogado, senhaUsuario);
 
@@ -111,7 +111,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             else if (tokenResponse.StatusLogin.Equals("3"))
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
-                bry.SalvarCpfUltimoUsuario(cpfUltimoUsuarioLogado);
+                DadosSettings.SalvarCpfUltimoUsuario(cpfUltimoUsuarioLogado);
                 SenhaUsuario = string.Empty;
                 await _navigationService.NavigateAsync("AlteracaoSenhaExpiradaPage");
             }
@@ -120,7 +120,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 // Any other status means the stored password no longer works, so biometric login
                 // is turned off until the next password login.
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Sua identificação biométrica está vinculada a uma senha inválida. Será necessário logar utilizando a nova senha.", "OK");
-                bry.SalvarUsarBiometria(false);
+                DadosSettings.SalvarUsarBiometria(false);
                 await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
             }
         }
@@ -152,7 +152,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task NavegaTelaInicioNaoLogadoComBiometriaLigada()
         {
-            bry.SalvarUsarBiometria(true);
+            DadosSettings.SalvarUsarBiometria(true);
             await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/TelaInicial");
         }
     }

@@ -13,7 +13,6 @@ using PelviRen.Features.Investir.Domain;
 using PelviRen.Features.RendaMais.Domain;
 using PelviRen.Models;
 using PelviRen.Models.Servicos;
-using PelviRen.Resources.Locale;
 using PelviRen.Servicos;
 using PelviRen.Utils;
 using Xamarin.Forms;
@@ -690,11 +689,11 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             {
                 var response = await _consultarOperacoesUseCase.ConsultarOperacoes(new FiltroConsulta
                 {
-                    TipoOperacao = ((int)TipoOperacao.COMPRA).ToString()
+                    TipoOperacao = ((int)Enums.EnumTipoOperacao.INVESTIMENTO).ToString()
                 }, 1, 1);
                 if (response != null && response.ListaOperacoes.Count() > 0)
                 {
-                    responseDetail = await _getDetalheOperacaoUseCase.GetDetalheOperacao((int)TipoOperacao.COMPRA, response.ListaOperacoes[0].NumeroProtocolo);
+                    responseDetail = await _getDetalheOperacaoUseCase.GetDetalheOperacao((int)Enums.EnumTipoOperacao.INVESTIMENTO, response.ListaOperacoes[0].NumeroProtocolo);
                 }
             });
 
@@ -763,7 +762,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                     // The broker is dereferenced here; it is set whenever this runs, because
                     // Avancar only reaches this path with a session, and validation requires a
                     // broker when logged in.
-                    OperationValueAndTaxCalculationResponse operation = await _calcularTaxasUseCase.CalcularTaxas((int)TipoOperacao.COMPRA, InstituicaoFinanceiraSelectedItem.Codigo, new List<Titulo> { TituloDisponivel.Titulo });
+                    OperationValueAndTaxCalculationResponse operation = await _calcularTaxasUseCase.CalcularTaxas((int)Enums.EnumTipoOperacao.INVESTIMENTO, InstituicaoFinanceiraSelectedItem.Codigo, new List<Titulo> { TituloDisponivel.Titulo });
                     parametros.Add("operationValueAndTaxCalculationResponse", operation);
                 }
 

@@ -2,7 +2,6 @@ using Prism.Navigation;
 using Prism.Services;
 using PelviRen.Commando;
 using PelviRen.DadosLocais;
-using PelviRen.Extensoes;
 using PelviRen.Models;
 using PelviRen.Servicos;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using PelviRen.Contracts.Services;
 using PelviRen.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

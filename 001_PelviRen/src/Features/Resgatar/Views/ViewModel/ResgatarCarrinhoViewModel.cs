@@ -14,10 +14,7 @@ using PelviRen.Features.RendaMais.Domain;
 using PelviRen.Models;
 using PelviRen.Models.Servicos;
 using PelviRen.Servicos;
-using PelviRen.Servicos.Modelo;
 using PelviRen.Utils;
-using PelviRen.Models.Enums.EstadosInterface;
-using PelviRen.Settings;
 
 namespace PelviRen.Features.Resgatar.Views.ViewModel
 {
@@ -292,7 +289,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
                     .ObtemTitulosCarrinhoResgatar();
 
                 var temConexaoInternetAtiva = UtilConexao
-                    .ConexaoInternetAtiva(dadosSettings);
+                    .ConexaoInternetAtiva(DadosSettings);
 
                 if (temConexaoInternetAtiva)
                 {
@@ -312,7 +309,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             List<TituloDisponivel> listaTitulosCarrinho
         )
         {
-            List<Titulo> listaTitulos = dadosSettings.ObterListaTitulosOffline(GetTitulosModalidadesEnum.Todas);
+            List<Titulo> listaTitulos = DadosSettings.ObterListaTitulosOffline(GetTitulosModalidadesEnum.Todas);
 
             // Offline titles are matched to cart entries by Codigo. A cart entry is added once for
             // each offline title with its code.

@@ -162,7 +162,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             foreach (var tituloLista in ListaTitulosResgatar)
             {
                 tituloLista.Titulo.AdicionadoAoCarrinho = listaTitulosCarrinho.Any(t => t.Titulo.Codigo.ToString() == tituloLista.Titulo.Codigo.ToString());
-                tituloLista.Titulo.TipoBotaoItem = tituloLista.Titulo.AdicionadoAoCarrinho ? EnumTipoBotao.REMOVER_CARRINHO : EnumTipoBotao.COMPRA_VENDA_PADRAO;
+                tituloLista.Titulo.TipoBotaoItem = tituloLista.Titulo.AdicionadoAoCarrinho ? EnumTipoBotao.SELECIONADO : EnumTipoBotao.PRIMARIO;
             }
         }
 
@@ -208,7 +208,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             {
                 ListaTitulosResgatar.Clear();
 
-                if(UtilConexao.ConexaoInternetAtiva(bry))
+                if(UtilConexao.ConexaoInternetAtiva(DadosSettings))
                     await BuscaDadosServicoB3Async(cdTipoTitulo);
                 else
                     BuscaDadosOffline(cdTipoTitulo);
@@ -247,22 +247,22 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             // can rebuild this screen later. The cache holds only Titulo objects, not
             // per-institution values.
             SetarInformacoesMercado(treasuryBondsInfoResponse.Mercado);
-            bry.SalvarMercadoOffline(treasuryBondsInfoResponse.Mercado);
-            bry.SalvarListaTitulosOffline(treasuryBondsInfoResponse.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 2, cdTipoTitulo);
-            bry.SalvarDataHoraUltimaAtualizacaoCotacoes(treasuryBondsInfoResponse.Mercado.DataHoraUltimaAtualizacaoCotacoes);
+            DadosSettings.SalvarMercadoOffline(treasuryBondsInfoResponse.Mercado);
+            DadosSettings.SalvarListaTitulosOffline(treasuryBondsInfoResponse.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 2, cdTipoTitulo);
+            DadosSettings.SalvarDataHoraUltimaAtualizacaoCotacoes(treasuryBondsInfoResponse.Mercado.DataHoraUltimaAtualizacaoCotacoes);
         }
 
         private void BuscaDadosOffline(int cdTipoTitulo)
         {
             // With no cached market the list stays empty. The type check in
             // VerificarExibicaoTitulos still runs afterward.
-            var mercado = bry.ObterMercadoOffline();
+            var mercado = DadosSettings.ObterMercadoOffline();
             if (mercado == null) return;
 
             SetarInformacoesMercado(mercado);
 
             List<TituloDisponivel> listaTitulosDisponivel = new List<TituloDisponivel>();
-            var listaTitulosOffline = bry.ObterListaTitulosOffline(2, cdTipoTitulo);
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline(2, cdTipoTitulo);
             foreach (var titulo in listaTitulosOffline)
             {
                 // Cached titles lose their Indexador, so it is rebuilt from CdTipoTitulo.
@@ -301,7 +301,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
             // The offline state overrides whatever status the market reported, including values
             // read from the cache.
-            if (!UtilConexao.ConexaoInternetAtiva(bry))
+            if (!UtilConexao.ConexaoInternetAtiva(DadosSettings))
             {
                 TextoInformacaoMercado = "Sem conexão";
                 FonteIconeInformacaoMercado = "`";

@@ -10,6 +10,7 @@ using PelviRen.Models;
 using PelviRen.Models.Servicos;
 using PelviRen.Servicos;
 using Xamarin.Essentials;
+using NavigationMode = Prism.Navigation.NavigationMode;
 
 namespace PelviRen.Features.Simulador.Views.ViewModel
 {

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Prism.Navigation;
 using Prism.Services;
-using PelviRen.Features.Base;
 
 namespace PelviRen.Features.Simulador.Views.ViewModel
 {

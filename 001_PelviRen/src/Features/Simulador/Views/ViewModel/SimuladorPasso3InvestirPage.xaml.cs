@@ -7,7 +7,6 @@ using PelviRen.Servicos;
 using System.Threading.Tasks;
 using Prism.Navigation;
 using Prism.Services;
-using PelviRen.Features.Base;
 
 namespace PelviRen.Features.Simulador.Views.ViewModel
 {

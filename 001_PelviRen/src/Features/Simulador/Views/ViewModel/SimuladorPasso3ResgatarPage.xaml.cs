@@ -3,7 +3,6 @@ using Prism.Navigation;
 using Prism.Services;
 using PelviRen.Commando;
 using PelviRen.DadosLocais;
-using PelviRen.Features.Base;
 using PelviRen.Features.Simulador.Domain;
 using PelviRen.Models;
 using PelviRen.Servicos;

@@ -20,6 +20,7 @@ using PelviRen.Servicos;
 using PelviRen.Utils;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using NavigationMode = Prism.Navigation.NavigationMode;
 
 namespace PelviRen.Features.Simulador.Views.ViewModel
 {

@@ -209,8 +209,8 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
                         }
 
                         item.TipoBotaoItem = item.Selecionado
-                            ? EnumTipoBotao.Confirmar
-                            : EnumTipoBotao.Secundario;
+                            ? EnumTipoBotao.SELECIONADO
+                            : EnumTipoBotao.SECUNDARIO;
 
                         item.ValorSelecionadoSliderFormatado =
                                    UtilFormatacao.FormataNumeroComMoeda((item.ValorLiquido * item.PercentualTituloAlocadoSonho) / 100, 2);
@@ -250,8 +250,8 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             {
                 tituloParaSonho.Selecionado = !tituloParaSonho.Selecionado;
                 tituloParaSonho.TipoBotaoItem = tituloParaSonho.Selecionado
-                            ? EnumTipoBotao.Confirmar
-                            : EnumTipoBotao.Secundario;
+                            ? EnumTipoBotao.SELECIONADO
+                            : EnumTipoBotao.SECUNDARIO;
 
                 // Selecting can push the total over the goal, so the cap runs before the total is
                 // recomputed.
@@ -289,8 +289,8 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             // goal is checked only on save.
             IsBotaoHabilitado = totalLiquido > 0;
             TipoBotaoAcao = IsBotaoHabilitado
-                            ? EnumTipoBotao.Login
-                            : EnumTipoBotao.Desabilitado;
+                            ? EnumTipoBotao.PRIMARIO
+                            : EnumTipoBotao.DESABILITADO;
         }
 
         private async Task ExecuteSalvarAsync()

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace PelviRen.Seguranca
+{
+    public interface IServicoAutenticacao
+    {
+        Task<OauthTokenResponse> LoginAsync(string cpf, string senha);
+
+        Task LogoutAsync();
+    }
+}
