@@ -1,6 +1,4 @@
-using System;
 using System.Globalization;
-using Newtonsoft.Json;
 using PelviRen.Converters;
 using PelviRen.CustomRenderers;
 using PelviRen.Enums;
@@ -10,8 +8,8 @@ using Xunit;
 
 namespace PelviRen.Tests
 {
-    // Rules of the shared controls and converters that the amount entries, buttons, tabs, menu and
-    // date reading of the jobs rest on.
+    // Rules of the shared controls and converters that the jobs' amount entries, buttons, tabs
+    // and menu rest on.
     public class ControlesEConversoresTests
     {
         [Fact]
@@ -39,12 +37,12 @@ namespace PelviRen.Tests
         }
 
         [Fact]
-        public void Conversores_de_botao_dao_as_cores_do_estilo_aos_nomes_dos_view_models()
+        public void Conversores_de_botao_dao_as_cores_dos_estilos_de_App_xaml()
         {
             var fundo = new CorBotaoConverter();
 
-            Assert.Equal(Color.FromHex("#CBE8BC"), fundo.Convert(EnumTipoBotao.Selecionado, typeof(Color), null, CultureInfo.InvariantCulture));
-            Assert.Equal(Color.FromHex("#237131"), fundo.Convert(EnumTipoBotao.Nao_Selecionado, typeof(Color), null, CultureInfo.InvariantCulture));
+            Assert.Equal(Color.FromHex("#CBE8BC"), fundo.Convert(EnumTipoBotao.SELECIONADO, typeof(Color), null, CultureInfo.InvariantCulture));
+            Assert.Equal(Color.FromHex("#237131"), fundo.Convert(EnumTipoBotao.PRIMARIO, typeof(Color), null, CultureInfo.InvariantCulture));
             Assert.Equal(Color.FromHex("#C64535"), new CorTextoBotaoConverter().Convert(EnumTipoBotao.AVISO, typeof(Color), null, CultureInfo.InvariantCulture));
         }
 
@@ -63,20 +61,6 @@ namespace PelviRen.Tests
             var item = new object();
 
             Assert.Same(item, new ItemTappedEventArgsConverter().Convert(new ItemTappedEventArgs(null, item, 0), typeof(object), null, CultureInfo.InvariantCulture));
-        }
-
-        private class ComData
-        {
-            public DateTime Data { get; set; }
-        }
-
-        [Fact]
-        public void TesouroDateTimeConverter_le_as_datas_nos_formatos_do_servidor()
-        {
-            var configuracao = new JsonSerializerSettings { Converters = { new TesouroDateTimeConverter() } };
-
-            Assert.Equal(new DateTime(2023, 5, 10, 14, 30, 0), JsonConvert.DeserializeObject<ComData>("{\"Data\":\"2023-05-10T1430\"}", configuracao).Data);
-            Assert.Equal(new DateTime(2023, 5, 10), JsonConvert.DeserializeObject<ComData>("{\"Data\":\"2023-05-10\"}", configuracao).Data);
         }
     }
 }

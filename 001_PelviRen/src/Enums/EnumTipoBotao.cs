@@ -11,16 +11,6 @@ namespace PelviRen.Enums
         SELECIONADO,
         AVISO,
         PRIMARIO_FUNDO_ESCURO,
-        SELECIONADO_FUNDO_ESCURO_SELECIONADO,
-
-        // Names some view models use for the styles above.
-        Selecionado = SELECIONADO,
-        Nao_Selecionado = PRIMARIO,
-        REMOVER_CARRINHO = SELECIONADO,
-        COMPRA_VENDA_PADRAO = PRIMARIO,
-        Confirmar = SELECIONADO,
-        Secundario = SECUNDARIO,
-        Login = PRIMARIO,
-        Desabilitado = DESABILITADO
+        SELECIONADO_FUNDO_ESCURO_SELECIONADO
     }
 }

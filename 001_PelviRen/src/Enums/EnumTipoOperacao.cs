@@ -13,7 +13,6 @@ namespace PelviRen.Enums
         REINVESTIMENTO = 5,
         TRANSFERENCIA = 6,
         RETIRADA = 7,
-        DEPOSITO = 8,
-        TodasOperacoes = TODOS
+        DEPOSITO = 8
     }
 }
