@@ -272,9 +272,9 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                                                                                  titulos, 
                                                                                  UtilData.DateStringToDateTime(DataAgendamento),
                                                                                  EnumDuracaoAgendamento.APENAS_INVESTIMENTO,
-                                                                                 (int)EnumAgendaPara.INVESTIMENTO,
+                                                                                 (int)EnumTipoAgendamento.INVESTIMENTO,
                                                                                  string.Empty,
-                                                                                 (int)EnumTipoAplicacao.PERIODO_FIXO,
+                                                                                 (int)EnumModalidadeAgendamento.INVEST_PROG_VALOR,
                                                                                  TipoInvestimento);
 
                     // A schedule alone uses the same connection and timeout check as an immediate
@@ -304,9 +304,9 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                                                                                 titulos, 
                                                                                 UtilData.DateStringToDateTime(DataAgendamento),
                                                                                 EnumDuracaoAgendamento.ATE_NUM_OPER_PROG_INVESTIMENTO, 
-                                                                                (int)EnumAgendaPara.INVESTIMENTO,
+                                                                                (int)EnumTipoAgendamento.INVESTIMENTO,
                                                                                 QtdMeses, 
-                                                                                (int)EnumTipoAplicacao.PERIODO_FIXO, 
+                                                                                (int)EnumModalidadeAgendamento.INVEST_PROG_VALOR, 
                                                                                 TipoInvestimento);
 
                     //Investir Agora
