@@ -118,12 +118,12 @@ namespace PelviRen
 
         public static string GetInfoBaseAdressGovBr()
         {
-            return ambienteConfiguration.GetInfoBaseAdressGovBr();
+            return ObtemServidorLocal() ?? ambienteConfiguration.GetInfoBaseAdressGovBr();
         }
 
         public static string GetSegurancaBaseAdressGovBr()
         {
-            return ambienteConfiguration.GetSegurancaBaseAdressGovBr();
+            return ObtemServidorLocal() ?? ambienteConfiguration.GetSegurancaBaseAdressGovBr();
         }
 
         public static string ObtemChaveCriptografia()
@@ -138,7 +138,17 @@ namespace PelviRen
 
         public static string ObtemUrlBase()
         {
-            return ambienteConfiguration.GetUrlBase();
+            return ObtemServidorLocal() ?? ambienteConfiguration.GetUrlBase();
+        }
+
+        /// <summary>
+        /// The local back-end stand-in named by PELVIREN_SERVIDOR (e.g. http://127.0.0.1:5180), which then
+        /// replaces the configured hosts, gov.br included; null when the variable is not set.
+        /// </summary>
+        private static string ObtemServidorLocal()
+        {
+            var servidor = Environment.GetEnvironmentVariable("PELVIREN_SERVIDOR");
+            return string.IsNullOrEmpty(servidor) ? null : servidor.TrimEnd('/');
         }
 
         #region ENDPOINTS
