@@ -70,8 +70,6 @@ public class TituloDados
     public bool JurosSemestrais { get; set; }
     public bool Compra { get; set; } = true;
     public string Isin { get; set; }
-    public string Perfil { get; set; }
-    public string Prazo { get; set; }
     public string Caracteristicas { get; set; }
     public string Objetivo { get; set; }
     public string Renda { get; set; }

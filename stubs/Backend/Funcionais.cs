@@ -31,7 +31,7 @@ public static class Respostas
             cd = t.Cd, nm = t.Nome, featrs = t.Caracteristicas, mtrtyDt = t.Vencimento, convDt = t.Conversao, wdwlDt = t.Conversao,
             untrInvstmtVal = t.PrecoCompra, minInvstmtAmt = t.Minimo, minRedVal = Math.Round(t.PrecoVenda * 0.01, 2), minRedQty = 0.01, untrRedVal = t.PrecoVenda,
             rcvgIncm = t.Renda, semiAnulIntrstInd = t.JurosSemestrais, invstmtStbl = t.Objetivo, anulInvstmtRate = t.TaxaCompra, anulRedRate = t.TaxaVenda,
-            mdltTpCd = t.Perfil, termInvstmtCd = t.Prazo, proftBdFee = t.Indexador == 19 ? t.TaxaCompra : 0, isinCd = t.Isin,
+            mdltTpCd = Simulador.Perfil(t), termInvstmtCd = Simulador.Prazo(t), proftBdFee = t.Indexador == 19 ? t.TaxaCompra : 0, isinCd = t.Isin,
             FinIndxs = Indexador(t), BusSegmt = new { cd = t.Indexador == 11 ? 2 : 1, nm = t.Indexador == 11 ? "Previdência" : "Tesouro Direto" },
             Pricg = Precificacao(t, mercado), PrcgLst = new[] { Precificacao(t, mercado) }
         };
