@@ -42,7 +42,7 @@ public static class Calculos
 
     public static List<Lote> Lotes(Estado e, string cpf, int inst, int titulo, DateTime ate)
     {
-        var ops = e.Operacoes.Where(o => o.Cpf == cpf && o.Instituicao == inst && !o.Cancelada && o.Execucao <= ate).OrderBy(o => o.Execucao);
+        var ops = e.Operacoes.Where(o => o.Cpf == cpf && o.Instituicao == inst && !o.Cancelada && o.PagamentoSituacao != "PENDENTE" && o.Execucao <= ate).OrderBy(o => o.Execucao);
         var lotes = new List<Lote>();
         foreach (var op in ops)
             foreach (var i in op.Itens.Where(i => i.Titulo == titulo))

@@ -195,6 +195,9 @@ public record CodigoGovBr(string Cpf, string ClientId, string RedirectUri, strin
 
 public class Estado
 {
+    /// <summary>The running stand-in's state, so an in-process host can change it without an endpoint (e.g. Dados.Mercado.Situacao).</summary>
+    public static Estado Atual { get; set; }
+
     public readonly object Trava = new();
     public Dados Dados { get; }
     public Dictionary<string, Token> Tokens { get; } = new();

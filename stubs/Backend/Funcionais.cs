@@ -117,6 +117,9 @@ public static class Funcionais
     static bool SenhaValida(string s) => s != null && s.Length >= 8 && s.Any(char.IsLetter) && s.Any(char.IsDigit);
     const string RegraSenha = "A senha deve ter ao menos 8 caracteres, com letras e números.";
 
+    /// <summary>A numeric query value; empty or non-numeric values count as not sent.</summary>
+    static int? Num(HttpContext ctx, string nome) => int.TryParse(ctx.Request.Query[nome], out var n) ? n : null;
+
     static DateTime? Data(string s) => DateTime.TryParseExact(s, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
 
     public static void Mapear(WebApplication app, Estado e)
@@ -285,7 +288,7 @@ public static class Funcionais
                     return new
                     {
                         invstmtDt = x.L.Data, bdQty = x.V.Quantidade, bdVal = x.L.Preco, invdAmt = x.V.Investido, netAmt = x.V.Liquido, grssAmt = x.V.Bruto,
-                        agrdPfb = (t.Indexador switch { 17 => "SELIC + ", 22 or 11 => "IPCA + ", _ => "" }) + x.L.Taxa.ToString("0.00", new CultureInfo("pt-BR")) + "%",
+                        agrdPfb = (t.Indexador switch { 17 => "SELIC + ", 22 or 11 => "IPCA + ", _ => "" }) + x.L.Taxa.ToString("0.00##", new CultureInfo("pt-BR")) + "%",
                         curGrssPrft = lucro.ToString("0.00", CultureInfo.InvariantCulture), curGrssPrftPctg = x.V.Investido > 0 ? Math.Round(lucro / x.V.Investido * 100, 2) : 0,
                         invstmtDrtn = dias, incmTaxAlqt = x.V.AliquotaIr, evsIncmTax = x.V.Ir, evsFinTxTax = x.V.Iof, ctdyFee = x.V.Custodia, ptyFee = x.V.TaxaInst, dispGraphInd = true
                     };
@@ -351,7 +354,7 @@ public static class Funcionais
                     if (tipo == 1 && valor < t.Minimo)
                         return Http.Erro("63", $"O valor mínimo para investir no {t.Nome} é R$ {t.Minimo.ToString("N2", new CultureInfo("pt-BR"))}.");
                     if (tipo == 2 && (disponivel <= 0 || valor > Math.Round(disponivel * preco, 2) + 0.01))
-                        return Http.Erro("63", $"Valor acima do disponível para resgate do {t.Nome} (R$ {(disponivel * preco).ToString("N2", new CultureInfo("pt-BR"))}).");
+                        return Http.Erro("63", $"Valor acima do disponível para resgate do {t.Nome} (R$ {Math.Round(disponivel * preco, 2).ToString("N2", new CultureInfo("pt-BR"))}).");
                     if (tipo == 2 && Math.Abs(valor - disponivel * preco) <= 0.01) qtd = disponivel;
                     if (qtd < 0.01) qtd = 0.01;
                     var ajustado = Math.Round(qtd * preco, 2);
@@ -484,8 +487,9 @@ public static class Funcionais
             }
         });
 
-        f.MapGet("/Scheduling", (HttpContext ctx, int? tpCd, string initlRefDt, string fnlRefDt, int? prtcolNb, int? ptyCd, int? pgNumber, int? itmsPerPg) =>
+        f.MapGet("/Scheduling", (HttpContext ctx, string initlRefDt, string fnlRefDt) =>
         {
+            var (tpCd, prtcolNb, ptyCd, pgNumber, itmsPerPg) = (Num(ctx, "tpCd"), Num(ctx, "prtcolNb"), Num(ctx, "ptyCd"), Num(ctx, "pgNumber"), Num(ctx, "itmsPerPg"));
             lock (e.Trava)
             {
                 var cpf = Http.Cpf(ctx);
@@ -546,8 +550,9 @@ public static class Funcionais
         });
 
         // ---- Operations history ----
-        f1.MapGet("/OperationProtocol", (HttpContext ctx, int? qryTp, int? itmsPerPg, int? pgNumber, int? prtcolNb, int? ptyCd, string inclsnStartDt, string inclsnEndDt) =>
+        f1.MapGet("/OperationProtocol", (HttpContext ctx, string inclsnStartDt, string inclsnEndDt) =>
         {
+            var (qryTp, itmsPerPg, pgNumber, prtcolNb, ptyCd) = (Num(ctx, "qryTp"), Num(ctx, "itmsPerPg"), Num(ctx, "pgNumber"), Num(ctx, "prtcolNb"), Num(ctx, "ptyCd"));
             lock (e.Trava)
             {
                 var cpf = Http.Cpf(ctx);

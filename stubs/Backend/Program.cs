@@ -21,7 +21,7 @@ foreach (var url in app.Urls.Count > 0 ? app.Urls : (builder.Configuration["urls
         throw new InvalidOperationException($"stubs/Backend listens on 127.0.0.1 only, not {url}");
 
 var arquivo = Environment.GetEnvironmentVariable("PELVIREN_DADOS") ?? Path.Combine(AppContext.BaseDirectory, "dados.json");
-var estado = new Estado(arquivo);
+var estado = Estado.Atual = new Estado(arquivo);
 Calculos.P = estado.Dados.Projecoes;
 
 app.Use(async (ctx, next) =>
@@ -159,7 +159,11 @@ GovBr.Mapear(app, estado);
 
 app.MapFallback((HttpContext ctx) => Results.Text($"Não encontrado: {ctx.Request.Method} {ctx.Request.Path}", "text/plain", statusCode: 404));
 
+app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine($"Backend (stand-in) ouvindo em {string.Join(", ", app.Urls)}; mercado: {estado.SituacaoMercado().Descricao}"));
 app.Run();
+
+/// <summary>Visible to in-process hosts (tests) that start the stand-in.</summary>
+public partial class Program;
 
 /// <summary>JSON conventions the app reads (exact names, dates without offset, BizSts envelope) and the bearer checks.</summary>
 public static class Http
