@@ -77,7 +77,7 @@ public class TituloDados
 
 public class Mercado
 {
-    /// <summary>"auto" (open between Abertura and Fechamento), "aberto", "fechado" (after hours), "suspenso".</summary>
+    /// <summary>"auto" (open on weekdays between Abertura and Fechamento, after hours otherwise), "aberto", "fechado" (after hours: orders are scheduled), "suspenso", "encerrado".</summary>
     public string Situacao { get; set; } = "auto";
     public TimeSpan Abertura { get; set; } = new(9, 30, 0);
     public TimeSpan Fechamento { get; set; } = new(18, 0, 0);
@@ -276,6 +276,7 @@ public class Estado
         {
             "aberto" => 1,
             "suspenso" => 2,
+            "encerrado" => 3,
             "fechado" => 4,
             _ => Agora >= abertura && Agora < fechamento && Agora.DayOfWeek is not (DayOfWeek.Saturday or DayOfWeek.Sunday) ? 1 : 4
         };

@@ -397,10 +397,12 @@ public static class Funcionais
                     return Http.Erro("63", "Instituição financeira não vinculada ao investidor.");
                 if (investimento ? !inst.Investe : !inst.Resgata)
                     return Http.Erro("63", investimento ? "Investimentos suspensos por esta instituição." : "Resgates suspensos por esta instituição.");
+                // Outside trading hours (4) nothing is executed: the app schedules the order for the next session instead.
                 var mercado = e.SituacaoMercado();
-                if (mercado.Codigo is 2 or 3)
-                    return Http.Erro("63", mercado.Descricao + ".", ("TrsrBondMkt", Respostas.Mercado(e)));
-                var execucao = mercado.Codigo == 1 ? Estado.Agora : mercado.Abertura;
+                if (mercado.Codigo != 1)
+                    return Http.Erro("63", mercado.Descricao + ".", ("TrsrBondMkt", Respostas.Mercado(e)),
+                        ("Prtcol", new { prtcolNb = 0, sts = mercado.Descricao, exctnDt = mercado.Abertura, sttlmDt = mercado.Abertura, grssAmt = 0.0 }));
+                var execucao = Estado.Agora;
                 var itens = new List<ItemOperacao>();
                 foreach (var n in c["TrsrBdTradgList"]?.AsArray() ?? new JsonArray())
                 {
@@ -411,15 +413,13 @@ public static class Funcionais
                     var preco = investimento ? t.PrecoCompra : t.PrecoVenda;
                     if (investimento && qtd * preco < t.Minimo - 0.01)
                         return Http.Erro("63", $"Valor abaixo do mínimo para o {t.Nome}.");
-                    var pendente = e.Operacoes.Where(o => o.Cpf == cpf && o.Instituicao == inst.Cd && !o.Cancelada && o.Tipo is 3 or 4 && o.Execucao > Estado.Agora)
-                        .SelectMany(o => o.Itens).Where(i => i.Titulo == t.Cd).Sum(i => i.Quantidade);
-                    if (!investimento && qtd > Calculos.Disponivel(e, cpf, inst.Cd, t.Cd, Estado.Agora) - pendente + 1e-9)
+                    if (!investimento && qtd > Calculos.Disponivel(e, cpf, inst.Cd, t.Cd, Estado.Agora) + 1e-9)
                         return Http.Erro("63", $"Quantidade acima da disponível para resgate do {t.Nome}.");
                     itens.Add(new ItemOperacao { Titulo = t.Cd, Quantidade = qtd, PrecoUnitario = preco, Valor = Math.Round(qtd * preco, 2), Taxa = investimento ? t.TaxaCompra : t.TaxaVenda });
                 }
                 if (itens.Count == 0)
                     return Http.Erro("62", "Nenhum título informado.");
-                var situacao = mercado.Codigo == 4 ? "Agendada" : investimento && inst.UsaPagTesouro ? "Aguardando pagamento" : "Realizada";
+                var situacao = investimento && inst.UsaPagTesouro ? "Aguardando pagamento" : "Realizada";
                 var op = e.NovaOperacao(cpf, investimento ? 1 : 3, inst.Cd, execucao, itens, situacao);
                 if (investimento && inst.UsaPagTesouro)
                     op.PagamentoSituacao = "PENDENTE";
