@@ -92,6 +92,21 @@ public static class Calculos
         Math.Round(v.Sum(x => x.Quantidade), 2), Math.Round(v.Sum(x => x.Investido), 2), Math.Round(v.Sum(x => x.Bruto), 2), Math.Round(v.Sum(x => x.Liquido), 2),
         Math.Round(v.Sum(x => x.Ir), 2), Math.Round(v.Sum(x => x.Iof), 2), Math.Round(v.Sum(x => x.Custodia), 2), Math.Round(v.Sum(x => x.TaxaInst), 2), 0);
 
+    /// <summary>What a redemption of qtd units deducts, taking the oldest lots first (income tax, IOF, custody and broker fees).</summary>
+    public static Valores Resgate(Estado e, string cpf, int inst, TituloDados t, double qtd, DateTime em)
+    {
+        var partes = new List<Valores>();
+        foreach (var l in Lotes(e, cpf, inst, t.Cd, em))
+        {
+            var usa = Math.Min(qtd, l.Quantidade);
+            if (usa <= 1e-9) break;
+            partes.Add(Avaliar(e, l with { Quantidade = usa }, t, inst, em));
+            qtd -= usa;
+        }
+        var soma = Somar(partes);
+        return soma with { AliquotaIr = partes.Count == 0 ? 0 : partes.Max(p => p.AliquotaIr) };
+    }
+
     public static Valores Posicao(Estado e, string cpf, int inst, TituloDados t, DateTime em) =>
         Somar(Lotes(e, cpf, inst, t.Cd, em).Select(l => Avaliar(e, l, t, inst, em)));
 

@@ -125,6 +125,8 @@ public class ItemOperacao
     public double PrecoUnitario { get; set; }
     public double Valor { get; set; }
     public double Taxa { get; set; }
+    /// <summary>Deductions of a redemption (income tax, IOF and fees), fixed when it is made.</summary>
+    public Valores Descontos { get; set; }
 }
 
 /// <summary>Operation types follow the app's EnumTipoOperacao (1 investment, 2 scheduled investment, 3 redemption, 4 scheduled redemption).</summary>
@@ -310,7 +312,7 @@ public class Estado
                     var preco = Calculos.PrecoEm(t, data, ag.Tipo == 1);
                     var qtd = ag.Tipo == 1 ? Math.Floor(i.Valor / preco * 100) / 100 : Math.Min(i.Quantidade > 0 ? i.Quantidade : Math.Floor(i.Valor / preco * 100) / 100, Calculos.Disponivel(this, ag.Cpf, ag.Instituicao, t.Cd, data));
                     if (qtd > 0)
-                        itens.Add(new ItemOperacao { Titulo = t.Cd, Quantidade = qtd, PrecoUnitario = preco, Valor = Math.Round(qtd * preco, 2), Taxa = ag.Tipo == 1 ? t.TaxaCompra : t.TaxaVenda });
+                        itens.Add(new ItemOperacao { Titulo = t.Cd, Quantidade = qtd, PrecoUnitario = preco, Valor = Math.Round(qtd * preco, 2), Taxa = ag.Tipo == 1 ? t.TaxaCompra : t.TaxaVenda, Descontos = ag.Tipo == 2 ? Calculos.Resgate(this, ag.Cpf, ag.Instituicao, t, qtd, data) : null });
                 }
                 if (itens.Count > 0)
                     NovaOperacao(ag.Cpf, ag.Tipo == 1 ? 2 : 4, ag.Instituicao, data.Date + Dados.Mercado.Abertura, itens, "Realizada").Agendamento = ag.Numero;

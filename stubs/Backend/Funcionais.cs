@@ -9,7 +9,7 @@ public static class Respostas
 {
     public static object DadosCadastrais(Investidor i) => new
     {
-        mobPhne = i.Celular, email = i.Email, nm = i.Nome, smsNtfctnInd = i.AvisoSms, phnePdgChngInd = false, oprlSts = !i.Bloqueado, tradSts = !i.Bloqueado
+        mobPhne = i.Celular, email = i.Email, nm = i.Nome, smsNtfctnInd = i.AvisoSms, phnePdgChngInd = false, oprlSts = !i.Bloqueado, tradSts = i.Bloqueado
     };
 
     public static object Indexador(TituloDados t) => new { cd = t.Indexador, nm = Calculos.NomeIndexador(t.Indexador) };
@@ -59,10 +59,11 @@ public static class Respostas
             InvstrCnsltdPos = new { avlblBdsQty = qtd, avlblBdsVal = valor },
             invstrOprn = new
             {
-                invstmtSchgInd = i.Agenda, redSchgInd = i.Agenda, rinvstmtInd = false, invstmtInd = i.Investe, redInd = i.Resgata,
+                // invstmtInd/redInd mean "blocked" (DadosOperacaoInstituicao.BloqueadoInvestimento/BloqueadoResgate).
+                invstmtSchgInd = i.Agenda, redSchgInd = i.Agenda, rinvstmtInd = false, invstmtInd = !i.Investe, redInd = !i.Resgata,
                 invstmtBlckDesc = i.Investe ? null : "Investimentos suspensos por esta instituição.",
                 redBlckDesc = i.Resgata ? null : "Resgates suspensos por esta instituição.",
-                invstrCd = cpf == null ? 0 : CodigoInvestidor(cpf, i.Cd), ctdyFee = i.TaxaAnual, oprnInd = i.Investe || i.Resgata
+                invstrCd = cpf == null ? 0 : CodigoInvestidor(cpf, i.Cd), ctdyFee = i.TaxaAnual, oprnInd = false
             }
         };
     }
@@ -180,6 +181,8 @@ public static class Funcionais
                 var inv = e.Investidor(Http.S(c["Doc"]?["nb"]));
                 if (inv == null || Data(Http.S(c["IndvPrsn"]?["birthDt"])) != inv.Nascimento.Date)
                     return Http.Erro("63", "CPF ou data de nascimento não conferem.");
+                if (inv.Bloqueado)
+                    return Http.Erro("63", "Acesso bloqueado. Procure sua instituição financeira.");
                 inv.Senha = "Td" + System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000, 1000000);
                 inv.SenhaExpirada = true;
                 Console.WriteLine($"[e-mail para {inv.Email}] Senha provisória: {inv.Senha} (troque-a no próximo acesso)");
@@ -289,7 +292,7 @@ public static class Funcionais
                     {
                         invstmtDt = x.L.Data, bdQty = x.V.Quantidade, bdVal = x.L.Preco, invdAmt = x.V.Investido, netAmt = x.V.Liquido, grssAmt = x.V.Bruto,
                         agrdPfb = (t.Indexador switch { 17 => "SELIC + ", 22 or 11 => "IPCA + ", _ => "" }) + x.L.Taxa.ToString("0.00##", new CultureInfo("pt-BR")) + "%",
-                        curGrssPrft = lucro.ToString("0.00", CultureInfo.InvariantCulture), curGrssPrftPctg = x.V.Investido > 0 ? Math.Round(lucro / x.V.Investido * 100, 2) : 0,
+                        curGrssPrft = (x.V.Investido > 0 && dias > 0 ? (Math.Pow(x.V.Bruto / x.V.Investido, 365.0 / dias) - 1) * 100 : 0).ToString("0.00", new CultureInfo("pt-BR")) + "% a.a.", curGrssPrftPctg = x.V.Investido > 0 ? Math.Round(lucro / x.V.Investido * 100, 2) : 0,
                         invstmtDrtn = dias, incmTaxAlqt = x.V.AliquotaIr, evsIncmTax = x.V.Ir, evsFinTxTax = x.V.Iof, ctdyFee = x.V.Custodia, ptyFee = x.V.TaxaInst, dispGraphInd = true
                     };
                 }).ToList();
@@ -358,23 +361,17 @@ public static class Funcionais
                     if (tipo == 2 && Math.Abs(valor - disponivel * preco) <= 0.01) qtd = disponivel;
                     if (qtd < 0.01) qtd = 0.01;
                     var ajustado = Math.Round(qtd * preco, 2);
-                    var ctdy = Math.Round(ajustado * Calculos.P.TaxaB3 / 100, 2);
-                    var lotes = tipo == 2 ? Calculos.Lotes(e, cpf, inst.Cd, t.Cd, Estado.Agora) : new List<Lote>();
-                    var ir = 0.0;
-                    var resto = qtd;
-                    foreach (var l in lotes)
-                    {
-                        var usa = Math.Min(resto, l.Quantidade);
-                        if (usa <= 0) break;
-                        ir += Calculos.Avaliar(e, l with { Quantidade = usa }, t, inst.Cd, Estado.Agora).Ir;
-                        resto -= usa;
-                    }
+                    // Investment: nothing is deducted at purchase (the B3 fee shown is the yearly estimate). Redemption: what leaves the gross value.
+                    var d = tipo == 2 ? Calculos.Resgate(e, cpf, inst.Cd, t, qtd, Estado.Agora) : null;
+                    var ctdy = d?.Custodia ?? Math.Round(ajustado * Calculos.P.TaxaB3 / 100, 2);
+                    var pty = d?.TaxaInst ?? Math.Round(ajustado * inst.TaxaAnual / 100, 2);
+                    var aposTaxas = d == null ? ajustado : Math.Round(ajustado - d.Ir - d.Iof - d.Custodia - d.TaxaInst, 2);
                     total += ajustado;
                     custodia += ctdy;
-                    liquido += ajustado - Math.Round(ir, 2);
+                    liquido += aposTaxas;
                     itens.Add(new
                     {
-                        TrsrBd = Respostas.Titulo(e, t), bdVal = preco, ctdyFee = ctdy, ptyFee = Math.Round(ajustado * inst.TaxaAnual / 100, 2), grssAmt = ajustado,
+                        TrsrBd = Respostas.Titulo(e, t), bdVal = preco, ctdyFee = ctdy, ptyFee = pty, grssAmt = aposTaxas,
                         oprnAvlblQty = tipo == 2 ? disponivel : qtd, avlblBdsVal = tipo == 2 ? Math.Round(disponivel * preco, 2) : 0,
                         invstrOprn = new { adjstdOprnQty = qtd, adjstdOprnVal = ajustado, anulOprnRate = tipo == 1 ? t.TaxaCompra : t.TaxaVenda }
                     });
@@ -415,7 +412,11 @@ public static class Funcionais
                         return Http.Erro("63", $"Valor abaixo do mínimo para o {t.Nome}.");
                     if (!investimento && qtd > Calculos.Disponivel(e, cpf, inst.Cd, t.Cd, Estado.Agora) + 1e-9)
                         return Http.Erro("63", $"Quantidade acima da disponível para resgate do {t.Nome}.");
-                    itens.Add(new ItemOperacao { Titulo = t.Cd, Quantidade = qtd, PrecoUnitario = preco, Valor = Math.Round(qtd * preco, 2), Taxa = investimento ? t.TaxaCompra : t.TaxaVenda });
+                    itens.Add(new ItemOperacao
+                    {
+                        Titulo = t.Cd, Quantidade = qtd, PrecoUnitario = preco, Valor = Math.Round(qtd * preco, 2), Taxa = investimento ? t.TaxaCompra : t.TaxaVenda,
+                        Descontos = investimento ? null : Calculos.Resgate(e, cpf, inst.Cd, t, qtd, Estado.Agora)
+                    });
                 }
                 if (itens.Count == 0)
                     return Http.Erro("62", "Nenhum título informado.");
@@ -577,20 +578,15 @@ public static class Funcionais
                 if (op == null)
                     return Http.Erro("1", "Operação não encontrada.");
                 var inv = e.Investidor(cpf);
-                var itens = op.Itens.Select(i =>
+                var itens = op.Itens.Select(i => new
                 {
-                    var dias = 0.0;
-                    if (op.Tipo is 3 or 4)
-                        dias = Calculos.Lotes(e, cpf, op.Instituicao, i.Titulo, op.Execucao.AddSeconds(-1)).Select(l => (op.Execucao - l.Data).TotalDays).DefaultIfEmpty(0).First();
-                    return new
-                    {
-                        bdQty = i.Quantidade, bdVal = i.PrecoUnitario, incmTaxAlqt = op.Tipo is 3 or 4 ? Calculos.AliquotaIr(dias) : 0,
-                        ctdyFee = Math.Round(i.Valor * Calculos.P.TaxaB3 / 100, 2), ptyFee = 0.0, grssAmt = i.Valor, TrsrBd = Respostas.Titulo(e, e.Titulo(i.Titulo))
-                    };
+                    bdQty = i.Quantidade, bdVal = i.PrecoUnitario, incmTaxAlqt = i.Descontos?.AliquotaIr ?? 0, ctdyFee = i.Descontos?.Custodia ?? Math.Round(i.Valor * Calculos.P.TaxaB3 / 100, 2),
+                    ptyFee = i.Descontos?.TaxaInst ?? 0, grssAmt = i.Valor, TrsrBd = Respostas.Titulo(e, e.Titulo(i.Titulo))
                 }).ToList();
+                var liquido = Math.Round(op.Valor - op.Itens.Sum(i => i.Descontos == null ? 0 : i.Descontos.Ir + i.Descontos.Iof + i.Descontos.Custodia + i.Descontos.TaxaInst), 2);
                 return Http.Ok(("Prtcol", Respostas.Operacao(e, op)), ("TradTxTp", new { cd = op.Tipo, nm = Calculos.NomeTipoOperacao(op.Tipo) }),
                     ("Pty", Respostas.Instituicao(e, e.Instituicao(op.Instituicao), cpf)), ("SrcInvstr", new { nm = inv.Nome }), ("DstnInvstr", new { nm = inv.Nome }),
-                    ("XtrnlInstn", new { nm = "" }), ("TrsrBdTradgList", itens), ("InvstrCnsltdPos", new { netAmt = op.Valor }),
+                    ("XtrnlInstn", new { nm = "" }), ("TrsrBdTradgList", itens), ("InvstrCnsltdPos", new { netAmt = liquido }),
                     ("PayInfo", op.PagamentoSituacao == null ? null : new
                     {
                         pyInf = op.PagamentoId, cd = op.PagamentoSituacao == "PAGO" ? 2 : 1, crtDt = op.Inclusao, uptDt = op.PagamentoData,
@@ -733,7 +729,8 @@ public static class Funcionais
                     var t = e.Titulo(cd);
                     var liquido = inv.Instituicoes.Sum(i => Calculos.Posicao(e, inv.Cpf, i, t, Estado.Agora).Liquido);
                     var usado = inv.Sonhos.SelectMany(o => o.Titulos).Where(o => o.Titulo == cd).Sum(o => o.Percentual);
-                    return new { cd, nm = t.Nome, avlblNetAmtAllcn = Math.Round(liquido * (100 - usado) / 100, 2), avlblNetAmt = Math.Round(liquido, 2), allctdPctg = usado, avlblBdsPctg = Math.Max(0, 100 - usado) };
+                    // Not yet in a goal being edited: nothing allocated to it; the free share is what no goal holds.
+                    return new { cd, nm = t.Nome, avlblNetAmtAllcn = 0.0, avlblNetAmt = Math.Round(liquido, 2), allctdPctg = 0.0, avlblBdsPctg = Math.Max(0, 100 - usado) };
                 }).ToList();
                 return Http.Ok(("DreamTrsrBdList", lista));
             }
