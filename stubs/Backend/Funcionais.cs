@@ -428,7 +428,8 @@ public static class Funcionais
                 return Http.Ok(("Prtcol", Respostas.Operacao(e, op)), ("TrsrBondMkt", Respostas.Mercado(e)),
                     ("TrsrBdTradgList", itens.Select(i => new
                     {
-                        TrsrBd = Respostas.Titulo(e, e.Titulo(i.Titulo)), bdVal = i.PrecoUnitario, ctdyFee = Math.Round(i.Valor * Calculos.P.TaxaB3 / 100, 2), ptyFee = 0.0, grssAmt = i.Valor,
+                        TrsrBd = Respostas.Titulo(e, e.Titulo(i.Titulo)), bdVal = i.PrecoUnitario, ctdyFee = i.Descontos?.Custodia ?? Math.Round(i.Valor * Calculos.P.TaxaB3 / 100, 2),
+                        ptyFee = i.Descontos?.TaxaInst ?? 0, grssAmt = i.Descontos == null ? i.Valor : Math.Round(i.Valor - i.Descontos.Ir - i.Descontos.Iof - i.Descontos.Custodia - i.Descontos.TaxaInst, 2),
                         invstrOprn = new { adjstdOprnQty = i.Quantidade, adjstdOprnVal = i.Valor, anulOprnRate = i.Taxa }
                     }).ToList()));
             }

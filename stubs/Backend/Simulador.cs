@@ -268,7 +268,7 @@ public static class Simulador
             var c = Envelope(await Http.Corpo(ctx), "calculation");
             var t = e.Titulo(Http.I(c?["treasuryBond"]?["treasuryBondCode"]));
             var renda = Http.D(c?["estimation"]?["targetAmount"]);
-            if (t?.Conversao == null || renda <= 0)
+            if (t == null || t.Indexador != 11 || renda <= 0)
                 return Http.Json(new { data = new { }, errors = new[] { new { code = "1", title = "Dados inválidos", detail = "Informe um título Renda+ e a renda mensal desejada." } }, meta = Meta() });
             string cpf = null;
             lock (e.Trava)
@@ -289,7 +289,7 @@ public static class Simulador
             {
                 var t = e.Titulo(Http.I(c?["treasuryBond"]?["treasuryBondCode"]));
                 var renda = Http.D(c?["estimation"]?["targetAmount"]);
-                if (t?.Conversao == null || renda <= 0)
+                if (t == null || t.Indexador != 11 || renda <= 0)
                     return Http.Json(new { data = new { }, errors = new[] { new { code = "1", title = "Dados inválidos", detail = "Informe um título Renda+ e a renda mensal desejada." } }, meta = Meta() }, 400);
                 var cpf = Http.Cpf(ctx);
                 var participante = Http.S(c?["participant"]?["participantCode"]);
