@@ -497,7 +497,8 @@ public static class Funcionais
                 var cpf = Http.Cpf(ctx);
                 var ini = Data(initlRefDt);
                 var fim = Data(fnlRefDt);
-                var lista = e.Agendamentos.Where(a => a.Cpf == cpf && (tpCd is null or 0 || a.Tipo == tpCd) && (prtcolNb == null || a.Numero == prtcolNb) && (ptyCd == null || a.Instituicao == ptyCd)
+                // The schedule filter sends the picker index + 1: 1 all, 2 investment, 3 redemption, 4 reinvestment.
+                var lista = e.Agendamentos.Where(a => a.Cpf == cpf && (tpCd is null or 0 or 1 || a.Tipo == tpCd - 1) && (prtcolNb == null || a.Numero == prtcolNb) && (ptyCd == null || a.Instituicao == ptyCd)
                     && (ini == null || a.Inclusao.Date >= ini) && (fim == null || a.Inclusao.Date <= fim)).OrderByDescending(a => a.Inclusao).ToList();
                 var n = itmsPerPg is > 0 ? itmsPerPg.Value : 10;
                 var pg = pgNumber is > 0 ? pgNumber.Value : 1;
@@ -560,7 +561,8 @@ public static class Funcionais
                 var cpf = Http.Cpf(ctx);
                 var ini = Data(inclsnStartDt);
                 var fim = Data(inclsnEndDt);
-                var lista = e.Operacoes.Where(o => o.Cpf == cpf && (qryTp is null or 0 || o.Tipo == qryTp) && (prtcolNb == null || o.Numero == prtcolNb)
+                // qryTp is the operation type (EnumTipoOperacao); 11 is the filter's "Outros" (transfers, withdrawals, deposits).
+                var lista = e.Operacoes.Where(o => o.Cpf == cpf && (qryTp is null or 0 || o.Tipo == qryTp || qryTp == 11 && o.Tipo >= 6) && (prtcolNb == null || o.Numero == prtcolNb)
                     && (ptyCd == null || o.Instituicao == ptyCd) && (ini == null || o.Inclusao.Date >= ini) && (fim == null || o.Inclusao.Date <= fim))
                     .OrderByDescending(o => o.Inclusao).ThenByDescending(o => o.Numero).ToList();
                 var n = itmsPerPg is > 0 ? itmsPerPg.Value : 10;
