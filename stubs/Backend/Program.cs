@@ -11,7 +11,6 @@ using Backend;
 var builder = WebApplication.CreateBuilder(args);
 if (string.IsNullOrEmpty(builder.Configuration["urls"]) && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("ASPNETCORE_URLS")))
     builder.WebHost.UseUrls("http://127.0.0.1:5180");
-builder.WebHost.ConfigureKestrel(k => k.Limits.MaxRequestBodySize = 1_000_000);
 builder.Logging.SetMinimumLevel(LogLevel.Warning);
 var app = builder.Build();
 
@@ -40,15 +39,7 @@ app.Use(async (ctx, next) =>
     }
     lock (estado.Trava)
         estado.ExecutarAgendamentos();
-    try
-    {
-        await next();
-    }
-    catch (Exception ex)
-    {
-        Console.WriteLine($"[erro] {ctx.Request.Method} {path}: {ex}");
-        throw;
-    }
+    await next();
 });
 
 // ---- OAuth (webapitd) ----
