@@ -188,7 +188,7 @@ public class CalculoRendaMais
     public string Participante { get; set; }
     public int Titulo { get; set; }
     public double RendaDesejada { get; set; }
-    public int Meses { get; set; }
+    public double QuantidadeMensal { get; set; }
 }
 
 public record Token(string Cpf, DateTime Expira, bool GovBr = false);

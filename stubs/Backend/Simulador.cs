@@ -273,7 +273,7 @@ public static class Simulador
             string cpf = null;
             lock (e.Trava)
                 cpf = Http.Usuario(e, ctx, out _);
-            return Http.Json(new { data = new { calculation = CalculoRenda(e, cpf, t, Http.S(c?["participant"]?["participantCode"]), renda, Http.I(c?["estimation"]?["mounthQuantity"]), Http.D(c?["estimation"]?["initialAmount"])) }, errors = Array.Empty<object>(), meta = Meta() });
+            return Http.Json(new { data = new { calculation = CalculoRenda(e, cpf, t, Http.S(c?["participant"]?["participantCode"]), renda, Http.D(c?["estimation"]?["mounthQuantity"])) }, errors = Array.Empty<object>(), meta = Meta() });
         });
 
         app.MapGet("/api/td-calculator/v1/retirements", (HttpContext ctx) =>
@@ -301,7 +301,7 @@ public static class Simulador
                     e.CalculosRendaMais.Add(calc = new CalculoRendaMais { Id = e.NovoNumero(), Cpf = cpf, Titulo = t.Cd, Participante = participante });
                 }
                 calc.RendaDesejada = renda;
-                calc.Meses = Http.I(c?["estimation"]?["mounthQuantity"]);
+                calc.QuantidadeMensal = Http.D(c?["estimation"]?["mounthQuantity"]);
                 return Http.Json(new { data = CalculoJson(calc), errors = Array.Empty<object>(), meta = Meta() });
             }
         }
@@ -329,7 +329,7 @@ public static class Simulador
                     var inst = e.Instituicao(p.Item1);
                     var v = Calculos.Posicao(e, cpf, p.Item1, t, Estado.Agora);
                     var calc = e.CalculosRendaMais.FirstOrDefault(x => x.Cpf == cpf && x.Titulo == t.Cd && x.Participante == p.Item1.ToString());
-                    var meta = calc == null ? null : CalculoRenda(e, cpf, t, p.Item1.ToString(), calc.RendaDesejada, calc.Meses, 0);
+                    var meta = calc == null ? null : CalculoRenda(e, cpf, t, p.Item1.ToString(), calc.RendaDesejada, calc.QuantidadeMensal);
                     var d = new Dictionary<string, object>
                     {
                         ["party"] = new { participantCode = inst.Cd.ToString(), participantName = inst.Nome },
@@ -370,24 +370,23 @@ public static class Simulador
     static object CalculoJson(CalculoRendaMais c) => new
     {
         investor = new { cpfNumber = c.Cpf }, participant = new { participantCode = c.Participante }, treasuryBond = new { treasuryBondCode = c.Titulo },
-        estimation = new { targetAmount = c.RendaDesejada, mounthQuantity = c.Meses }
+        estimation = new { targetAmount = c.RendaDesejada, mounthQuantity = c.QuantidadeMensal }
     };
 
     public record ResultadoRenda(double targetTreasuryBondTotalQuantity, double targetTreasuryBondQuantity, double targetTotalTreasuryBondValue,
         double firstInvestmentQuantity, double firstInvestmentValue, double montlyEstimatedQuantity, double montlyEstimatedValue, int totalMonthsUntilConversionDate, double earnedIncomeValue);
 
-    /// <summary>Renda+ estimate: each bond pays 1/240 of R$ 1,000 a month (in today's money) for 20 years after conversion.</summary>
-    static ResultadoRenda CalculoRenda(Estado e, string cpf, TituloDados t, string participante, double renda, int meses, double inicial)
+    /// <summary>Renda+ estimate: each bond pays 1/240 of R$ 1,000 a month (in today's money) for 20 years after conversion.
+    /// The bonds still missing are spread over the months left, or bought at the monthly quantity sent (mounthQuantity).</summary>
+    static ResultadoRenda CalculoRenda(Estado e, string cpf, TituloDados t, string participante, double renda, double qtdMensal)
     {
         var inv = cpf == null ? null : e.Investidor(cpf);
         var possui = inv == null ? 0 : inv.Instituicoes.Where(i => participante == null || i.ToString() == participante).Sum(i => Calculos.Disponivel(e, cpf, i, t.Cd, Estado.Agora));
         var total = Math.Ceiling(renda / RendaMensalPorTitulo * 100) / 100;
-        var primeira = Math.Floor(inicial / t.PrecoCompra * 100) / 100;
-        var faltam = Math.Max(0, Math.Round(total - possui - primeira, 2));
-        var ate = Meses(t);
-        var n = meses > 0 ? Math.Min(meses, ate) : ate;
-        var mensal = Math.Ceiling(faltam / n * 100) / 100;
-        return new ResultadoRenda(total, faltam, Math.Round(total * t.PrecoCompra, 2), primeira, Math.Round(primeira * t.PrecoCompra, 2),
-            mensal, Math.Round(mensal * t.PrecoCompra, 2), ate, Math.Round(possui * RendaMensalPorTitulo, 2));
+        var faltam = Math.Max(0, Math.Round(total - possui, 2));
+        var meses = Meses(t);
+        var mensal = qtdMensal > 0 ? Math.Round(qtdMensal, 2) : Math.Ceiling(faltam / meses * 100) / 100;
+        return new ResultadoRenda(total, faltam, Math.Round(total * t.PrecoCompra, 2), 0, 0,
+            mensal, Math.Round(mensal * t.PrecoCompra, 2), meses, Math.Round(possui * RendaMensalPorTitulo, 2));
     }
 }
