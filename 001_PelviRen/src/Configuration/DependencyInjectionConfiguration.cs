@@ -209,6 +209,7 @@ namespace PelviRen.Configuration
             containerRegistry.Register<IPostSimularUseCase, PostSimularUseCase>();
             containerRegistry.Register<IGetDadosSimulacaoAvancadaUseCase, GetDadosSimulacaoAvancadaUseCase>();
             containerRegistry.Register<IGetTitulosGeraisUseCase, GetTitulosGeraisUseCase>();
+            containerRegistry.Register<IPostEnviarEmailSimulacaoUseCase, PostEnviarEmailSimulacaoUseCase>();
 
             //Investir
             containerRegistry.Register<ICalcularTaxasUseCase, CalcularTaxasUseCase>();

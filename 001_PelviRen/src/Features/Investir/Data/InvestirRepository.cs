@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using PelviRen.Enums;
-using PelviRen.Infraestrutura;
 using PelviRen.Models;
 using PelviRen.Models.Servicos;
 using PelviRen.Servicos;

@@ -1,0 +1,28 @@
+using System.Threading.Tasks;
+using PelviRen.Features.RendaMais.Data;
+using PelviRen.Models;
+using PelviRen.Models.Servicos;
+using PelviRen.Servicos;
+
+namespace PelviRen.Features.RendaMais.Domain
+{
+    /// <summary>
+    /// Deletes a saved retirement calculation (investor, broker and bond identify it).
+    /// </summary>
+    public class DeletarCalculosUseCase : TDBaseUseCase, IDeletarCalculosUseCase
+    {
+        private readonly IRendaMaisRepository _rendaMaisRepository;
+
+        public DeletarCalculosUseCase(IRendaMaisRepository rendaMaisRepository, ITelemetria telemetria) : base(telemetria)
+        {
+            _rendaMaisRepository = rendaMaisRepository;
+        }
+
+        public async Task<BaseB3OpenBankingResponse> DeletarCalculos(CalculoRendaMais calculo)
+        {
+            var response = await _rendaMaisRepository.DeletarCalculos(calculo);
+            ProcessarResposta(response);
+            return response;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using PelviRen.Models;
+
+namespace PelviRen.Features.RendaMais.Domain
+{
+    public interface IGetDetalhesUseCase
+    {
+        Task<TituloDetalhesResponse> GetDetalhes(int codigoTitulo);
+    }
+}

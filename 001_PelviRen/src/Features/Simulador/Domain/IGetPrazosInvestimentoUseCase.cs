@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using PelviRen.Models.Servicos;
+
+namespace PelviRen.Features.Simulador.Domain
+{
+    public interface IGetPrazosInvestimentoUseCase
+    {
+        Task<DeadlineSimulationResponse> GetPrazosInvestimento();
+    }
+}

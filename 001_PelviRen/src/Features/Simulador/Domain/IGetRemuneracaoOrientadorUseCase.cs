@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using PelviRen.Models.Servicos;
+
+namespace PelviRen.Features.Simulador.Domain
+{
+    public interface IGetRemuneracaoOrientadorUseCase
+    {
+        Task<RemunerationResponse> GetRemuneracaoOrientador(string prazo);
+    }
+}
