@@ -24,7 +24,10 @@ namespace PelviRen.Features.RendaMais.Data
 
         Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> AtualizarCalculos(CalculoRendaMais calculo);
 
-        Task<BaseB3OpenBankingResponse> DeletarCalculos(CalculoRendaMais calculo);
+        /// <summary>
+        /// The logged-in investor's saved calculation for the bond.
+        /// </summary>
+        Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> DeletarCalculos(int codigoTitulo);
 
         Task<BaseB3OpenBankingResponse<List<CalculoRendaMaisResponse>>> ConsultarCalculosSalvos();
     }

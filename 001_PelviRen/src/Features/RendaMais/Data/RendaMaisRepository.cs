@@ -35,32 +35,32 @@ namespace PelviRen.Features.RendaMais.Data
 
         public async Task<BaseB3OpenBankingResponse<SimulacaoRendaMaisResponse>> CalcularEstimativas(CalculoRendaMais calculo)
         {
-            return await _rendaMaisService.CalcularEstimativas(calculo);
+            return await _rendaMaisService.CalcularEstimativasAsync(calculo);
         }
 
         public async Task<BaseB3OpenBankingResponse<ConsolidatedStatementReport>> GetExtratoRendaMais()
         {
-            return await _rendaMaisService.ObterExtrato();
+            return await _rendaMaisService.ObterExtratoAsync();
         }
 
         public async Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> SalvarCalculos(CalculoRendaMais calculo)
         {
-            return await _rendaMaisService.SalvarCalculos(calculo);
+            return await _rendaMaisService.SalvarCalculosAsync(calculo);
         }
 
         public async Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> AtualizarCalculos(CalculoRendaMais calculo)
         {
-            return await _rendaMaisService.AtualizarCalculos(calculo);
+            return await _rendaMaisService.AtualizarCalculosAsync(calculo);
         }
 
-        public async Task<BaseB3OpenBankingResponse> DeletarCalculos(CalculoRendaMais calculo)
+        public async Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> DeletarCalculos(int codigoTitulo)
         {
-            return await _rendaMaisService.DeletarCalculos(calculo);
+            return await _rendaMaisService.DeletarCalculosAsync(codigoTitulo);
         }
 
         public async Task<BaseB3OpenBankingResponse<List<CalculoRendaMaisResponse>>> ConsultarCalculosSalvos()
         {
-            return await _rendaMaisService.ConsultarCalculos();
+            return await _rendaMaisService.ConsultarCalculosSalvosAsync();
         }
     }
 }

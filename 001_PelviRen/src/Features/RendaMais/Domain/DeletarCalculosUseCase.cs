@@ -7,7 +7,7 @@ using PelviRen.Servicos;
 namespace PelviRen.Features.RendaMais.Domain
 {
     /// <summary>
-    /// Deletes a saved retirement calculation (investor, broker and bond identify it).
+    /// Deletes a saved retirement calculation (the logged-in investor's one for the bond).
     /// </summary>
     public class DeletarCalculosUseCase : TDBaseUseCase, IDeletarCalculosUseCase
     {
@@ -18,9 +18,9 @@ namespace PelviRen.Features.RendaMais.Domain
             _rendaMaisRepository = rendaMaisRepository;
         }
 
-        public async Task<BaseB3OpenBankingResponse> DeletarCalculos(CalculoRendaMais calculo)
+        public async Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> DeletarCalculos(int codigoTitulo)
         {
-            var response = await _rendaMaisRepository.DeletarCalculos(calculo);
+            var response = await _rendaMaisRepository.DeletarCalculos(codigoTitulo);
             ProcessarResposta(response);
             return response;
         }

@@ -6,6 +6,6 @@ namespace PelviRen.Features.RendaMais.Domain
 {
     public interface IDeletarCalculosUseCase
     {
-        Task<BaseB3OpenBankingResponse> DeletarCalculos(CalculoRendaMais calculo);
+        Task<BaseB3OpenBankingResponse<CalculoRendaMaisResponse>> DeletarCalculos(int codigoTitulo);
     }
 }
