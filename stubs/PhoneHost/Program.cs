@@ -1,2 +1,31 @@
-// Stand-in for the phone: hosts the app on a text screen.
-System.Console.WriteLine("PhoneHost");
+// Stand-in for the phone: hosts the app on a text screen (see README-start.md).
+using System;
+using System.Reflection;
+using PhoneHost;
+using Xamarin.Forms;
+
+// The back end: the one named by PELVIREN_SERVIDOR, else stubs/Backend started here.
+var servidor = Environment.GetEnvironmentVariable("PELVIREN_SERVIDOR");
+if (string.IsNullOrEmpty(servidor))
+{
+    servidor = Servidor.Iniciar();
+    Environment.SetEnvironmentVariable("PELVIREN_SERVIDOR", servidor);
+}
+Console.WriteLine("PhoneHost: servidor " + servidor + "; " + Comandos.Ajuda);
+
+Plataforma.Iniciar();
+Plataforma.Laco.Executar(InicializadorAparelho.RegistrarDependencias);
+// PelviRen.App found by name, so this host builds whether or not the app's App class compiles yet.
+Console.WriteLine(Aparelho.Ligar(() =>
+{
+    var tipoApp = Type.GetType("PelviRen.App, PelviRen", true);
+    try
+    {
+        return (Application)Activator.CreateInstance(tipoApp, new object[] { new InicializadorAparelho() });
+    }
+    catch (TargetInvocationException ex)
+    {
+        throw ex.InnerException;
+    }
+}));
+Aparelho.Rodar(Console.In, Console.Out);
