@@ -18,6 +18,8 @@ namespace PhoneHost
             Plataforma.Iniciar();
             Plataforma.Laco.Executar(() =>
             {
+                Plataforma.Dialogos.Clear();
+                Comandos.Avisos.Clear();
                 var app = criarApp();
                 app.SendStart();
             });

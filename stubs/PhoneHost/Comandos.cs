@@ -355,18 +355,14 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// The fingerprint sensor's next answer (the Plugin.Fingerprint stand-in, found by name so the
-        /// host also runs without it).
+        /// The fingerprint sensor's answer to the next readings (the Plugin.Fingerprint stand-in).
         /// </summary>
         static string Dedo(string resto)
         {
             var ok = resto.Equals("ok", StringComparison.OrdinalIgnoreCase);
             if (!ok && !resto.Equals("fail", StringComparison.OrdinalIgnoreCase))
                 return "use: finger ok|fail";
-            var propriedade = Type.GetType("Plugin.Fingerprint.CrossFingerprint, Plugin.Fingerprint")?.GetProperty("ProximaResposta");
-            if (propriedade == null)
-                return "sem sensor de digital neste app";
-            propriedade.SetValue(null, ok);
+            Plugin.Fingerprint.CrossFingerprint.ProximaResposta = ok;
             return "a próxima leitura de digital vai " + (ok ? "reconhecer o dedo" : "falhar");
         }
     }

@@ -18,7 +18,12 @@ Plataforma.Laco.Executar(InicializadorAparelho.RegistrarDependencias);
 // PelviRen.App found by name, so this host builds whether or not the app's App class compiles yet.
 Console.WriteLine(Aparelho.Ligar(() =>
 {
-    var tipoApp = Type.GetType("PelviRen.App, PelviRen", true);
+    var tipoApp = Type.GetType("PelviRen.App, PelviRen");
+    if (tipoApp == null)
+    {
+        Console.WriteLine("PelviRen.App ainda não compila no projeto 001_PelviRen: não há app para iniciar.");
+        Environment.Exit(1);
+    }
     try
     {
         return (Application)Activator.CreateInstance(tipoApp, new object[] { new InicializadorAparelho() });

@@ -104,27 +104,12 @@ namespace PhoneHost
     }
 
     /// <summary>
-    /// Local notifications: shown on the console when due.
+    /// Local notifications: this phone has no notification channel to set up.
     /// </summary>
     public class NotificationManager : INotificationManager
     {
-        public event EventHandler NotificationReceived;
-
         public void Initialize()
         {
-        }
-
-        public void SendNotification(string title, string message, DateTime? notifyTime = null)
-        {
-            var espera = notifyTime.HasValue ? notifyTime.Value - DateTime.Now : TimeSpan.Zero;
-            Task.Delay(espera > TimeSpan.Zero ? espera : TimeSpan.Zero)
-                .ContinueWith(_ => Device.BeginInvokeOnMainThread(() => ReceiveNotification(title, message)));
-        }
-
-        public void ReceiveNotification(string title, string message)
-        {
-            Console.WriteLine("[notificação] " + title + ": " + message);
-            NotificationReceived?.Invoke(null, new NotificationEventArgs { Title = title, Message = message });
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the phone's screen (the Android renderers): describes the page the user sees as text,
 // one numbered line per visible element, so commands can point at them by number or by text.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -50,9 +49,6 @@ namespace PhoneHost
             var principal = Application.Current?.MainPage;
             if (principal == null)
                 return null;
-            var popup = PopupAberto();
-            if (popup != null)
-                return popup;
             var modal = principal.Navigation.ModalStack.LastOrDefault();
             return Folha(modal ?? principal);
         }
@@ -83,16 +79,6 @@ namespace PhoneHost
             return raiz as MasterDetailPage;
         }
 
-        // Rg.Plugins.Popup pages are shown above everything; read through reflection, as the stand-in
-        // may not be there.
-        static Page PopupAberto()
-        {
-            var tipo = Type.GetType("Rg.Plugins.Popup.Services.PopupNavigation, Rg.Plugins.Popup");
-            var instancia = tipo?.GetProperty("Instance")?.GetValue(null);
-            var pilha = instancia?.GetType().GetProperty("PopupStack")?.GetValue(instancia) as IEnumerable;
-            return pilha?.Cast<object>().LastOrDefault() as Page;
-        }
-
         /// <summary>
         /// The text of the screen: the current page, its side menu when open, and an open dialog.
         /// </summary>
@@ -109,9 +95,11 @@ namespace PhoneHost
                 return texto.ToString();
             }
             texto.AppendLine("== " + (string.IsNullOrEmpty(pagina.Title) ? pagina.GetType().Name : pagina.Title) + " ==");
+            var numero = 0;
             void Adicionar(ItemTela item)
             {
-                item.Numero = itens.Count + 1;
+                if (item.Tipo != "titulo" && item.Tipo != "info")
+                    item.Numero = ++numero;
                 itens.Add(item);
             }
 
