@@ -126,6 +126,8 @@ namespace PhoneHost
 
         static string TocarItem(ItemTela item)
         {
+            if (item.Celula != null && !item.Celula.IsEnabled)
+                return "o item está desabilitado";
             switch (item.Lista)
             {
                 case ListView lv:
@@ -162,8 +164,8 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// "type N value" or "type placeholder value" (the longest placeholder the line starts with;
-        /// quotes allowed: type "Seu CPF" 123).
+        /// "type N value" or "type placeholder value" (the placeholder or its start; quotes allowed:
+        /// type "Seu CPF" 123).
         /// </summary>
         static string Digitar(string resto)
         {
@@ -187,13 +189,13 @@ namespace PhoneHost
                     item = Achar(primeiro, EhCampo);
                 else
                 {
-                    item = Tela.Itens.Where(i => EhCampo(i) && !string.IsNullOrEmpty(i.Rotulo)
-                                                 && resto.StartsWith(i.Rotulo, StringComparison.OrdinalIgnoreCase))
-                        .OrderByDescending(i => i.Rotulo.Length).FirstOrDefault();
-                    if (item != null)
-                        valor = resto.Substring(item.Rotulo.Length).Trim();
-                    else
-                        item = Achar(primeiro, EhCampo);
+                    // The longest run of leading words that names a field; the rest is the value.
+                    var palavras = resto.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    for (var k = palavras.Length - 1; k >= 1 && item == null; k--)
+                    {
+                        item = Achar(string.Join(" ", palavras.Take(k)), EhCampo);
+                        valor = string.Join(" ", palavras.Skip(k));
+                    }
                 }
             }
             if (item == null)
@@ -229,13 +231,20 @@ namespace PhoneHost
         /// </summary>
         static string Escolher(string resto)
         {
-            var espaco = resto.IndexOf(' ');
-            if (espaco < 0)
+            bool EhEscolha(ItemTela i) => i.Tipo == "picker" || i.Tipo == "date" || i.Tipo == "time" || i.Tipo == "slider";
+            var palavras = resto.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (palavras.Length < 2)
                 return "use: pick N item";
-            var item = Achar(resto.Substring(0, espaco), i => i.Tipo == "picker" || i.Tipo == "date" || i.Tipo == "time" || i.Tipo == "slider");
-            var valor = resto.Substring(espaco + 1).Trim().Trim('"');
+            ItemTela item = null;
+            var valor = "";
+            // The number, or the longest run of leading words that names a picker; the rest is the item.
+            for (var k = int.TryParse(palavras[0], out _) ? 1 : palavras.Length - 1; k >= 1 && item == null; k--)
+            {
+                item = Achar(string.Join(" ", palavras.Take(k)), EhEscolha);
+                valor = string.Join(" ", palavras.Skip(k)).Trim('"');
+            }
             if (item == null)
-                return "nenhuma lista de escolha \"" + resto.Substring(0, espaco) + "\"";
+                return "nenhuma lista de escolha em \"" + resto + "\"";
             if (item.Elemento is VisualElement ve && !ve.IsEnabled)
                 return "está desabilitado";
             switch (item.Elemento)

@@ -222,7 +222,10 @@ namespace PhoneHost
             {
                 // A tappable container reads as one line with its texts; inside it only other controls
                 // get lines of their own.
-                adicionar(new ItemTela { Tipo = "tap", Elemento = e, Rotulo = Textos(e), Linha = "[toque] " + Textos(e) + desabilitado, Profundidade = profundidade });
+                var textos = Textos(e);
+                if (string.IsNullOrWhiteSpace(textos))
+                    textos = Nome(e);
+                adicionar(new ItemTela { Tipo = "tap", Elemento = e, Rotulo = textos, Linha = "[toque] " + textos + desabilitado, Profundidade = profundidade });
                 foreach (var filho in Filhos(e))
                     if (TemInterativo(filho))
                         Visitar(filho, profundidade + 1, adicionar, true);
@@ -320,7 +323,13 @@ namespace PhoneHost
         }
 
         static string NomeImagem(ImageSource fonte)
-            => (fonte as FileImageSource)?.File ?? (fonte as UriImageSource)?.Uri?.ToString() ?? "imagem";
+            => (fonte as FileImageSource)?.File ?? (fonte as UriImageSource)?.Uri?.ToString() ?? fonte?.ToString() ?? "imagem";
+
+        /// <summary>
+        /// What names an element with no text of its own: its accessibility name or automation id.
+        /// </summary>
+        static string Nome(Element e)
+            => AutomationProperties.GetName(e) ?? e.AutomationId ?? e.GetType().Name;
 
         static void VisitarListView(ListView lv, int profundidade, Action<ItemTela> adicionar)
         {
@@ -360,12 +369,10 @@ namespace PhoneHost
 
         static void ItemDeLista(Element lista, Cell celula, object dado, int indice, int grupo, int profundidade, Action<ItemTela> adicionar)
         {
-            if (celula != null && !celula.IsEnabled)
-                return;
             var texto = celula != null ? Textos(celula) : dado?.ToString();
             if (string.IsNullOrWhiteSpace(texto))
                 texto = dado?.ToString();
-            adicionar(new ItemTela { Tipo = "item", Elemento = celula, Lista = lista, Celula = celula, DadoDaLista = dado, Indice = indice, Grupo = grupo, Rotulo = texto, Linha = "[item] " + texto, Profundidade = profundidade });
+            adicionar(new ItemTela { Tipo = "item", Elemento = celula, Lista = lista, Celula = celula, DadoDaLista = dado, Indice = indice, Grupo = grupo, Rotulo = texto, Linha = "[item] " + texto + (celula != null && !celula.IsEnabled ? " (desabilitado)" : ""), Profundidade = profundidade });
             if (celula != null)
                 foreach (var filho in Filhos(celula))
                     if (TemInterativo(filho))
