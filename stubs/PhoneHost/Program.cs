@@ -1,9 +1,11 @@
 // Stand-in for the phone: hosts the app on a text screen (see README-start.md).
 using System;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using PhoneHost;
 using Xamarin.Forms;
 
+Plataforma.Iniciar();
 // The back end: the one named by PELVIREN_SERVIDOR, else stubs/Backend started here.
 var servidor = Environment.GetEnvironmentVariable("PELVIREN_SERVIDOR");
 if (string.IsNullOrEmpty(servidor))
@@ -13,7 +15,6 @@ if (string.IsNullOrEmpty(servidor))
 }
 Console.WriteLine("PhoneHost: servidor " + servidor + "; " + Comandos.Ajuda);
 
-Plataforma.Iniciar();
 Plataforma.Laco.Executar(InicializadorAparelho.RegistrarDependencias);
 // PelviRen.App found by name, so this host builds whether or not the app's App class compiles yet.
 Console.WriteLine(Aparelho.Ligar(() =>
@@ -30,7 +31,8 @@ Console.WriteLine(Aparelho.Ligar(() =>
     }
     catch (TargetInvocationException ex)
     {
-        throw ex.InnerException;
+        ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+        throw;
     }
 }));
 Aparelho.Rodar(Console.In, Console.Out);

@@ -1,6 +1,7 @@
 // Starts the back-end stand-in (stubs/Backend) inside this process, on a free loopback port, as the
 // phone's app would find its servers on the network.
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -23,6 +24,25 @@ namespace PhoneHost
             escuta.Stop();
             var url = "http://127.0.0.1:" + porta;
 
+            // PELVIREN_DADOS names the phone's data folder, and the back end reads the same name (once,
+            // as it starts) as its data file: it starts without it unless it names a file.
+            var dados = Environment.GetEnvironmentVariable("PELVIREN_DADOS");
+            var ocultar = dados != null && !File.Exists(dados);
+            if (ocultar)
+                Environment.SetEnvironmentVariable("PELVIREN_DADOS", null);
+            try
+            {
+                return Esperar(url);
+            }
+            finally
+            {
+                if (ocultar)
+                    Environment.SetEnvironmentVariable("PELVIREN_DADOS", dados);
+            }
+        }
+
+        static string Esperar(string url)
+        {
             Exception falha = null;
             var entrada = Assembly.Load("Backend").EntryPoint;
             var thread = new Thread(() =>
