@@ -49,7 +49,14 @@ namespace PhoneHost
             {
                 var avisos = string.Concat(Comandos.Avisos.Select(a => a + Environment.NewLine));
                 Comandos.Avisos.Clear();
-                return avisos + Tela.Descrever();
+                try
+                {
+                    return avisos + Tela.Descrever();
+                }
+                catch (Exception ex)
+                {
+                    return avisos + "[erro ao descrever a tela] " + ex;
+                }
             });
         }
 

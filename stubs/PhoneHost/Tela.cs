@@ -358,8 +358,6 @@ namespace PhoneHost
                 for (var i = 0; i < celulas.Count; i++)
                     ItemDeLista(lv, celulas[i], celulas.ListProxy[i], i, -1, profundidade, adicionar);
             }
-            if (celulas.Count == 0 && !string.IsNullOrEmpty(AutomationProperties.GetName(lv)))
-                adicionar(new ItemTela { Tipo = "info", Linha = "(lista vazia)", Profundidade = profundidade });
 
             if (lv.Footer is View rodape)
                 Visitar(rodape, profundidade, adicionar);
