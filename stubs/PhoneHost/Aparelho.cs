@@ -61,16 +61,18 @@ namespace PhoneHost
         }
 
         /// <summary>
-        /// Reads commands one a line until quit or the end of the input.
+        /// Reads commands one a line until quit or the end of the input; with <paramref name="eco"/>
+        /// (piped input) each command is repeated before its screen.
         /// </summary>
-        public static void Rodar(TextReader entrada, TextWriter saida)
+        public static void Rodar(TextReader entrada, TextWriter saida, bool eco = true)
         {
             string linha;
             while ((linha = entrada.ReadLine()) != null)
             {
                 if (linha.Trim().Length == 0)
                     continue;
-                saida.WriteLine("> " + linha.Trim());
+                if (eco)
+                    saida.WriteLine("> " + linha.Trim());
                 var resultado = Executar(linha);
                 if (resultado == null)
                     break;

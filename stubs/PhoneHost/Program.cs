@@ -35,4 +35,4 @@ Console.WriteLine(Aparelho.Ligar(() =>
         throw;
     }
 }));
-Aparelho.Rodar(Console.In, Console.Out);
+Aparelho.Rodar(Console.In, Console.Out, Console.IsInputRedirected);
