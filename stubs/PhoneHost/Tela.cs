@@ -301,12 +301,15 @@ namespace PhoneHost
                         adicionar(new ItemTela { Tipo = "info", Linha = "(carregando...)", Profundidade = profundidade });
                     return;
                 case Image im:
-                    if (toque != null)
                     {
                         var nome = AutomationProperties.GetName(im) ?? NomeImagem(im.Source);
-                        adicionar(new ItemTela { Tipo = "tap", Elemento = im, Rotulo = nome, Linha = "[toque imagem] " + nome, Profundidade = profundidade });
+                        if (toque != null)
+                            adicionar(new ItemTela { Tipo = "tap", Elemento = im, Rotulo = nome, Linha = "[toque imagem] " + nome, Profundidade = profundidade });
+                        // Images the page marks as decoration (out of the accessibility tree) are left out.
+                        else if (!soInterativos && AutomationProperties.GetIsInAccessibleTree(im) != false && im.Source != null)
+                            adicionar(new ItemTela { Tipo = "image", Elemento = im, Rotulo = nome, Linha = "[imagem] " + nome, Profundidade = profundidade });
+                        return;
                     }
-                    return;
                 case WebView wv:
                     if (!soInterativos)
                         adicionar(new ItemTela { Tipo = "info", Linha = "[web] " + ((wv.Source as UrlWebViewSource)?.Url ?? "(html)"), Profundidade = profundidade });
@@ -326,10 +329,14 @@ namespace PhoneHost
             => (fonte as FileImageSource)?.File ?? (fonte as UriImageSource)?.Uri?.ToString() ?? fonte?.ToString() ?? "imagem";
 
         /// <summary>
-        /// What names an element with no text of its own: its accessibility name or automation id.
+        /// What names an element with no text of its own: its accessibility name, automation id, or
+        /// the first image inside it.
         /// </summary>
         static string Nome(Element e)
-            => AutomationProperties.GetName(e) ?? e.AutomationId ?? e.GetType().Name;
+            => AutomationProperties.GetName(e) ?? e.AutomationId ?? PrimeiraImagem(e) ?? e.GetType().Name;
+
+        static string PrimeiraImagem(Element e)
+            => e is Image im ? NomeImagem(im.Source) : Filhos(e).Select(PrimeiraImagem).FirstOrDefault(n => n != null);
 
         static void VisitarListView(ListView lv, int profundidade, Action<ItemTela> adicionar)
         {
