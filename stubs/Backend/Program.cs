@@ -19,7 +19,7 @@ foreach (var url in app.Urls.Count > 0 ? app.Urls : (builder.Configuration["urls
     if (!new Uri(url.Replace("*", "x").Replace("+", "x")).IsLoopback)
         throw new InvalidOperationException($"stubs/Backend listens on 127.0.0.1 only, not {url}");
 
-var arquivo = Environment.GetEnvironmentVariable("PELVIREN_DADOS") ?? Path.Combine(AppContext.BaseDirectory, "dados.json");
+var arquivo = Environment.GetEnvironmentVariable("PELVIREN_BACKEND_DADOS") ?? Path.Combine(AppContext.BaseDirectory, "dados.json");
 var estado = Estado.Atual = new Estado(arquivo);
 Calculos.P = estado.Dados.Projecoes;
 

@@ -24,21 +24,7 @@ namespace PhoneHost
             escuta.Stop();
             var url = "http://127.0.0.1:" + porta;
 
-            // PELVIREN_DADOS names the phone's data folder, and the back end reads the same name (once,
-            // as it starts) as its data file: it starts without it unless it names a file.
-            var dados = Environment.GetEnvironmentVariable("PELVIREN_DADOS");
-            var ocultar = dados != null && !File.Exists(dados);
-            if (ocultar)
-                Environment.SetEnvironmentVariable("PELVIREN_DADOS", null);
-            try
-            {
-                return Esperar(url);
-            }
-            finally
-            {
-                if (ocultar)
-                    Environment.SetEnvironmentVariable("PELVIREN_DADOS", dados);
-            }
+            return Esperar(url);
         }
 
         static string Esperar(string url)
