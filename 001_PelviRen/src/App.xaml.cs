@@ -1,11 +1,7 @@
 using Prism;
 using Prism.Ioc;
-using PelviRen.ViewModels;
-using PelviRen.Views;
 using PelviRen.Configuration;
 using PelviRen.DadosLocais;
-using PelviRen.Native;
-using PelviRen.Services;
 using Prism.Services.Dialogs;
 using Prism.Services;
 using PelviRen.Notificacoes;
@@ -16,7 +12,6 @@ using Xamarin.Forms.Svg;
 using PelviRen.Permissoes;
 using Xamarin.Forms;
 using PelviRen.Converters;
-using PelviRen.Models.Enumeradores;
 
 namespace PelviRen
 {

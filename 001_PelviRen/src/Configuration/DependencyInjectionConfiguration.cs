@@ -104,6 +104,8 @@ namespace PelviRen.Configuration
             containerRegistry.RegisterSingleton<IConexaoHttpForOpenBanking, ConexaoHttpForOpenBanking>();
             containerRegistry.RegisterSingleton<IConexaoHttpForLegacy, ConexaoHttpForLegacy>();
 
+            // The integrations below take a plain HttpClient and send absolute addresses.
+            containerRegistry.RegisterInstance(new HttpClient());
             containerRegistry.RegisterSingleton<IApplicationStaticInfoIntegration, ApplicationStaticInfoIntegration>();
 
             containerRegistry.RegisterSingleton<IGovBrInfoIntegration, GovBrInfoIntegration>();
