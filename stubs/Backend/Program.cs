@@ -101,10 +101,9 @@ registro.MapPost("/CryptoKeyRequest", async (HttpContext ctx) =>
         CertificateRequest csr;
         try
         {
-            csr = CertificateRequest.LoadSigningRequestPem(Http.S(c["Dvc"]?["certSgngReq"]), HashAlgorithmName.SHA256,
-                CertificateRequestLoadOptions.Default, RSASignaturePadding.Pkcs1);
+            csr = LerCsr(Http.S(c["Dvc"]?["certSgngReq"]));
         }
-        catch (CryptographicException)
+        catch (Exception ex) when (ex is CryptographicException or System.Formats.Asn1.AsnContentException or FormatException or ArgumentNullException)
         {
             return Http.Erro("62", "Requisição de certificado inválida.", ("Invstr", new { }));
         }
@@ -152,6 +151,26 @@ app.MapFallback((HttpContext ctx) => Results.Text($"Não encontrado: {ctx.Reques
 
 app.Lifetime.ApplicationStarted.Register(() => Console.WriteLine($"Backend (stand-in) ouvindo em {string.Join(", ", app.Urls)}; mercado: {estado.SituacaoMercado().Descricao}"));
 app.Run();
+
+// The app's CSR (BouncyCastle, attributes null) leaves out the attributes field PKCS#10 requires, which
+// CertificateRequest.LoadSigningRequestPem refuses: it is read field by field and its signature checked.
+static CertificateRequest LerCsr(string pem)
+{
+    var der = Convert.FromBase64String(string.Concat(pem.Split('\n').Where(l => !l.StartsWith("-----"))));
+    var csr = new System.Formats.Asn1.AsnReader(der, System.Formats.Asn1.AsnEncodingRules.DER).ReadSequence();
+    var dados = csr.PeekEncodedValue().ToArray();
+    var info = csr.ReadSequence();
+    info.ReadInteger();
+    var titular = new X500DistinguishedName(info.ReadEncodedValue().ToArray());
+    var chave = info.ReadEncodedValue().ToArray();
+    csr.ReadSequence();
+    var assinatura = csr.ReadBitString(out _);
+    using var rsa = RSA.Create();
+    rsa.ImportSubjectPublicKeyInfo(chave, out _);
+    if (!rsa.VerifyData(dados, assinatura, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1))
+        throw new CryptographicException("Assinatura da requisição de certificado inválida.");
+    return new CertificateRequest(titular, PublicKey.CreateFromSubjectPublicKeyInfo(chave, out _), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+}
 
 /// <summary>Visible to in-process hosts (tests) that start the stand-in.</summary>
 public partial class Program;

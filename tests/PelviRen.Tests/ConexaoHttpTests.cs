@@ -19,6 +19,7 @@ namespace PelviRen.Tests
     // Rules of the legacy connection (ConexaoHttpBase + ConexaoHttpForLegacy) that every call of
     // ServicoB3 and the use cases rest on: success, the status markers the use cases turn into
     // exceptions, the maintenance page, the session token and the GET retry.
+    [Collection("Ambiente")]
     public class ConexaoHttpTests : IDisposable
     {
         private readonly HttpListener _servidor = new HttpListener();

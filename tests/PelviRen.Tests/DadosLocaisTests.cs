@@ -12,6 +12,7 @@ namespace PelviRen.Tests
 {
     // What the app keeps between runs (remembered CPF, biometrics, quote time; the device
     // certificate per CPF) and the back end's date format.
+    [Collection("Ambiente")]
     public class DadosLocaisTests
     {
         public DadosLocaisTests()
