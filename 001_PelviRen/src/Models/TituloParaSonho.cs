@@ -199,6 +199,29 @@ namespace PelviRen.Models
         [JsonIgnore]
         public string NomeTituloFormatado => UtilFormatacao.RetirarCaracteresNumericos(NomeTitulo);
 
+        [JsonIgnore]
+        public string LegendaNomeTitulo => UtilFormatacao.AjustaLegendaTitulo(NomeTitulo);
+
+        /// <summary>
+        /// The goal's bonds carry no indexer, so the colour of the bond type (as in Titulo.CorTitulo)
+        /// is taken from the type named in the bond's name.
+        /// </summary>
+        [JsonIgnore]
+        public string CorTitulo => UtilFormatacao.GetColorHexString(ObterCorTipoTitulo(NomeTitulo ?? string.Empty));
+
+        private static string ObterCorTipoTitulo(string nome)
+        {
+            if (nome.Contains("Renda+"))
+                return "CorRendaMais";
+            if (nome.Contains("Selic"))
+                return "CorTituloSelic";
+            if (nome.Contains("Prefixado"))
+                return "CorTituloPrefixado";
+            if (nome.Contains("IPCA") || nome.Contains("IGPM"))
+                return "CorTituloPosFixado";
+            return "CorTextoEscuro";
+        }
+
         private EnumTipoBotao _tipoBotaoItem;
         [JsonIgnore]
         public EnumTipoBotao TipoBotaoItem

@@ -5,6 +5,12 @@ namespace PelviRen.Features.Extrato.Views {
     
     public partial class ExtratoAnaliticoPage : global::Xamarin.Forms.ContentPage {
         
+        public ExtratoAnaliticoPage() {
+            InitializeComponent();
+            // One ExtratoAnaliticoCell per application date.
+            BindableLayout.SetItemTemplate(stkDatasExtratoAnalitico, new DataTemplate(LoadDataTemplate));
+        }
+
         /// <summary>
         /// Builds a new cell on each call, so every row gets its own ExtratoAnaliticoCell instance.
         /// </summary>

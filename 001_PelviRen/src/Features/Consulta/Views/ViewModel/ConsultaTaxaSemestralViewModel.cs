@@ -9,7 +9,6 @@ using Xamarin.Forms.Internals;
 using PelviRen.Commando;
 using PelviRen.DadosLocais;
 using PelviRen.Features.Consulta.Domain;
-using PelviRen.Features.Menu.Views.ViewModel;
 using PelviRen.Models;
 using PelviRen.Servicos;
 
@@ -207,10 +206,9 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
 		public void OnNavigatedTo(INavigationParameters parameters)
 		{
-			if (Instituicoes.Count > 1)
+			// "Todas" comes first whenever the list exists; without institutions nothing is picked.
+			if (Instituicoes?.Count > 1)
 				Instituicao = Instituicoes.First();
-			else
-				Instituicao = Instituicoes.Skip(1).First();
 
 			MessagingCenter.Subscribe<FiltroConsultaTaxaSemestral>(this, "ExecutarConsultaTaxaSemestral", filtro =>
 			{

@@ -6,11 +6,9 @@ using Prism.Navigation;
 using System.Threading.Tasks;
 using PelviRen.Features.Consulta.Domain;
 using PelviRen.DadosLocais;
-using PelviRen.Features.Oferta.Views.ViewModel;
 using PelviRen.Commando;
 using System;
 using PelviRen.Servicos;
-using PelviRen.Features.Duo.Views.ViewModel;
 using PelviRen.Enums;
 
 namespace PelviRen.Features.Consulta.Views.ViewModel

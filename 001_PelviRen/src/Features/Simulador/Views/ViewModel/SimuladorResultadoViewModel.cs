@@ -607,7 +607,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                                                                                         }).ToList()
                                                                        ).ToList();
 
-            Chart chart = new SimuladorMultiLineChart()
+            Chart chart = new ExtratoMultiLineChart()
             {
                 MultiLineEntrys = multiLineEntrys,
                 LabelTextSize = 20,
