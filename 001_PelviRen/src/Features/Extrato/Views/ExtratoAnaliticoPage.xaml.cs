@@ -1,8 +1,10 @@
 using PelviRen.Features.Extrato.Views.Cell;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 namespace PelviRen.Features.Extrato.Views {
     
     
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtratoAnaliticoPage : global::Xamarin.Forms.ContentPage {
         
         public ExtratoAnaliticoPage() {
