@@ -1,5 +1,3 @@
-using Microsoft.AppCenter.Analytics;
-using PelviRen.Utils.Constants;
 using PelviRen.Features.Consulta.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -23,11 +21,6 @@ namespace PelviRen.Features.Consulta.Views
             // the list that fits the schedule type.
             lvTitulosResgateInvestimento.ItemTemplate = new DataTemplate(() => new AgendamentoCellTemplate(this).LoadDataTemplate());
             lvTitulosReinvestimento.ItemTemplate = new DataTemplate(CriarCelulaReinvestimento);
-
-            // The event name is built from the page's type name, so renaming the class changes
-            // what is reported.
-            var nomePagina = AnalyticsConstants.GetNomePagina(GetType().Name);
-            Analytics.TrackEvent($"{AnalyticsConstants.CLICK_ACTION}-{nomePagina} - carregou");
         }
 
         /// <summary>
