@@ -144,9 +144,9 @@ namespace PelviRen.Features.Consulta.Views
                 btnVerOperacao.Margin = new Thickness(30d, 30d, 30d, 0d);
                 btnVerOperacao.SetBinding(VisualElement.IsVisibleProperty, "IsExibeBotaoVerOperacao");
                 btnVerOperacao.BackgroundColor = (Color)GetResource("CorVerdeSelecionado");
-                // The resource must be a boxed double and the colour resources boxed Color values;
+                // The font sizes are OnPlatform<double> resources and the colours boxed Color values;
                 // a resource of another type makes these casts throw while the cell is built.
-                btnVerOperacao.FontSize = (double)GetResource("Fonte17");
+                btnVerOperacao.FontSize = (OnPlatform<double>)GetResource("Fonte17");
                 btnVerOperacao.HorizontalOptions = LayoutOptions.FillAndExpand;
                 btnVerOperacao.WidthRequest = 167d;
                 AutomationProperties.SetIsInAccessibleTree(btnVerOperacao, true);
@@ -219,7 +219,7 @@ namespace PelviRen.Features.Consulta.Views
                 var rotulo = new Label
                 {
                     Text = texto,
-                    FontSize = (double)GetResource("Fonte16"),
+                    FontSize = (OnPlatform<double>)GetResource("Fonte16"),
                     HorizontalOptions = LayoutOptions.Start,
                     VerticalTextAlignment = TextAlignment.Start,
                     FontFamily = "SourceSansRegular",
@@ -236,7 +236,7 @@ namespace PelviRen.Features.Consulta.Views
             {
                 var valor = new Label();
                 valor.SetBinding(Label.TextProperty, caminho);
-                valor.FontSize = (double)GetResource("Fonte16");
+                valor.FontSize = (OnPlatform<double>)GetResource("Fonte16");
                 valor.VerticalOptions = LayoutOptions.Start;
                 valor.VerticalTextAlignment = TextAlignment.Start;
                 valor.HorizontalTextAlignment = TextAlignment.Start;
@@ -373,7 +373,7 @@ namespace PelviRen.Features.Consulta.Views
                 Text = "Ver Operação",
                 Margin = new Thickness(30d, 30d, 30d, 0d),
                 BackgroundColor = (Color)ObterRecurso("CorVerdeSelecionado"),
-                FontSize = (double)ObterRecurso("Fonte17"),
+                FontSize = (OnPlatform<double>)ObterRecurso("Fonte17"),
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 WidthRequest = 167d,
                 FontFamily = "SourceSansSemiBold",
@@ -456,7 +456,7 @@ namespace PelviRen.Features.Consulta.Views
             var rotulo = new Label
             {
                 Text = texto,
-                FontSize = (double)ObterRecurso("Fonte16"),
+                FontSize = (OnPlatform<double>)ObterRecurso("Fonte16"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalTextAlignment = TextAlignment.Start,
                 FontFamily = "SourceSansRegular",
@@ -473,7 +473,7 @@ namespace PelviRen.Features.Consulta.Views
         {
             var valor = new Label
             {
-                FontSize = (double)ObterRecurso("Fonte16"),
+                FontSize = (OnPlatform<double>)ObterRecurso("Fonte16"),
                 VerticalOptions = LayoutOptions.Start,
                 VerticalTextAlignment = TextAlignment.Start,
                 HorizontalTextAlignment = TextAlignment.Start,

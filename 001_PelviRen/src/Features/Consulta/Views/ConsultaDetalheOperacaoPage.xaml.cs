@@ -276,7 +276,7 @@ namespace PelviRen.Features.Consulta.Views
             actIndicadorAtividade = new ActivityIndicator();
             actIndicadorAtividade.SetBinding(ActivityIndicator.IsRunningProperty, "IsBusy");
             actIndicadorAtividade.SetBinding(IsVisibleProperty, "IsBusy");
-            actIndicadorAtividade.Color = (Color)Recurso("CorAzulMarinho");
+            actIndicadorAtividade.Color = (OnPlatform<Color>)Recurso("CorAzulMarinho");
             actIndicadorAtividade.WidthRequest = 50;
             actIndicadorAtividade.HeightRequest = 50;
             actIndicadorAtividade.HorizontalOptions = LayoutOptions.CenterAndExpand;

@@ -41,11 +41,11 @@ namespace PelviRen.Features.Consulta.Views
                 // below.
                 Grid.SetRow(nomeInstituicao, 0);
 
-                // FontSize is read from the resources as a double, so the "Fonte15" entry must be
-                // stored as a double. An integer value would fail this unboxing cast.
+                // "Fonte15" is an OnPlatform<double> in the application resources; the cast below
+                // gives this platform's size.
                 var rotuloTaxaIF = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     Text = "Taxa Instituição financeira",
                     FontFamily = "SourceSansRegular",
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
@@ -55,7 +55,7 @@ namespace PelviRen.Features.Consulta.Views
 
                 var valorTaxaIF = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
                     HorizontalTextAlignment = TextAlignment.End,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -86,7 +86,7 @@ namespace PelviRen.Features.Consulta.Views
 
                 var rotuloTaxaB3 = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     Text = "Taxa da B3",
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
                     HorizontalTextAlignment = TextAlignment.Start,
@@ -96,7 +96,7 @@ namespace PelviRen.Features.Consulta.Views
 
                 var valorTaxaB3 = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
                     HorizontalTextAlignment = TextAlignment.End,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -120,7 +120,7 @@ namespace PelviRen.Features.Consulta.Views
 
                 var rotuloTotal = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     Text = "Total",
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
                     HorizontalTextAlignment = TextAlignment.Start,
@@ -130,7 +130,7 @@ namespace PelviRen.Features.Consulta.Views
 
                 var valorTotal = new Label
                 {
-                    FontSize = (double)Xamarin.Forms.Application.Current.Resources["Fonte15"],
+                    FontSize = (OnPlatform<double>)Xamarin.Forms.Application.Current.Resources["Fonte15"],
                     TextColor = (Color)Xamarin.Forms.Application.Current.Resources["CorAzulMarinhoForte"],
                     HorizontalTextAlignment = TextAlignment.End,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
