@@ -1,4 +1,3 @@
-using PelviRen.Features.Simulador.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,3 @@
-using CarouselView.FormsPlugin.Abstractions;
-using PelviRen.Features.Simulador.ViewModels;
 using PelviRen.Features.Simulador.Views.Cell;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

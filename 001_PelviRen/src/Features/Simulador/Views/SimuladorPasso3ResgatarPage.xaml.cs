@@ -1,4 +1,3 @@
-using PelviRen.Features.Simulador.ViewModels;
 using Xamarin.Forms;
 
 namespace PelviRen.Features.Simulador.Views

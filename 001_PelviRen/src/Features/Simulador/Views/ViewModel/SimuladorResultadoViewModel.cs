@@ -66,6 +66,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
 
         private readonly IDadosSessao _dadosSessao;
         private readonly IGetDadosSimulacaoAvancadaUseCase _getDadosSimulacaoAvancadaUseCase;
+        private readonly IPostEnviarEmailSimulacaoUseCase _postEnviarEmailSimulacaoUseCase;
 
         public string NomeTitulo
         {
@@ -229,10 +230,11 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             }
         }
 
-        public SimuladorResultadoViewModel(INavigationService navigationService, IDadosSettings dadosSettings, IDadosSessao dadosSessao, IGetDadosSimulacaoAvancadaUseCase getDadosSimulacaoAvancadaUseCase, IPageDialogService pageDialogService, ITelemetria telemetria)
+        public SimuladorResultadoViewModel(INavigationService navigationService, IDadosSettings dadosSettings, IDadosSessao dadosSessao, IGetDadosSimulacaoAvancadaUseCase getDadosSimulacaoAvancadaUseCase, IPostEnviarEmailSimulacaoUseCase postEnviarEmailSimulacaoUseCase, IPageDialogService pageDialogService, ITelemetria telemetria)
             : base(navigationService, pageDialogService, telemetria, dadosSettings)
         {
             _getDadosSimulacaoAvancadaUseCase = getDadosSimulacaoAvancadaUseCase;
+            _postEnviarEmailSimulacaoUseCase = postEnviarEmailSimulacaoUseCase;
             _dadosSessao = dadosSessao;
         }
 
@@ -433,8 +435,10 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                 {
                     return;
                 }
-                // Success is reported once the address passes validation. The field is then
-                // cleared and the panel closed.
+                // The simulation shown is sent to the address; a failed send throws and is logged
+                // below. Success is reported after it, then the field is cleared and the panel
+                // closed.
+                await _postEnviarEmailSimulacaoUseCase.EnviarEmailSimulacao(EmailDestino.Trim(), simularAsyncResponse);
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Email enviado com sucesso!", "OK");
                 EmailDestino = "";
                 ExecuteFecharJanelaEmail();
@@ -607,7 +611,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                                                                                         }).ToList()
                                                                        ).ToList();
 
-            Chart chart = new SimuladorMultiLineChart()
+            Chart chart = new ExtratoMultiLineChart()
             {
                 MultiLineEntrys = multiLineEntrys,
                 LabelTextSize = 20,

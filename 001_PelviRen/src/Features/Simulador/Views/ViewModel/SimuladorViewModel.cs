@@ -1,0 +1,24 @@
+using Prism.Navigation;
+using Prism.Services;
+using PelviRen.Commando;
+using PelviRen.DadosLocais;
+using PelviRen.Servicos;
+
+namespace PelviRen.Features.Simulador.Views.ViewModel
+{
+    /// <summary>
+    /// Simulator start: the advisor (which starts with the goal) or the simulator (which starts
+    /// with the bonds).
+    /// </summary>
+    public class SimuladorViewModel : TDBaseViewModel
+    {
+        public TDCommand OrientadorCommand => new TDCommand(async () => await _navigationService.NavigateAsync("OrientadorSelecaoSonhoPage"));
+
+        public TDCommand SimuladorCommand => new TDCommand(async () => await _navigationService.NavigateAsync("SimuladorPasso1TitulosPage"));
+
+        public SimuladorViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ITelemetria telemetria, IDadosSettings dadosSettings)
+            : base(navigationService, pageDialogService, telemetria, dadosSettings)
+        {
+        }
+    }
+}
