@@ -2,25 +2,32 @@ using System;
 using Prism.Navigation;
 using PelviRen.CustomRenderers;
 using PelviRen.Extensions;
+using PelviRen.Features.Investir.Views.Cell;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PelviRen.Features.Investir.Views
 {
-    [XamlFilePath("Features\\Investir\\Views\\InvestirCarrinhoPage.xaml")]
     public partial class InvestirCarrinhoPage : ContentPage
     {
 
         public InvestirCarrinhoPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(rptTitulosCarrinho, TemplateTituloCarrinho);
 
             // The field starts blank so no date appears until the user picks one.
             EntDataAgendamento.Text = string.Empty;
 
             // Must run after InitializeComponent, which creates the referenced controls.
             InitAutomation();
+        }
+
+        private DataTemplate TemplateTituloCarrinho
+        {
+            // Each read returns a new template; each item gets its own cell.
+            get { return new DataTemplate(() => new InvestirCarrinhoCell()); }
         }
 
         private void IconCalendar_Tapped(object sender, EventArgs e)

@@ -1,9 +1,5 @@
 using Prism.Mvvm;
 using Prism.Navigation;
-using PelviRen.Features.Investir.Models.Response;
-using PelviRen.Features.Investir.ViewModels;
-using PelviRen.NetCore.Services;
-using PelviRen.NetCore.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +8,15 @@ namespace PelviRen.Features.Investir.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class InvestirResumoAgendamentoUnicoPage : ContentPage
     {
+        private InvestirResumoAgendamentoUnicoPage TelaResumoAgendamentoUnicoPage;
+        private StackLayout stkPrincipal;
+        private ListView rptTitulosCarrinho;
+        private Frame frmTotalLiquido;
+        private Label lblValorTotal;
+        private Button btnConfirmarInvestimento;
+        private ContentView vwIndicadorAtividade;
+        private ActivityIndicator actIndicadorAtividade;
+
         public InvestirResumoAgendamentoUnicoPage()
         {
             InitializeComponent();
@@ -48,7 +53,7 @@ namespace PelviRen.Features.Investir.Views
                 SeparatorVisibility = SeparatorVisibility.None,
                 BackgroundColor = (Color)recursos["CorCinzaClaro"]
             };
-            rptTitulosCarrinho.SetBinding(ItemsView<Cell>.ItemsSourceProperty, new Binding("ListaTitulosResumo"));
+            rptTitulosCarrinho.SetBinding(ListView.ItemsSourceProperty, new Binding("ListaTitulosResumo"));
 
             var lblTituloInstituicao = new Label
             {
@@ -96,8 +101,7 @@ namespace PelviRen.Features.Investir.Views
             stkCabecalho.Children.Add(stkCabecalhoConteudo);
             rptTitulosCarrinho.Header = stkCabecalho;
 
-            var templateTitulo = new TemplateTituloCarrinho { root = this };
-            rptTitulosCarrinho.ItemTemplate = new DataTemplate(templateTitulo.LoadDataTemplate);
+            rptTitulosCarrinho.ItemTemplate = new DataTemplate(CriarCelulaResumoAgendamento);
 
             stkPrincipal.Children.Add(rptTitulosCarrinho);
 
@@ -200,5 +204,205 @@ namespace PelviRen.Features.Investir.Views
 
             Content = gridPrincipal;
         }
+
+		/// <summary>
+		/// Builds the one-time schedule summary card. Every binding except the date's resolves
+		/// against the cell's item, so that item must expose CorTitulo, NomeTituloFormatado,
+		/// LegendaNomeTitulo, AnoTitulo and QtdDoTituloAInvestir.
+		/// </summary>
+		private ViewCell CriarCelulaResumoAgendamento()
+		{
+			var faixaCor = new BoxView
+			{
+				VerticalOptions = LayoutOptions.Center,
+				HorizontalOptions = LayoutOptions.Start,
+				WidthRequest = 8d,
+				HeightRequest = 60d
+			};
+			// The colour strip and all the title and value texts share CorTitulo, so one value
+			// drives the whole card's accent.
+			faixaCor.SetBinding(VisualElement.BackgroundColorProperty, "CorTitulo");
+
+			var nomeTitulo = new Label
+			{
+				FontSize = 20d,
+				FontFamily = "SourceSansRegular",
+				TextTransform = TextTransform.Uppercase,
+				HorizontalOptions = LayoutOptions.Start,
+				HorizontalTextAlignment = TextAlignment.Start
+			};
+			nomeTitulo.SetBinding(Label.TextProperty, "NomeTituloFormatado");
+			AutomationProperties.SetIsInAccessibleTree(nomeTitulo, true);
+			nomeTitulo.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var legendaTitulo = new Label();
+			legendaTitulo.SetBinding(Label.TextProperty, "LegendaNomeTitulo");
+			// The caption is shown only when the converter judges its text filled, so an empty
+			// caption takes no room between name and year.
+			legendaTitulo.SetBinding(VisualElement.IsVisibleProperty, new Binding("LegendaNomeTitulo",
+				converter: (IValueConverter)ObterRecurso("StringPreenchidaParaBoolConverter")));
+			legendaTitulo.FontSize = 18d;
+			legendaTitulo.FontFamily = "SourceSansSemiBold";
+			legendaTitulo.TextTransform = TextTransform.Uppercase;
+			legendaTitulo.HorizontalOptions = LayoutOptions.Start;
+			legendaTitulo.HorizontalTextAlignment = TextAlignment.Start;
+			legendaTitulo.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var anoTitulo = new Label
+			{
+				FontSize = 28d,
+				VerticalOptions = LayoutOptions.StartAndExpand,
+				HorizontalTextAlignment = TextAlignment.Start,
+				HorizontalOptions = LayoutOptions.StartAndExpand,
+				FontFamily = "SourceSansBold"
+			};
+			anoTitulo.SetBinding(Label.TextProperty, "AnoTitulo");
+			AutomationProperties.SetIsInAccessibleTree(anoTitulo, true);
+			anoTitulo.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var textosTitulo = new StackLayout
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				Orientation = StackOrientation.Vertical,
+				Margin = new Thickness(16d, 0d, 0d, 0d)
+			};
+			// Name, caption and year stack in this order to the right of the colour strip.
+			textosTitulo.Children.Add(nomeTitulo);
+			textosTitulo.Children.Add(legendaTitulo);
+			textosTitulo.Children.Add(anoTitulo);
+
+			var cabecalho = new StackLayout
+			{
+				Orientation = StackOrientation.Horizontal,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				Margin = new Thickness(0d)
+			};
+			cabecalho.Children.Add(faixaCor);
+			cabecalho.Children.Add(textosTitulo);
+
+			var rotuloQuantidade = CriarRotulo("Quantidade");
+			var valorQuantidade = CriarValor();
+			valorQuantidade.SetBinding(Label.TextProperty, "QtdDoTituloAInvestir");
+			valorQuantidade.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var rotuloData = CriarRotulo("Data do 1º agendamento ");
+			// With one line the label cannot wrap; a long label is cut instead of pushing its
+			// value down.
+			rotuloData.MaxLines = 1;
+			var valorData = CriarValor();
+			valorData.SetBinding(Label.TextProperty, "Data");
+			// Rebinds this label's context to the page's own context, so Data is read from the
+			// page view model, not the cell's item; its colour binding then also reads CorTitulo
+			// from that model.
+			valorData.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: this));
+			valorData.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var rotuloTipo = CriarRotulo("Tipo do agendamento ");
+			rotuloTipo.MaxLines = 1;
+			var valorTipo = CriarValor();
+			// Fixed text, since this screen only covers the one-time schedule type.
+			valorTipo.Text = "Único";
+			valorTipo.SetBinding(Label.TextColorProperty, "CorTitulo");
+
+			var conteudo = new StackLayout
+			{
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				VerticalOptions = LayoutOptions.FillAndExpand,
+				Padding = new Thickness(0d, 10d, 0d, 30d),
+				Orientation = StackOrientation.Vertical
+			};
+			conteudo.Children.Add(cabecalho);
+			conteudo.Children.Add(CriarLinha(rotuloQuantidade, valorQuantidade));
+			conteudo.Children.Add(CriarLinha(rotuloData, valorData));
+			conteudo.Children.Add(CriarLinha(rotuloTipo, valorTipo));
+
+			// Clipping makes the content respect the rounded corners.
+			var cartao = new Frame
+			{
+				CornerRadius = 8f,
+				HasShadow = true,
+				IsClippedToBounds = true,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				Padding = new Thickness(0d),
+				Margin = new Thickness(0d),
+				BackgroundColor = (Color)ObterRecurso("CorBranca"),
+				Content = conteudo
+			};
+
+			// Side and bottom padding of 30 keeps the card and its shadow off the screen edges.
+			var raiz = new StackLayout
+			{
+				Padding = new Thickness(30d, 0d, 30d, 30d)
+			};
+			raiz.Children.Add(cartao);
+
+			return new ViewCell { View = raiz };
+		}
+
+		private Label CriarRotulo(string texto)
+		{
+			var rotulo = new Label
+			{
+				Text = texto,
+				FontSize = (double)ObterRecurso("Fonte16"),
+				HorizontalOptions = LayoutOptions.Start,
+				VerticalTextAlignment = TextAlignment.Start,
+				FontFamily = "SourceSansRegular",
+				HorizontalTextAlignment = TextAlignment.Start,
+				VerticalOptions = LayoutOptions.Start,
+				TextColor = (Color)ObterRecurso("CorPreta"),
+				Margin = new Thickness(0d)
+			};
+			AutomationProperties.SetIsInAccessibleTree(rotulo, true);
+			return rotulo;
+		}
+
+		/// <summary>
+		/// The value takes the space left in the row, so it sits at the right edge beside its
+		/// left-aligned label.
+		/// </summary>
+		private Label CriarValor()
+		{
+			var valor = new Label
+			{
+				FontSize = (double)ObterRecurso("Fonte16"),
+				VerticalOptions = LayoutOptions.Start,
+				VerticalTextAlignment = TextAlignment.Start,
+				HorizontalTextAlignment = TextAlignment.Start,
+				HorizontalOptions = LayoutOptions.EndAndExpand,
+				FontFamily = "SourceSansBold",
+				Margin = new Thickness(0d)
+			};
+			AutomationProperties.SetIsInAccessibleTree(valor, true);
+			return valor;
+		}
+
+		/// <summary>
+		/// Each row has 24 of side padding and 20 above, so the rows sit inside the card's edges.
+		/// </summary>
+		private static StackLayout CriarLinha(View rotulo, View valor)
+		{
+			var linha = new StackLayout
+			{
+				Padding = new Thickness(24d, 20d, 24d, 0d),
+				Orientation = StackOrientation.Horizontal,
+				HorizontalOptions = LayoutOptions.FillAndExpand
+			};
+			linha.Children.Add(rotulo);
+			linha.Children.Add(valor);
+			return linha;
+		}
+
+		/// <summary>
+		/// Looks in the page's resources first, then the application's. A key found in neither
+		/// returns null, and the casts to double or Color at the callers then throw.
+		/// </summary>
+		private object ObterRecurso(string chave)
+		{
+			if (Resources != null && Resources.TryGetValue(chave, out var valor))
+				return valor;
+			Application.Current.Resources.TryGetValue(chave, out valor);
+			return valor;
+		}
     }
 }

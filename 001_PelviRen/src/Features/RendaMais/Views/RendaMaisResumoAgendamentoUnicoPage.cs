@@ -6,7 +6,14 @@ using Xamarin.Forms.Xaml;
 namespace PelviRen.Features.RendaMais.Views {
 	public partial class RendaMaisResumoAgendamentoUnicoPage : ContentPage {
 
+		public RendaMaisResumoAgendamentoUnicoPage() {
+			InitializeComponent();
+			rptTitulosCarrinho.ItemTemplate = new DataTemplate(new tv { parentValues = new object[] { this } }.LoadDataTemplate);
+		}
+
 		private sealed partial class tv {
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one card cell per item; every binding except the date row reads from the item
 			/// bound to the cell, and each call returns a fresh cell with its own name scope.

@@ -10,6 +10,7 @@ namespace PelviRen.Features.RendaMais.Views
         public RendaMaisSimularPage()
         {
             InitializeComponent();
+            cvTitulos.ItemTemplate = CriarTemplateAnoTitulo();
         }
 
         private DataTemplate CriarTemplateAnoTitulo()

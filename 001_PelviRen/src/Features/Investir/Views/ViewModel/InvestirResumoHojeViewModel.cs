@@ -120,7 +120,10 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 {
                     INavigationParameters parameterApos18 = new NavigationParameters();
                     parameterApos18.Add("agendamentoUnicoData", response.Mercado.DataHoraFechamento);
+                    parameterApos18.Add("instituicaoFinanceira", InstituicaoFinanceira);
+                    parameterApos18.Add("paramListaTitulosCarrinho", ListaTitulosResumoAux);
                     await _navigationService.NavigateAsync("InvestirResumoHojeApos18Page", parameterApos18);
+                    return;
                 }
 
                 // sucesso

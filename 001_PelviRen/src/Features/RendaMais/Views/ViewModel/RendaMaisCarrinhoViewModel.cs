@@ -736,7 +736,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             {
                 NavigationParameters parametros = new NavigationParameters
                 {
-                    {"paramTelaDestinoAposLogin","InvestirCarrinhoPage"}
+                    {"paramTelaDestinoAposLogin","RendaMaisCarrinhoPage"}
                 };
 
                 await _navigationService.NavigateAsync(ObtemTelaLogin(), parametros);

@@ -1,0 +1,13 @@
+using Xamarin.Forms.Xaml;
+
+namespace PelviRen.Features.RendaMais.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class RendaMaisResumoPage
+    {
+        public RendaMaisResumoPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
