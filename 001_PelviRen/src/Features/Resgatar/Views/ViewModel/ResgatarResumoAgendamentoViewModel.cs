@@ -101,7 +101,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
                     new List<TituloOperacao>(ListaTitulosResumo),
                     UtilData.DateStringToDateTime(Data),
                     EnumDuracaoAgendamento.APENAS_RESGATE,
-                    (int)EnumTipoAgendamento.Quantidade,
+                    (int)EnumTipoAgendamento.RESGATE,
                     string.Empty,
                     (int)EnumModalidadeAgendamento.RESG_PROG_QTD,
                     null
