@@ -173,7 +173,7 @@ namespace PelviRen.Features.Investir.Views
             var rotulo = new Label
             {
                 Text = texto,
-                FontSize = (double)Recurso("Fonte16"),
+                FontSize = (double)(OnPlatform<double>)Recurso("Fonte16"),
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Start,
                 FontFamily = "SourceSansRegular",
@@ -195,7 +195,7 @@ namespace PelviRen.Features.Investir.Views
         {
             var valor = new Label
             {
-                FontSize = (double)Recurso("Fonte16"),
+                FontSize = (double)(OnPlatform<double>)Recurso("Fonte16"),
                 VerticalOptions = LayoutOptions.Start,
                 VerticalTextAlignment = TextAlignment.Start,
                 HorizontalTextAlignment = TextAlignment.Start,

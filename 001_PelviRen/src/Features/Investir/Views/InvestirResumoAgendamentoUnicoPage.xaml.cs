@@ -33,7 +33,7 @@ namespace PelviRen.Features.Investir.Views
             TelaResumoAgendamentoUnicoPage = this;
             SetValue(ViewModelLocator.AutowireViewModelProperty, (bool?)true);
             Title = "Resumo do Agendamento";
-            BackgroundColor = (Color)recursos["CorCinzaClaro"];
+            BackgroundColor = (Color)(OnPlatform<Color>)recursos["CorCinzaClaro"];
             NavigationPage.SetBackButtonTitle(this, "");
 
             var gridPrincipal = new Grid();
@@ -42,7 +42,7 @@ namespace PelviRen.Features.Investir.Views
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = (Color)recursos["CorCinzaClaro"]
+                BackgroundColor = (Color)(OnPlatform<Color>)recursos["CorCinzaClaro"]
             };
             Grid.SetRow(stkPrincipal, 0);
 
@@ -51,7 +51,7 @@ namespace PelviRen.Features.Investir.Views
                 AutomationId = "rptTitulosCarrinho",
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
-                BackgroundColor = (Color)recursos["CorCinzaClaro"]
+                BackgroundColor = (Color)(OnPlatform<Color>)recursos["CorCinzaClaro"]
             };
             rptTitulosCarrinho.SetBinding(ListView.ItemsSourceProperty, new Binding("ListaTitulosResumo"));
 
@@ -129,7 +129,7 @@ namespace PelviRen.Features.Investir.Views
             {
                 Text = "Valor total",
                 TextColor = (Color)recursos["CorBranca"],
-                FontSize = (double)recursos["Fonte18"],
+                FontSize = (double)(OnPlatform<double>)recursos["Fonte18"],
                 FontFamily = "SourceSansRegular",
                 HorizontalTextAlignment = TextAlignment.Start,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -141,7 +141,7 @@ namespace PelviRen.Features.Investir.Views
             {
                 AutomationId = "lblValorTotal",
                 TextColor = (Color)recursos["CorBranca"],
-                FontSize = (double)recursos["Fonte18"],
+                FontSize = (double)(OnPlatform<double>)recursos["Fonte18"],
                 FontFamily = "SourceSansSemiBold",
                 HorizontalTextAlignment = TextAlignment.End,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -190,7 +190,7 @@ namespace PelviRen.Features.Investir.Views
 
             actIndicadorAtividade = new ActivityIndicator
             {
-                Color = (Color)recursos["CorAzulMarinho"],
+                Color = (Color)(OnPlatform<Color>)recursos["CorAzulMarinho"],
                 WidthRequest = 50d,
                 HeightRequest = 50d,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -344,7 +344,7 @@ namespace PelviRen.Features.Investir.Views
 			var rotulo = new Label
 			{
 				Text = texto,
-				FontSize = (double)ObterRecurso("Fonte16"),
+				FontSize = (double)(OnPlatform<double>)ObterRecurso("Fonte16"),
 				HorizontalOptions = LayoutOptions.Start,
 				VerticalTextAlignment = TextAlignment.Start,
 				FontFamily = "SourceSansRegular",
@@ -365,7 +365,7 @@ namespace PelviRen.Features.Investir.Views
 		{
 			var valor = new Label
 			{
-				FontSize = (double)ObterRecurso("Fonte16"),
+				FontSize = (double)(OnPlatform<double>)ObterRecurso("Fonte16"),
 				VerticalOptions = LayoutOptions.Start,
 				VerticalTextAlignment = TextAlignment.Start,
 				HorizontalTextAlignment = TextAlignment.Start,

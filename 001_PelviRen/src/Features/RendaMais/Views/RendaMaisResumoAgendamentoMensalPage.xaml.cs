@@ -39,14 +39,14 @@ namespace PelviRen.Features.RendaMais.Views
             NameScope.SetNameScope(this, new NameScope());
             ((INameScope)NameScope.GetNameScope(this)).RegisterName(nameof(TelaRendaMaisResumoAgendamentoMensalPage), this);
             Title = "Resumo Agendamentos Mensais";
-            BackgroundColor = Recurso<Color>("CorCinzaClaro");
+            BackgroundColor = ((Color)Recurso<OnPlatform<Color>>("CorCinzaClaro"));
             NavigationPage.SetBackButtonTitle(this, "");
 
             stkPrincipal = new StackLayout
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
-                BackgroundColor = Recurso<Color>("CorCinzaClaro")
+                BackgroundColor = ((Color)Recurso<OnPlatform<Color>>("CorCinzaClaro"))
             };
             Grid.SetRow(stkPrincipal, 0);
 
@@ -99,7 +99,7 @@ namespace PelviRen.Features.RendaMais.Views
                 AutomationId = "rptTitulosCarrinho",
                 HasUnevenRows = true,
                 SeparatorVisibility = SeparatorVisibility.None,
-                BackgroundColor = Recurso<Color>("CorCinzaClaro"),
+                BackgroundColor = ((Color)Recurso<OnPlatform<Color>>("CorCinzaClaro")),
                 Header = stkCabecalhoLista,
                 ItemTemplate = new DataTemplate(CriarTemplateTitulo)
             };
@@ -132,7 +132,7 @@ namespace PelviRen.Features.RendaMais.Views
             {
                 Text = "Valor total",
                 TextColor = Recurso<Color>("CorBranca"),
-                FontSize = Recurso<double>("Fonte18"),
+                FontSize = ((double)Recurso<OnPlatform<double>>("Fonte18")),
                 FontFamily = "SourceSansRegular",
                 HorizontalTextAlignment = TextAlignment.Start,
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -145,7 +145,7 @@ namespace PelviRen.Features.RendaMais.Views
             {
                 AutomationId = "lblValorTotal",
                 TextColor = Recurso<Color>("CorBranca"),
-                FontSize = Recurso<double>("Fonte18"),
+                FontSize = ((double)Recurso<OnPlatform<double>>("Fonte18")),
                 FontFamily = "SourceSansSemiBold",
                 HorizontalTextAlignment = TextAlignment.End,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -192,7 +192,7 @@ namespace PelviRen.Features.RendaMais.Views
 
             actIndicadorAtividade = new ActivityIndicator
             {
-                Color = Recurso<Color>("CorAzulMarinho"),
+                Color = ((Color)Recurso<OnPlatform<Color>>("CorAzulMarinho")),
                 WidthRequest = 50,
                 HeightRequest = 50,
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
@@ -411,7 +411,7 @@ namespace PelviRen.Features.RendaMais.Views
                 Label label = new Label
                 {
                     Text = text,
-                    FontSize = (double)FindResource("Fonte16"),
+                    FontSize = (double)(OnPlatform<double>)FindResource("Fonte16"),
                     HorizontalOptions = LayoutOptions.Start,
                     FontFamily = "SourceSansRegular",
                     VerticalTextAlignment = TextAlignment.Start,
@@ -432,7 +432,7 @@ namespace PelviRen.Features.RendaMais.Views
             {
                 Label label = new Label
                 {
-                    FontSize = (double)FindResource("Fonte16"),
+                    FontSize = (double)(OnPlatform<double>)FindResource("Fonte16"),
                     VerticalOptions = LayoutOptions.Start,
                     VerticalTextAlignment = TextAlignment.Start,
                     HorizontalTextAlignment = TextAlignment.Start,

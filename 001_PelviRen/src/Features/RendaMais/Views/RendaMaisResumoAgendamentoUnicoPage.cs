@@ -163,7 +163,7 @@ namespace PelviRen.Features.RendaMais.Views {
 				};
 				if (singleLine)
 					label.MaxLines = 1;
-				label.FontSize = (double)FindResource("Fonte16");
+				label.FontSize = (double)(OnPlatform<double>)FindResource("Fonte16");
 				label.HorizontalOptions = LayoutOptions.Start;
 				label.VerticalTextAlignment = TextAlignment.Start;
 				label.FontFamily = "SourceSansRegular";
@@ -177,7 +177,7 @@ namespace PelviRen.Features.RendaMais.Views {
 
 			private Label CreateValueLabel() {
 				var label = new Label();
-				label.FontSize = (double)FindResource("Fonte16");
+				label.FontSize = (double)(OnPlatform<double>)FindResource("Fonte16");
 				label.VerticalOptions = LayoutOptions.Start;
 				label.VerticalTextAlignment = TextAlignment.Start;
 				AutomationProperties.SetIsInAccessibleTree(label, true);

@@ -44,12 +44,12 @@ namespace PelviRen.Features.Resgatar.Views
 
             ViewModelLocator.SetAutowireViewModel(this, true);
             Title = "Resumo da Solicitação";
-            BackgroundColor = (Color)Recurso("CorCinzaClaro");
+            BackgroundColor = (Color)(OnPlatform<Color>)Recurso("CorCinzaClaro");
             NavigationPage.SetBackButtonTitle(this, "");
 
             Grid.SetRow(stkPrincipal, 0);
             stkPrincipal.HorizontalOptions = LayoutOptions.FillAndExpand;
-            stkPrincipal.BackgroundColor = (Color)Recurso("CorCinzaClaro");
+            stkPrincipal.BackgroundColor = (Color)(OnPlatform<Color>)Recurso("CorCinzaClaro");
 
             lvTitulosResgate.AutomationId = "lvTitulosResgateResumo";
             lvTitulosResgate.SetBinding(ListView.ItemsSourceProperty, "ListaTitulosResumo");
@@ -58,7 +58,7 @@ namespace PelviRen.Features.Resgatar.Views
             AutomationProperties.SetIsInAccessibleTree(lvTitulosResgate, true);
             lvTitulosResgate.HorizontalOptions = LayoutOptions.FillAndExpand;
             lvTitulosResgate.VerticalOptions = LayoutOptions.FillAndExpand;
-            lvTitulosResgate.BackgroundColor = (Color)Recurso("CorCinzaClaro");
+            lvTitulosResgate.BackgroundColor = (Color)(OnPlatform<Color>)Recurso("CorCinzaClaro");
 
             var stkCabecalho = new StackLayout
             {

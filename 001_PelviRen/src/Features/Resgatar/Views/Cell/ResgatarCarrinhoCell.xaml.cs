@@ -184,7 +184,7 @@ namespace PelviRen.Features.Resgatar.Views.Cell
                 HorizontalTextAlignment = TextAlignment.Center,
                 FontFamily = "SourceSansRegular",
                 TextColor = Recurso<Color>("CorAzulMarinhoForte"),
-                FontSize = Recurso<double>("Fonte26")
+                FontSize = ((double)Recurso<OnPlatform<double>>("Fonte26"))
             };
             Grid.SetColumn(entValorInvestimento, 1);
             AutomationProperties.SetIsInAccessibleTree(entValorInvestimento, true);
@@ -201,7 +201,7 @@ namespace PelviRen.Features.Resgatar.Views.Cell
                 VerticalTextAlignment = TextAlignment.Start,
                 Margin = new Thickness(0d, -20d, 0d, 0d),
                 TextColor = Recurso<Color>("CorPreta"),
-                FontSize = Recurso<double>("Fonte24")
+                FontSize = ((double)Recurso<OnPlatform<double>>("Fonte24"))
             };
             Grid.SetColumn(sublinhado, 1);
             AutomationProperties.SetIsInAccessibleTree(sublinhado, false);
