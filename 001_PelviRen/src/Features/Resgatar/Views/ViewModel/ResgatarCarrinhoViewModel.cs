@@ -309,7 +309,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             List<TituloDisponivel> listaTitulosCarrinho
         )
         {
-            List<Titulo> listaTitulos = DadosSettings.ObterListaTitulosOffline(GetTitulosModalidadesEnum.Todas);
+            List<Titulo> listaTitulos = DadosSettings.ObterListaTitulosOffline(TipoTransacao.RESGATAR, (int)GetTitulosModalidadesEnum.Todas);
 
             // Offline titles are matched to cart entries by Codigo. A cart entry is added once for
             // each offline title with its code.
