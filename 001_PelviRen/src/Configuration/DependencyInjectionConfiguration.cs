@@ -104,6 +104,8 @@ namespace PelviRen.Configuration
             containerRegistry.RegisterSingleton<IConexaoHttpForOpenBanking, ConexaoHttpForOpenBanking>();
             containerRegistry.RegisterSingleton<IConexaoHttpForLegacy, ConexaoHttpForLegacy>();
 
+            // The integrations below take a plain HttpClient and send absolute addresses.
+            containerRegistry.RegisterInstance(new HttpClient());
             containerRegistry.RegisterSingleton<IApplicationStaticInfoIntegration, ApplicationStaticInfoIntegration>();
 
             containerRegistry.RegisterSingleton<IGovBrInfoIntegration, GovBrInfoIntegration>();
@@ -209,6 +211,7 @@ namespace PelviRen.Configuration
             containerRegistry.Register<IPostSimularUseCase, PostSimularUseCase>();
             containerRegistry.Register<IGetDadosSimulacaoAvancadaUseCase, GetDadosSimulacaoAvancadaUseCase>();
             containerRegistry.Register<IGetTitulosGeraisUseCase, GetTitulosGeraisUseCase>();
+            containerRegistry.Register<IPostEnviarEmailSimulacaoUseCase, PostEnviarEmailSimulacaoUseCase>();
 
             //Investir
             containerRegistry.Register<ICalcularTaxasUseCase, CalcularTaxasUseCase>();
