@@ -5,6 +5,12 @@ namespace PelviRen.Features.Inicio.Views
 {
     public partial class InicioLogadoPage
     {
+        public InicioLogadoPage()
+        {
+            InitializeComponent();
+            lstInvestimentos.ItemTemplate = CriarTemplateInvestimento();
+        }
+
         /// <summary>
         /// Builds the row template for holdings; each row gets a fresh InicioLogadoCell.
         /// </summary>

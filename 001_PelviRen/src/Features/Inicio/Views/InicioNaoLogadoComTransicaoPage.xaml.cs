@@ -1,13 +1,6 @@
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using PelviRen.Extensions;
-using PelviRen.Features.Inicio.ViewModels;
-using PelviRen.Features.Login.ViewModels;
-using PelviRen.Features.Mensagens.ViewModels;
-using PelviRen.Resources;
-using PelviRen.Utils;
-using PelviRen.Utils.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

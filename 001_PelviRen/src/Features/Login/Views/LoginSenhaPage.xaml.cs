@@ -9,6 +9,7 @@ namespace PelviRen.Features.Login.Views
         public LoginSenhaPage()
         {
             InitializeComponent();
+            InitAutomation();
         }
 
         /// <summary>

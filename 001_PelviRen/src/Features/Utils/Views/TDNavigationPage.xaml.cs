@@ -4,7 +4,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace PelviRen.Features.Utils.Views
 {
-    public partial class TDNavigationPage : NavigationPage
+    public partial class TDNavigationPage : Xamarin.Forms.NavigationPage
     {
         public TDNavigationPage()
         {

@@ -11,7 +11,7 @@ namespace PelviRen.Features.Cadastro.Tutorial.CustomRenderers
         /// from the page's inherited BindingContext.
         /// </summary>
         public static readonly BindableProperty TituloProperty = BindableProperty.Create(nameof(Titulo), typeof(string), typeof(CustomTutorialTitulo), defaultValue: string.Empty);
-        public static readonly BindableProperty ProgressProperty = BindableProperty.Create(nameof(Progresso), typeof(double), typeof(CustomTutorialTitulo), defaultValue: default(double));
+        public static readonly BindableProperty ProgressoProperty = BindableProperty.Create(nameof(Progresso), typeof(double), typeof(CustomTutorialTitulo), defaultValue: default(double));
         
         public string Titulo
         {
@@ -24,8 +24,8 @@ namespace PelviRen.Features.Cadastro.Tutorial.CustomRenderers
         /// </summary>
         public double Progresso
         {
-            get => (double)GetValue(ProgressProperty);
-            set => SetValue(ProgressProperty, value);
+            get => (double)GetValue(ProgressoProperty);
+            set => SetValue(ProgressoProperty, value);
         }
         
         public CustomTutorialTitulo()

@@ -134,7 +134,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 {
                     // The CPF is stored even on failure, so the login screen can prefill it when
                     // the user comes back.
-                    bry.SalvarCpfUltimoUsuario(CpfLogin);
+                    DadosSettings.SalvarCpfUltimoUsuario(CpfLogin);
                     IsRegistroEmAndamento = false;
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "O aplicativo se comportou de forma inesperada. Tente novamente mais tarde.", "OK");
                     await _navigationService.GoBackAsync();
@@ -145,7 +145,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 // the exception is raised for doAsync to handle.
                 if (cryptoKeyRequestResponse.BizSts.CodigoRetorno == "1")
                 {
-                    bry.SalvarCpfUltimoUsuario(CpfLogin);
+                    DadosSettings.SalvarCpfUltimoUsuario(CpfLogin);
                     IsRegistroEmAndamento = false;
                     await _navigationService.GoBackAsync();
                     throw new SenhaErradaException();
@@ -168,7 +168,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 var ativacaoPostResponse = await _postAtivarAparelhoUseCase.AtivarAparelho(CpfLogin, SenhaLogin, CodigoAtivacao);
 
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Aparelho ativado com sucesso!", "OK");
-                bry.SalvarCpfUltimoUsuario(CpfLogin);
+                DadosSettings.SalvarCpfUltimoUsuario(CpfLogin);
 
                 var navigationParameters = new NavigationParameters();
                 // The previous page reads this flag to tell a completed activation apart from a

@@ -88,11 +88,34 @@ namespace PelviRen.Features.Login.Views.ViewModel
             if (!sessaoInicializadaComSucesso) { return; }
 
             // With the mock on, the menu is not notified.
-            if (!bry.IsMockLigado()) { _eventAggregator.GetEvent<NotificaMenuEvent>().Publish(); }
+            if (!DadosSettings.IsMockLigado()) { _eventAggregator.GetEvent<NotificaMenuEvent>().Publish(); }
+
+            // With a destination, the login pages are left the way they came, so the screen that
+            // asked for the login gets "paramBackOrigemLogin".
+            if (!string.IsNullOrEmpty(TelaDestinoAposLogin))
+            {
+                await VoltarAposLoginAsync();
+                return;
+            }
 
             // The absolute URI resets the navigation stack, so the user cannot go back to the
             // login pages.
             await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/InicioLogadoPage");
+        }
+
+        /// <summary>
+        /// Goes back one page with "paramBackOrigemLogin"; each login page on the way passes it on.
+        /// When nothing is behind (the login was opened as the root), the destination opens as
+        /// the root instead, or the logged-in home for "tela_anterior".
+        /// </summary>
+        protected async Task VoltarAposLoginAsync()
+        {
+            var resultado = await _navigationService.GoBackAsync(new NavigationParameters { { "paramBackOrigemLogin", true } });
+            if (!resultado.Success)
+            {
+                var destino = string.IsNullOrEmpty(TelaDestinoAposLogin) || TelaDestinoAposLogin == "tela_anterior" ? "InicioLogadoPage" : TelaDestinoAposLogin;
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/" + destino);
+            }
         }
 
         private async Task ProcessarLoginErroAsync(OauthTokenResponse oauthTokenResponse)
@@ -134,7 +157,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                     break;
                 case ("3"):
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
-                    bry.SalvarCpfUltimoUsuario(_cpfUsuario);
+                    DadosSettings.SalvarCpfUltimoUsuario(_cpfUsuario);
                     // The password field is cleared because the expired password must not be
                     // reused.
                     SenhaUsuario = string.Empty;
@@ -148,7 +171,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task SalvarDadosUsuarioLogadoNoSettingsAsync(string cpfUsuarioLogado)
         {
-            bry.SalvarCpfUltimoUsuario(cpfUsuarioLogado);
+            DadosSettings.SalvarCpfUltimoUsuario(cpfUsuarioLogado);
             await _dadosSeguranca.SalvarSenhaUsuarioAsync(cpfUsuarioLogado, _senhaUsuario);
         }
 

@@ -43,9 +43,9 @@ namespace PelviRen.Features.Login.Views.ViewModel
             // wiped and the normal login replaces the stack.
             if (await _biometria.AparelhoPossuiBiometriaAsync() == false)
             {
-                bry.SalvarUsarBiometria(false);
-                await _dadosSeguranca.LimparSenhaUsuarioAsync(bry.ObtemCpfUltimoUsuario());
-                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
+                DadosSettings.SalvarUsarBiometria(false);
+                await _dadosSeguranca.LimparSenhaUsuarioAsync(DadosSettings.ObtemCpfUltimoUsuario());
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/LoginPage");
             }
         }
 
@@ -56,6 +56,19 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // After a login made further on, the way back continues to the screen that asked for it.
+            if (parameters.ContainsKey("paramBackOrigemLogin"))
+            {
+                await VoltarAposLoginAsync();
+                return;
+            }
+
+            // The expired password was just changed: the stored one is replaced before it is replayed.
+            if (parameters.ContainsKey("paramAlteracaoSenhaSucesso"))
+            {
+                await _dadosSeguranca.SalvarSenhaUsuarioAsync(DadosSettings.ObtemCpfUltimoUsuario(), (string)parameters["paramAlteracaoSenhaNovaSenha"]);
+            }
+
             await ExibeAutenticacaoBiometriaAsync();
         }
 
@@ -89,7 +102,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task ProcessaBiometriaOkAsync()
         {
-            var cpfUltimoUsuarioLogado = bry.ObtemCpfUltimoUsuario();
+            var cpfUltimoUsuarioLogado = DadosSettings.ObtemCpfUltimoUsuario();
             var senhaUsuario = await _dadosSeguranca.ObterSenhaUsuarioAsync(cpfUltimoUsuarioLogado);
             var tokenResponse = await _servicoAutenticacao.LoginAsync(cpfUltimoUsuarioLogado, senhaUsuario);
 
@@ -111,7 +124,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             else if (tokenResponse.StatusLogin.Equals("3"))
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
-                bry.SalvarCpfUltimoUsuario(cpfUltimoUsuarioLogado);
+                DadosSettings.SalvarCpfUltimoUsuario(cpfUltimoUsuarioLogado);
                 SenhaUsuario = string.Empty;
                 await _navigationService.NavigateAsync("AlteracaoSenhaExpiradaPage");
             }
@@ -120,8 +133,8 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 // Any other status means the stored password no longer works, so biometric login
                 // is turned off until the next password login.
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Sua identificação biométrica está vinculada a uma senha inválida. Será necessário logar utilizando a nova senha.", "OK");
-                bry.SalvarUsarBiometria(false);
-                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
+                DadosSettings.SalvarUsarBiometria(false);
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/LoginPage");
             }
         }
 
@@ -152,8 +165,8 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         private async Task NavegaTelaInicioNaoLogadoComBiometriaLigada()
         {
-            bry.SalvarUsarBiometria(true);
-            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/TelaInicial");
+            DadosSettings.SalvarUsarBiometria(true);
+            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/" + AppSettings.TelaInicial);
         }
     }
 }

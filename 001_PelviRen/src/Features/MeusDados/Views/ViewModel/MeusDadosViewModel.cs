@@ -7,12 +7,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using PelviRen.Commando;
-using PelviRen.Controles;
 using PelviRen.DadosLocais;
 using PelviRen.Features.MeusDados.Domain;
-using PelviRen.Features.Splash.Domain;
-using PelviRen.Features.TratamentoTexto.Domain;
-using PelviRen.Features.ValidacoesNetwork.Domain;
 using PelviRen.Helpers;
 using PelviRen.Models;
 using PelviRen.Notificacoes;
@@ -102,6 +98,16 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
             set => SetProperty(ref _isSwitchBiometriaLigado, value);
         }
 
+        /// <summary>
+        /// Height of the institutions list, which sits inside the page's scroll: one card each.
+        /// </summary>
+        private double _listHeight;
+        public double ListHeight
+        {
+            get => _listHeight;
+            set => SetProperty(ref _listHeight, value);
+        }
+
         private bool _isAparelhoComBiometria;
         public bool IsAparelhoComBiometria
         {
@@ -178,6 +184,7 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
                 {
                     ListaInstituicoesInvestidor.Add(i);
                 }
+                ListHeight = ListaInstituicoesInvestidor.Count * 200;
             });
         }
 
@@ -186,7 +193,7 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
             IsAparelhoComBiometria = await _biometria.AparelhoPossuiBiometriaAsync();
             // The switch is shown on only when the device has biometrics and the local setting is
             // on; a saved setting on a device without a reader shows off.
-            IsSwitchBiometriaLigado = IsAparelhoComBiometria && DadosSegurancaLocal.IsBiometriaLigada();
+            IsSwitchBiometriaLigado = IsAparelhoComBiometria && DadosSettings.IsBiometriaLigada();
         }
 
         private void HandlePushNotificationExecute()
@@ -209,8 +216,8 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
             {
                 // The alert is shown only on the off-to-on change, not when biometrics were
                 // already enabled.
-                bool exibirAlert = !DadosSegurancaLocal.IsBiometriaLigada();
-                DadosSegurancaLocal.SalvarUsarBiometria(true);
+                bool exibirAlert = !DadosSettings.IsBiometriaLigada();
+                DadosSettings.SalvarUsarBiometria(true);
 
                 if (exibirAlert)
                 {
@@ -221,8 +228,8 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
             {
                 // Read before turning biometrics off, then used to clear the stored password of
                 // the last user.
-                var cpf = DadosSegurancaLocal.ObtemCpfUltimoUsuario();
-                DadosSegurancaLocal.SalvarUsarBiometria(false);
+                var cpf = DadosSettings.ObtemCpfUltimoUsuario();
+                DadosSettings.SalvarUsarBiometria(false);
                 await _dadosSeguranca.LimparSenhaUsuarioAsync(cpf);
             }
         }

@@ -97,7 +97,7 @@ namespace PelviRen.Features.Senha.Views.ViewModel
 
                 // The CPF comes from local settings rather than from this screen, so it must have
                 // been saved earlier, for example by a successful reset request.
-                await _alterarSenhaExpiradaUseCase.AlterarSenhaExpirada(bry.ObtemCpfUltimoUsuario(), SenhaAtual, NovaSenha, dataNascimento);
+                await _alterarSenhaExpiradaUseCase.AlterarSenhaExpirada(DadosSettings.ObtemCpfUltimoUsuario(), SenhaAtual, NovaSenha, dataNascimento);
 
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Senha alterada com sucesso!", "OK");
 

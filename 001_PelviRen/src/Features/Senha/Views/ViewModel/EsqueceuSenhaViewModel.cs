@@ -100,7 +100,7 @@ namespace PelviRen.Features.Senha.Views.ViewModel
                 {
                     // Saved only on success; the expired-password screen reads this value back as
                     // its CPF.
-                    bry.SalvarCpfUltimoUsuario(_cpf);
+                    DadosSettings.SalvarCpfUltimoUsuario(_cpf);
                     await _pageDialogService.DisplayAlertAsync("DrataDex", $"Enviamos um link para o seu email: {resetPasswordResponse.Email.EmailInvestidor} \n\n\n É só clicar no link e alterar sua senha. (não se esqueça de olhar a caixa de spam!)\r\n\r\nAlterou seu e-mail? Fale direto com sua corretora.\r\n", "OK");
                     await _navigationService.GoBackAsync();
                 }
