@@ -5,7 +5,7 @@ using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace PelviRen.Features.Utils.Views
 {
-    public partial class TDNavigationPage : NavigationPage
+    public partial class TDNavigationPage : Xamarin.Forms.NavigationPage
     {
         public TDNavigationPage()
         {
