@@ -1,0 +1,35 @@
+using Xunit;
+
+namespace PelviRen.Tests.Jobs
+{
+    // S1, S2: the start and the side menu, from the phone's screen.
+    [Collection("Ambiente")]
+    public class InicioTests
+    {
+        readonly AmbienteFixture ambiente;
+
+        public InicioTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
+
+        [Fact]
+        public void S1_inicio_mostra_a_pagina_de_entrada_no_menu()
+        {
+            var telefone = new Telefone(ambiente);
+
+            Assert.Contains("== InicioNaoLogadoComTransicaoPage ==", telefone.Tela);
+            Assert.Contains("[botão] Entrar com CPF", telefone.Tela);
+            Assert.Contains("[botão] Entrar com GOV.BR", telefone.Tela);
+        }
+
+        [Fact]
+        public void S2_menu_abre_cada_pagina_e_sair_volta_a_entrada()
+        {
+            var telefone = new Telefone(ambiente);
+
+            Assert.Contains("-- menu (aberto) --", telefone.Fazer("menu"));
+            Assert.Contains("[item] Simulador", telefone.Tela);
+            Assert.DoesNotContain("InicioNaoLogadoComTransicaoPage", telefone.Fazer("tap Simulador"));
+            telefone.Fazer("menu", "tap Sair");
+            Assert.Contains("== InicioNaoLogadoComTransicaoPage ==", telefone.Tela);
+        }
+    }
+}
