@@ -2,7 +2,8 @@
 // its caller src/Servicos/Biometria.cs. There is no sensor: the sensor is reported Available, and each
 // AuthenticateAsync answers with the value of CrossFingerprint.ProximaResposta, which the host sets:
 //   true  -> Authenticated, Status Succeeded;
-//   false -> not authenticated, Status Failed (the default, so nothing signs in unless the host says so).
+//   false -> not authenticated, Status Failed (the default, so nothing signs in unless the host says so);
+//            the fifth failed reading in a row locks the sensor (Status TooManyAttempts), as a phone does.
 // The dialog's title and the answer are printed on standard output, as the phone would show them.
 using System;
 using System.Threading;
@@ -21,6 +22,8 @@ namespace Plugin.Fingerprint
 
         public static IFingerprint Current { get; } = new SensorSimulado();
 
+        static int falhasSeguidas;
+
         private class SensorSimulado : IFingerprint
         {
             public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false)
@@ -36,9 +39,10 @@ namespace Plugin.Fingerprint
             public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default)
             {
                 Console.WriteLine($"[Biometria] {authRequestConfig?.Title}: digital {(ProximaResposta ? "reconhecida" : "não reconhecida")}");
+                falhasSeguidas = ProximaResposta ? 0 : (falhasSeguidas + 1) % 5;
                 var resultado = ProximaResposta
                     ? new FingerprintAuthenticationResult { Authenticated = true, Status = FingerprintAuthenticationResultStatus.Succeeded }
-                    : new FingerprintAuthenticationResult { Status = FingerprintAuthenticationResultStatus.Failed, ErrorMessage = "Digital não reconhecida" };
+                    : new FingerprintAuthenticationResult { Status = falhasSeguidas == 0 ? FingerprintAuthenticationResultStatus.TooManyAttempts : FingerprintAuthenticationResultStatus.Failed, ErrorMessage = "Digital não reconhecida" };
                 return Task.FromResult(resultado);
             }
         }

@@ -177,6 +177,8 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 IsRegistroEmAndamento = false;
                 await _navigationService.GoBackAsync(navigationParameters);
             });
+            // A refused code leaves the field on screen for another try.
+            IsRegistroEmAndamento = false;
         }
 
         private async Task ExecuteReenviarCodigoAtivacaoAsync()
