@@ -1,9 +1,14 @@
+using Prism.Events;
 using Prism.Navigation;
 using Prism.Services;
 using System.Threading.Tasks;
 using PelviRen.Commando;
+using PelviRen.Constantes;
 using PelviRen.DadosLocais;
+using PelviRen.Features.Login.Domain;
+using PelviRen.Features.Login.Views.ViewModel;
 using PelviRen.Models.Servicos;
+using PelviRen.Seguranca;
 using PelviRen.Servicos;
 using PelviRen.Utils;
 using Xamarin.Forms;
@@ -12,10 +17,11 @@ namespace PelviRen.Features.Cadastro.GovBr.Views.ViewModel
 {
     /// <summary>
     /// Sign-in with gov.br, once the consent term is accepted. An account below the silver level
-    /// is asked to raise it; otherwise the user, already known to the partner brokers, goes on to
-    /// the login with the CPF gov.br gave.
+    /// is asked to raise it; otherwise the investor signs in with the gov.br token (calls then carry
+    /// the header Id: GOV), and one the server does not know yet goes on to the login with the CPF
+    /// gov.br gave.
     /// </summary>
-    public class GovBrViewModel : TDBaseViewModel
+    public class GovBrViewModel : LoginBaseViewModel
     {
         private readonly IGovBrServices _govBrServices;
 
@@ -28,8 +34,10 @@ namespace PelviRen.Features.Cadastro.GovBr.Views.ViewModel
 
         public TDCommand HelpCommand => new TDCommand(async () => await _navigationService.NavigateAsync("HelpGovBrPage"));
 
-        public GovBrViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ITelemetria telemetria, IDadosSettings dadosSettings, IGovBrServices govBrServices)
-            : base(navigationService, pageDialogService, telemetria, dadosSettings)
+        public GovBrViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ITelemetria telemetria, IDadosSettings dadosSettings, IGovBrServices govBrServices,
+                              IDadosSessao dadosSessao, IEventAggregator eventAggregator, IHasRegistroAparelhoUseCase hasRegistroAparelhoUseCase, IDadosSeguranca dadosSeguranca,
+                              IServicoAutenticacao servicoAutenticacao, IGetDadosCadastraisUseCase getDadosCadastraisUseCase, IGetInstituicoesFinanceirasUseCase getInstituicoesFinanceirasUseCase)
+            : base(pageDialogService, navigationService, dadosSettings, telemetria, dadosSessao, eventAggregator, hasRegistroAparelhoUseCase, dadosSeguranca, servicoAutenticacao, getDadosCadastraisUseCase, getInstituicoesFinanceirasUseCase)
         {
             _govBrServices = govBrServices;
         }
@@ -63,6 +71,14 @@ namespace PelviRen.Features.Cadastro.GovBr.Views.ViewModel
                     return;
                 }
 
+                _dadosSessao.SalvarUltimaFormaDeLogin(Headers.GovBrHeaderValue);
+                var tokenResponse = await _servicoAutenticacao.LoginAsync(cpf, token.AccessToken);
+                if (tokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_SUCESSO))
+                {
+                    await ProcessarLoginAsync(tokenResponse, cpf, null);
+                    return;
+                }
+                _dadosSessao.LimparUltimaFormaDeLogin();
                 // The login page offers this CPF.
                 _dadosSettings.SalvarCpfUltimoUsuario(cpf);
                 await _navigationService.NavigateAsync("OtimaNoticiaPage");
