@@ -25,7 +25,6 @@ namespace PelviRen.Tests
         public string Fazer(string comando)
         {
             Tela = Aparelho.Executar(comando);
-            System.IO.File.AppendAllText("/tmp/telas.log", "> " + comando + "\n" + Tela + "\n");
             return Tela;
         }
 

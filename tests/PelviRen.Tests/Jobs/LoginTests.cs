@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace PelviRen.Tests.Jobs
@@ -10,13 +11,19 @@ namespace PelviRen.Tests.Jobs
 
         public LoginTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
-        /// <summary>Logs in, then logs out from the side menu: the app knows this device and the last CPF.</summary>
-        Telefone EntrarESair()
+        /// <summary>Runs the job, then gives the investor back the password the data file gave them.</summary>
+        void SemMudarASenha(string cpf, Action job)
         {
-            var telefone = new Telefone(ambiente);
-            telefone.Entrar();
-            telefone.Fazer("menu", "tap Sair", "answer Sim");
-            return telefone;
+            string senha;
+            bool expirada;
+            lock (ambiente.Backend.Trava)
+                (senha, expirada) = (ambiente.Backend.Investidor(cpf).Senha, ambiente.Backend.Investidor(cpf).SenhaExpirada);
+            try { job(); }
+            finally
+            {
+                lock (ambiente.Backend.Trava)
+                    (ambiente.Backend.Investidor(cpf).Senha, ambiente.Backend.Investidor(cpf).SenhaExpirada) = (senha, expirada);
+            }
         }
 
         [Fact]
@@ -26,12 +33,13 @@ namespace PelviRen.Tests.Jobs
             // A CPF with wrong check digits is refused by the page: Continuar stays there.
             Assert.Contains("== LoginPage ==", telefone.Fazer("tap Entrar com CPF", "type 3 52998224726", "tap Continuar"));
 
-            telefone.Fazer("back");
+            telefone = new Telefone(ambiente);
             Assert.Contains("== Meus Investimentos ==", telefone.Entrar());
             Assert.Contains("Olá, Maria!", telefone.Fazer("menu"));
 
             telefone.Fazer("tap Sair", "answer Sim", "tap Entrar com CPF", "tap Continuar", "type Senha errada", "tap Continuar");
             Assert.Contains("Usuário e/ou senha inválidos", telefone.Tela);
+            telefone.Fazer("answer OK");
         }
 
         [Fact]
@@ -41,9 +49,7 @@ namespace PelviRen.Tests.Jobs
             telefone.Fazer("tap Entrar com CPF", "type 3 52998224725", "tap Continuar", "type Senha Tesouro2024", "tap Continuar");
             Assert.Contains("recebido no email maria.souza@exemplo.com.br", telefone.Tela);
 
-            telefone.Fazer("type 3 000000", "tap Ativar Aparelho");
-            Assert.Contains("** alerta", telefone.Tela);
-            Assert.DoesNotContain("sucesso", telefone.Tela);
+            Assert.Contains("Código de ativação inválido.", telefone.Fazer("type 3 000000", "tap Ativar Aparelho"));
 
             // The button takes one tap a second (TDCommand): a person types the code again meanwhile.
             System.Threading.Thread.Sleep(1000);
@@ -66,6 +72,92 @@ namespace PelviRen.Tests.Jobs
 
             telefone.Fazer("finger ok", "tap Entrar com CPF");
             Assert.Contains("== Meus Investimentos ==", telefone.Tela);
+        }
+
+        [Fact]
+        public void L4_govbr_entra_com_nivel_suficiente_e_pede_aumento_com_nivel_baixo()
+        {
+            var telefone = new Telefone(ambiente);
+            Assert.Contains("== GovBrPage ==", telefone.Fazer("tap Entrar com GOV.BR"));
+            Assert.Contains("== Meus Investimentos ==", telefone.Fazer("toggle 2", "tap Entrar com GOV.BR"));
+            Assert.Contains("Olá, Maria!", telefone.Fazer("menu"));
+
+            lock (ambiente.Backend.Trava)
+                ambiente.Backend.Dados.CpfGovBrPadrao = "39053344705";
+            try
+            {
+                telefone = new Telefone(ambiente);
+                Assert.Contains("== AumentoNivelSegurancaPage ==", telefone.Fazer("tap Entrar com GOV.BR", "toggle 2", "tap Entrar com GOV.BR"));
+            }
+            finally
+            {
+                lock (ambiente.Backend.Trava)
+                    ambiente.Backend.Dados.CpfGovBrPadrao = "52998224725";
+            }
+        }
+
+        [Fact]
+        public void L5_esqueci_a_senha_envia_o_link_para_o_email()
+        {
+            SemMudarASenha("52998224725", () =>
+            {
+                var telefone = new Telefone(ambiente);
+                telefone.Fazer("tap Entrar com CPF", "type 3 52998224725", "tap Continuar", "tap Esqueci minha senha/Primeiro acesso");
+                Assert.Contains("Digite seu CPF: \"529.982.247-25\"", telefone.Tela);
+                Assert.Contains("Enviamos um link para o seu email: ma*********@exemplo.com.br", telefone.Fazer("type 5 12/04/1985", "tap Solicitar"));
+                telefone.Fazer("answer OK");
+            });
+        }
+
+        [Fact]
+        public void L6_senha_expirada_e_trocada_e_o_login_continua()
+        {
+            SemMudarASenha("39053344705", () =>
+            {
+                var telefone = new Telefone(ambiente);
+                Assert.Contains("Agora defina uma nova senha", telefone.Entrar("39053344705", "Joao2025x"));
+                telefone.Fazer("answer OK", "tap Conheça as regras para a senha");
+                Assert.Contains("A senha deve ter no mínimo 8 caracteres", telefone.Tela);
+
+                telefone.Fazer("answer OK", "type 3 30/11/1972", "type 6 Joao2025x", "type 8 Joao2026y", "type 10 Joao2026y", "tap Salvar");
+                Assert.Contains("Senha alterada com sucesso!", telefone.Tela);
+                Assert.Contains("== Meus Investimentos ==", telefone.Fazer("answer OK"));
+            });
+        }
+
+        [Fact]
+        public void L7_meus_dados_mostra_o_cadastro_e_guarda_as_chaves()
+        {
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar();
+            var tela = telefone.Fazer("menu", "tap Meus Dados");
+            Assert.Contains("Maria Aparecida Souza", tela);
+            Assert.Contains("529.982.247-25", tela);
+            Assert.Contains("maria.souza@exemplo.com.br", tela);
+            Assert.Contains("+55 61 99876-5432", tela);
+            Assert.Contains("[item] NU INVEST CORRETORA DE VALORES S.A.", tela);
+            Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A", tela);
+
+            telefone.Fazer("toggle 15", "answer OK", "menu", "tap Meus Investimentos", "menu", "tap Meus Dados");
+            Assert.Contains("[chave] ligada", telefone.Tela);
+        }
+
+        [Fact]
+        public void L8_alterar_a_senha_logado()
+        {
+            SemMudarASenha("52998224725", () =>
+            {
+                var telefone = new Telefone(ambiente);
+                telefone.Entrar();
+                telefone.Fazer("menu", "tap Meus Dados", "tap Alterar Senha", "tap Conheça as regras para a senha");
+                Assert.Contains("A senha deve ter no mínimo 8 caracteres", telefone.Tela);
+
+                telefone.Fazer("answer OK", "type 3 Tesouro2024", "type 5 Tesouro2025", "type 7 Tesouro2025", "tap Salvar");
+                Assert.Contains("Senha alterada com sucesso!", telefone.Tela);
+                telefone.Fazer("answer OK");
+                lock (ambiente.Backend.Trava)
+                    Assert.Equal("Tesouro2025", ambiente.Backend.Investidor("52998224725").Senha);
+            });
         }
     }
 }
