@@ -1,11 +1,6 @@
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using System;
 using PelviRen.Extensions;
-using PelviRen.Features.Inicio.ViewModels;
-using PelviRen.Features.Login.ViewModels;
-using PelviRen.Features.Mensagens.ViewModels;
-using PelviRen.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

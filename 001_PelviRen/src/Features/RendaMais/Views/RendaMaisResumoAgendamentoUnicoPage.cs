@@ -6,7 +6,14 @@ using Xamarin.Forms.Xaml;
 namespace PelviRen.Features.RendaMais.Views {
 	public partial class RendaMaisResumoAgendamentoUnicoPage : ContentPage {
 
+		public RendaMaisResumoAgendamentoUnicoPage() {
+			InitializeComponent();
+			rptTitulosCarrinho.ItemTemplate = new DataTemplate(new tv { parentValues = new object[] { this } }.LoadDataTemplate);
+		}
+
 		private sealed partial class tv {
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds one card cell per item; every binding except the date row reads from the item
 			/// bound to the cell, and each call returns a fresh cell with its own name scope.
@@ -156,7 +163,7 @@ namespace PelviRen.Features.RendaMais.Views {
 				};
 				if (singleLine)
 					label.MaxLines = 1;
-				label.FontSize = (double)FindResource("Fonte16");
+				label.FontSize = (double)(OnPlatform<double>)FindResource("Fonte16");
 				label.HorizontalOptions = LayoutOptions.Start;
 				label.VerticalTextAlignment = TextAlignment.Start;
 				label.FontFamily = "SourceSansRegular";
@@ -170,7 +177,7 @@ namespace PelviRen.Features.RendaMais.Views {
 
 			private Label CreateValueLabel() {
 				var label = new Label();
-				label.FontSize = (double)FindResource("Fonte16");
+				label.FontSize = (double)(OnPlatform<double>)FindResource("Fonte16");
 				label.VerticalOptions = LayoutOptions.Start;
 				label.VerticalTextAlignment = TextAlignment.Start;
 				AutomationProperties.SetIsInAccessibleTree(label, true);

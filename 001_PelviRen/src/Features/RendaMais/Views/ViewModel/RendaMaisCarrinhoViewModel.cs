@@ -735,7 +735,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             {
                 NavigationParameters parametros = new NavigationParameters
                 {
-                    {"paramTelaDestinoAposLogin","InvestirCarrinhoPage"}
+                    {"paramTelaDestinoAposLogin","RendaMaisCarrinhoPage"}
                 };
 
                 await _navigationService.NavigateAsync(ObtemTelaLogin(), parametros);
