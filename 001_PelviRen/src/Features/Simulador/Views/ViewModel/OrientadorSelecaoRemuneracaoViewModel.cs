@@ -128,11 +128,12 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
 
                 INavigationParameters parametros = new NavigationParameters();
                 // With exactly one coupon option the coupon step is skipped and the suggested
-                // bonds are fetched directly. Zero or several options go to the coupon page.
+                // bonds of that option are fetched directly. Zero or several options go to the
+                // coupon page.
                 if (ListaTipoCupom.Count == 1)
                 {
                     InvestmentAdvisorResponse orientadorResponse = await _getTitulosOrientadorUseCase.GetTitulosOrientador(PrazoSelecionado.Titulo.PrazoInvestimento,
-                                                                               remuneracaoSelecionada.Titulo.PerfilInvestidor, false);
+                                                                               remuneracaoSelecionada.Titulo.PerfilInvestidor, ListaTipoCupom[0].TipoPagamentoCupom.Equals("comCupom"));
                     parametros.Add("paramOrientadorResponse", orientadorResponse);
                     await _navigationService.NavigateAsync("OrientadorResultadoPage", parametros);
                 }
