@@ -1,0 +1,85 @@
+using Xunit;
+
+namespace PelviRen.Tests.Jobs
+{
+    // M1-M5, M7: the simulator and the advisor, from the phone's screen.
+    [Collection("Ambiente")]
+    public class SimuladorTests
+    {
+        readonly AmbienteFixture ambiente;
+
+        public SimuladorTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
+
+        // From the menu to the first bond's amounts question, through the chooser (M7).
+        static Telefone NoPrimeiroTitulo(AmbienteFixture ambiente, string pergunta)
+        {
+            var telefone = new Telefone(ambiente);
+            telefone.Fazer("menu", "tap Simulador", "tap Já escolhi meu título", "tap Simular", "tap " + pergunta);
+            return telefone;
+        }
+
+        [Fact]
+        public void M1_simular_um_investimento_mostra_o_resultado_e_o_comparativo()
+        {
+            var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
+
+            telefone.Fazer("type R$0,00 100000", "tap Simular");
+            Assert.Contains("Valor inicial investido", telefone.Tela);
+            Assert.Contains("R$ 1.000,00", telefone.Tela);
+            Assert.Contains("Valor líquido de resgate", telefone.Tela);
+            Assert.Contains("Poupança |", telefone.Tela);
+
+            Assert.Contains("== Simulação Detalhada ==", telefone.Fazer("tap Ver detalhes"));
+            Assert.Contains("[item] CDB", telefone.Tela);
+        }
+
+        [Fact]
+        public void M2_simular_um_resgate_pede_o_valor_unico_que_o_alcanca()
+        {
+            var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero resgatar no futuro");
+
+            telefone.Fazer("type R$0,00 1000000", "tap Simular", "tap Quero fazer uma única aplicação");
+            Assert.Contains("Valor inicial investido", telefone.Tela);
+
+            Assert.Contains("R$ 10.000,00", telefone.Fazer("tap Ver detalhes"));
+            Assert.Contains("Aplicação única (R$)", telefone.Tela);
+        }
+
+        [Fact]
+        public void M3_alterar_as_premissas_recalcula_e_volta_ao_resultado()
+        {
+            var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
+            var antes = telefone.Fazer("type R$0,00 100000", "tap Simular");
+
+            Assert.Contains("Expectativa Taxa SELIC", telefone.Fazer("tap Alterar parâmetros"));
+            telefone.Fazer("type 25 2500", "tap Recalcular");
+
+            Assert.Contains("Valor líquido de resgate", telefone.Tela);
+            Assert.NotEqual(antes, telefone.Tela);
+        }
+
+        [Fact]
+        public void M4_enviar_a_simulacao_por_email()
+        {
+            var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
+            telefone.Fazer("type R$0,00 100000", "tap Simular", "tap Enviar por e-mail", "type E-mail investidor@exemplo.com");
+
+            Assert.Contains("Email enviado com sucesso!", telefone.Fazer("tap Enviar"));
+            Assert.DoesNotContain("Para qual e-mail", telefone.Fazer("answer OK"));
+        }
+
+        [Fact]
+        public void M5_orientador_sugere_titulos_para_simular()
+        {
+            var telefone = new Telefone(ambiente);
+            telefone.Fazer("menu", "tap Simulador", "tap Vamos começar?", "tap Aposentadoria");
+            Assert.Contains("[toque] Entre 3 a 9 anos", telefone.Tela);
+
+            telefone.Fazer("tap 6", "tap 5");
+            Assert.Contains("O que encontramos para você:", telefone.Tela);
+            Assert.Contains("Tesouro IPCA+ | 2035", telefone.Tela);
+
+            Assert.Contains("Que tipo de simulação deseja fazer?", telefone.Fazer("tap Simular"));
+        }
+    }
+}
