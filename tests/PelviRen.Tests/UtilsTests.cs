@@ -40,6 +40,13 @@ namespace PelviRen.Tests
         }
 
         [Fact]
+        public void UtilFormatacao_le_de_volta_o_numero_que_formata()
+        {
+            Assert.Equal("1.234,50", UtilFormatacao.FormataNumeroSemMoeda(1234.5));
+            Assert.Equal(105.0, UtilFormatacao.StringDecimalToDouble(UtilFormatacao.FormataNumeroSemMoeda(105)));
+        }
+
+        [Fact]
         public void UtilFormatacao_mascara_o_cpf_e_monta_a_query()
         {
             Assert.Equal("529.982.247-25", UtilFormatacao.FormataCPF("52998224725"));

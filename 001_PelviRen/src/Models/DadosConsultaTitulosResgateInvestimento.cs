@@ -49,7 +49,7 @@ namespace PelviRen.Models
         /// Always pt-BR with two decimals, e.g. 1234.5 shows as "1.234,50".
         /// </summary>
         [JsonIgnore]
-        public string QuantidadeFormatada => string.Format(new CultureInfo("pt-BR"), "{0:N}", Quantidade);
+        public string QuantidadeFormatada => string.Format(new CultureInfo("pt-BR"), "{0:N2}", Quantidade);
 
         /// <summary>
         /// Set from outside, not derived from DataOperacao, so it stays empty until assigned.

@@ -174,7 +174,7 @@ namespace PelviRen.Models
             get
             {
                 // The IR rate already arrives as a percentage, so 22.5 displays as "22,50%".
-                return AliquotaIR.ToString("N", new CultureInfo("pt-BR")) + "%";
+                return AliquotaIR.ToString("N2", new CultureInfo("pt-BR")) + "%";
             }
         }
 
