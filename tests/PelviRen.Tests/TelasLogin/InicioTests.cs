@@ -34,7 +34,8 @@ namespace PelviRen.Tests.TelasLogin
         [InlineData(true, null, "LoginPage")]
         public void Inicio_entrar_usa_a_biometria_so_quando_ligada_para_um_cpf_guardado(bool biometriaLigada, string cpf, string tela)
         {
-            _settings.Responde("IsBiometriaLigada", _ => biometriaLigada).Responde("ObtemCpfUltimoUsuario", _ => cpf);
+            _settings.Respostas["IsBiometriaLigada"] = _ => biometriaLigada;
+            _settings.Respostas["ObtemCpfUltimoUsuario"] = _ => cpf;
             var vm = CriarInicio();
             vm.OnNavigatedTo(Parametros.Com(NavigationMode.New, ("paramTelaDestinoAposLogin", "ConsultaPage")));
 
@@ -47,7 +48,7 @@ namespace PelviRen.Tests.TelasLogin
         [Fact]
         public void Inicio_na_raiz_abre_o_destino_depois_do_login()
         {
-            _navegacao.Responde("GoBackAsync", _ => new NavigationResult { Success = false });
+            _navegacao.Respostas["GoBackAsync"] = _ => new NavigationResult { Success = false };
             var vm = CriarInicio();
             vm.OnNavigatedTo(Parametros.Com(NavigationMode.New, ("paramTelaDestinoAposLogin", "SonhoListaPage")));
 
@@ -60,7 +61,8 @@ namespace PelviRen.Tests.TelasLogin
         public void InicioLogado_lista_os_titulos_com_a_instituicao_e_abre_o_extrato_do_escolhido()
         {
             var anoMes = DateTime.Today.ToString("yyyyMM");
-            var extrato = Falso<IGetExtratoConsolidadoUseCase>.Criar().Responde("GetExtratoConsolidado", _ => new InvestorConsolidatedInvestmentReportResponse
+            var extrato = Falso<IGetExtratoConsolidadoUseCase>.Criar();
+            extrato.Respostas["GetExtratoConsolidado"] = _ => new InvestorConsolidatedInvestmentReportResponse
             {
                 ListaExtratoConsolidadoInstituicao = new List<ExtratoConsolidadoInstituicao>
                 {
@@ -71,7 +73,7 @@ namespace PelviRen.Tests.TelasLogin
                         ListaExtratoConsolidadoInstituicaoTitulo = new List<ExtratoConsolidadoInstituicaoTitulo> { new ExtratoConsolidadoInstituicaoTitulo(), new ExtratoConsolidadoInstituicaoTitulo() }
                     }
                 }
-            });
+            };
             var vm = new InicioLogadoViewModel(_navegacao.Objeto, _dialogos, _telemetria, _settings.Objeto, extrato.Objeto);
 
             vm.OnNavigatedTo(Parametros.Com(NavigationMode.New));
@@ -79,7 +81,7 @@ namespace PelviRen.Tests.TelasLogin
             var item = vm.ListaTitulos[1];
             vm.ExtratoCommand.Execute(item);
 
-            Assert.Equal(new[] { anoMes, "202401" }, extrato.De("GetExtratoConsolidado").Select(a => (string)a[1]));
+            Assert.Equal(new[] { anoMes, "202401" }, extrato.Chamadas.Where(c => c.Metodo == "GetExtratoConsolidado").Select(c => c.Args).Select(a => (string)a[1]));
             Assert.Equal((386, "Corretora A", "202401", "31/01/2024", false), (item.CodigoInstituicao, item.NomeInstituicao, item.AnoMesPosicao, item.DataPosicao, item.IsPrimeiroTitulo));
             Assert.True(vm.ListaTitulos[0].IsPrimeiroTitulo);
             Assert.Equal("ExtratoAnaliticoPage", UltimaNavegacao[0]);
