@@ -457,7 +457,9 @@ namespace PelviRen.Features.MeusDados.Views
         {
             if (Resources != null && Resources.TryGetValue(chave, out var valor))
                 return (Color)valor;
-            return (Color)Application.Current.Resources[chave];
+            // Per-platform colours (OnPlatform<Color>) convert to the current platform's value.
+            var recurso = Application.Current.Resources[chave];
+            return recurso is OnPlatform<Color> porPlataforma ? porPlataforma : (Color)recurso;
         }
 
         /// <summary>
@@ -592,7 +594,7 @@ namespace PelviRen.Features.MeusDados.Views
             if (Resources != null && Resources.TryGetValue(chave, out valor))
                 return (Color)valor;
             if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(chave, out valor))
-                return (Color)valor;
+                return valor is OnPlatform<Color> porPlataforma ? porPlataforma : (Color)valor;
             // A missing key falls back to Color.Default, the platform's default colour, instead of
             // failing.
             return Color.Default;
