@@ -358,6 +358,10 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 TextoInformacaoMercado = "Sem conexão";
                 FonteIconeInformacaoMercado = "`";
             }
+
+            // Both texts are plain properties, so the screen is told they changed.
+            RaisePropertyChanged(nameof(TextoInformacaoMercado));
+            RaisePropertyChanged(nameof(TextoDataHoraAtualizacaoTabela));
         }
 
         private void CarregarListaInstituicoesUsuarioSessao()
