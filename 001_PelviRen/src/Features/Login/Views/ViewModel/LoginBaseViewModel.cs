@@ -90,9 +90,32 @@ namespace PelviRen.Features.Login.Views.ViewModel
             // With the mock on, the menu is not notified.
             if (!DadosSettings.IsMockLigado()) { _eventAggregator.GetEvent<NotificaMenuEvent>().Publish(); }
 
+            // With a destination, the login pages are left the way they came, so the screen that
+            // asked for the login gets "paramBackOrigemLogin".
+            if (!string.IsNullOrEmpty(TelaDestinoAposLogin))
+            {
+                await VoltarAposLoginAsync();
+                return;
+            }
+
             // The absolute URI resets the navigation stack, so the user cannot go back to the
             // login pages.
             await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/InicioLogadoPage");
+        }
+
+        /// <summary>
+        /// Goes back one page with "paramBackOrigemLogin"; each login page on the way passes it on.
+        /// When nothing is behind (the login was opened as the root), the destination opens as
+        /// the root instead, or the logged-in home for "tela_anterior".
+        /// </summary>
+        protected async Task VoltarAposLoginAsync()
+        {
+            var resultado = await _navigationService.GoBackAsync(new NavigationParameters { { "paramBackOrigemLogin", true } });
+            if (!resultado.Success)
+            {
+                var destino = string.IsNullOrEmpty(TelaDestinoAposLogin) || TelaDestinoAposLogin == "tela_anterior" ? "InicioLogadoPage" : TelaDestinoAposLogin;
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/" + destino);
+            }
         }
 
         private async Task ProcessarLoginErroAsync(OauthTokenResponse oauthTokenResponse)

@@ -45,7 +45,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             {
                 DadosSettings.SalvarUsarBiometria(false);
                 await _dadosSeguranca.LimparSenhaUsuarioAsync(DadosSettings.ObtemCpfUltimoUsuario());
-                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/LoginPage");
             }
         }
 
@@ -56,6 +56,19 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // After a login made further on, the way back continues to the screen that asked for it.
+            if (parameters.ContainsKey("paramBackOrigemLogin"))
+            {
+                await VoltarAposLoginAsync();
+                return;
+            }
+
+            // The expired password was just changed: the stored one is replaced before it is replayed.
+            if (parameters.ContainsKey("paramAlteracaoSenhaSucesso"))
+            {
+                await _dadosSeguranca.SalvarSenhaUsuarioAsync(DadosSettings.ObtemCpfUltimoUsuario(), (string)parameters["paramAlteracaoSenhaNovaSenha"]);
+            }
+
             await ExibeAutenticacaoBiometriaAsync();
         }
 
@@ -121,7 +134,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
                 // is turned off until the next password login.
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Sua identificação biométrica está vinculada a uma senha inválida. Será necessário logar utilizando a nova senha.", "OK");
                 DadosSettings.SalvarUsarBiometria(false);
-                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/Login");
+                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/LoginPage");
             }
         }
 
@@ -153,7 +166,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
         private async Task NavegaTelaInicioNaoLogadoComBiometriaLigada()
         {
             DadosSettings.SalvarUsarBiometria(true);
-            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/TelaInicial");
+            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/" + AppSettings.TelaInicial);
         }
     }
 }

@@ -9,9 +9,6 @@ using System.Threading.Tasks;
 using PelviRen.Commando;
 using PelviRen.DadosLocais;
 using PelviRen.Features.MeusDados.Domain;
-using PelviRen.Features.Splash.Domain;
-using PelviRen.Features.TratamentoTexto.Domain;
-using PelviRen.Features.ValidacoesNetwork.Domain;
 using PelviRen.Helpers;
 using PelviRen.Models;
 using PelviRen.Notificacoes;
@@ -101,6 +98,16 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
             set => SetProperty(ref _isSwitchBiometriaLigado, value);
         }
 
+        /// <summary>
+        /// Height of the institutions list, which sits inside the page's scroll: one card each.
+        /// </summary>
+        private double _listHeight;
+        public double ListHeight
+        {
+            get => _listHeight;
+            set => SetProperty(ref _listHeight, value);
+        }
+
         private bool _isAparelhoComBiometria;
         public bool IsAparelhoComBiometria
         {
@@ -177,6 +184,7 @@ namespace PelviRen.Features.MeusDados.Views.ViewModel
                 {
                     ListaInstituicoesInvestidor.Add(i);
                 }
+                ListHeight = ListaInstituicoesInvestidor.Count * 200;
             });
         }
 
