@@ -58,10 +58,14 @@ namespace PelviRen.CustomRenderers
             if (!ShouldReactToTextChanges)
                 return;
 
+            var valor = DumbParse(e.NewTextValue);
+            var texto = valor == 0 ? string.Empty : ConvertMoeda(valor);
+
             ShouldReactToTextChanges = false;
 
-            Value = DumbParse(e.NewTextValue);
-            Text = Value == 0 ? string.Empty : ConvertMoeda(Value);
+            Value = valor;
+            if (e.NewTextValue != texto)
+                Text = texto;
 
             ShouldReactToTextChanges = true;
         }
