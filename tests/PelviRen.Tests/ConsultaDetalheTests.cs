@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using PelviRen.DadosLocais;
 using PelviRen.Enums;
@@ -10,6 +11,7 @@ using PelviRen.Models.Servicos;
 using PelviRen.Servicos;
 using Prism.Navigation;
 using Prism.Services;
+using PelviRen.Tests.TelasLogin;
 using Xunit;
 
 namespace PelviRen.Tests
@@ -20,19 +22,10 @@ namespace PelviRen.Tests
         readonly Falso<INavigationService> navegacao = Falso<INavigationService>.Criar();
         readonly Falso<IPageDialogService> dialogos = Falso<IPageDialogService>.Criar();
 
-        static NavigationParameters Parametros(NavigationMode modo, params (string, object)[] valores)
-        {
-            var parametros = new NavigationParameters();
-            foreach (var (chave, valor) in valores)
-                parametros.Add(chave, valor);
-            ((INavigationParametersInternal)parametros).Add("__NavigationMode", modo);
-            return parametros;
-        }
-
         ConsultaDetalheOperacaoViewModel DetalheOperacao(OperationDetailResponse resposta, out Falso<IGetDetalheOperacaoUseCase> useCase)
         {
             useCase = Falso<IGetDetalheOperacaoUseCase>.Criar();
-            useCase.Respostas["GetDetalheOperacao"] = _ => resposta;
+            useCase.Responde("GetDetalheOperacao", _ => resposta);
             return new ConsultaDetalheOperacaoViewModel(navegacao.Objeto, dialogos.Objeto, Falso<ITelemetria>.Criar().Objeto,
                 Falso<IDadosSettings>.Criar().Objeto, useCase.Objeto, Falso<IPagTesouroRequestPaymentRequestUseCase>.Criar().Objeto);
         }
@@ -50,12 +43,12 @@ namespace PelviRen.Tests
         {
             var vm = DetalheOperacao(Operacao(null), out var useCase);
 
-            vm.OnNavigatedTo(Parametros(NavigationMode.New,
+            vm.OnNavigatedTo(Parametros.Com(NavigationMode.New,
                 ("paramDetalhesOperacaoTipoOperacao", EnumTipoAgendamento.INVESTIMENTO),
                 ("paramDetalhesOperacaoNumeroProtocolo", 77),
                 ("OrigemNavegacao", "INVESTIMENTO")));
 
-            Assert.Equal(new object[] { 1, 77 }, useCase.Chamada("GetDetalheOperacao"));
+            Assert.Equal(new object[] { 1, 77 }, useCase.De("GetDetalheOperacao").Last());
             Assert.Equal("77", vm.NumeroProtocolo);
             Assert.Single(vm.ListaTitulosDetalhesOperacao);
             Assert.Equal(2, vm.StepCompleto);
@@ -69,7 +62,7 @@ namespace PelviRen.Tests
             var pago = new PaymentInformation { PaymentInformationStatus = new PaymentInformationStatus { PaymentInformationStatusCode = 5, PaymentInformationStatusDescription = "Pago" } };
             var vm = DetalheOperacao(Operacao(pago), out _);
 
-            vm.OnNavigatedTo(Parametros(NavigationMode.New, ("paramDetalhesOperacaoTipoOperacao", 1), ("paramDetalhesOperacaoNumeroProtocolo", 77)));
+            vm.OnNavigatedTo(Parametros.Com(NavigationMode.New, ("paramDetalhesOperacaoTipoOperacao", 1), ("paramDetalhesOperacaoNumeroProtocolo", 77)));
 
             Assert.False(vm.FlagPagTesouro);
             Assert.True(vm.FlagStatusPayment);
@@ -79,16 +72,16 @@ namespace PelviRen.Tests
         ConsultaDetalheAgendamentoViewModel DetalheAgendamento(out Falso<IGetDetalheReinvestimentoUseCase> reinvestimento, out Falso<ICancelarAgendamentoUseCase> cancelar)
         {
             var agendamento = Falso<IGetDetalheAgendamentoUseCase>.Criar();
-            agendamento.Respostas["GetDetalheAgendamento"] = _ => new SchedulingDetailResponse
+            agendamento.Responde("GetDetalheAgendamento", _ => new SchedulingDetailResponse
             {
                 Agendamento = new Agendamento { SituacaoProtocolo = "Ativo" },
                 DadosTitulosResgateInvestimento = new List<DadosConsultaTitulosResgateInvestimento> { new DadosConsultaTitulosResgateInvestimento { DataOperacao = new DateTime(2026, 3, 2) } }
-            };
+            });
             reinvestimento = Falso<IGetDetalheReinvestimentoUseCase>.Criar();
-            reinvestimento.Respostas["GetDetalheReinvestimento"] = _ => new ReinvestimentDetailResponse
+            reinvestimento.Responde("GetDetalheReinvestimento", _ => new ReinvestimentDetailResponse
             {
                 DadosTitulosReinvestimento = new List<DadosConsultaTitulosReinvestimento> { new DadosConsultaTitulosReinvestimento() }
-            };
+            });
             cancelar = Falso<ICancelarAgendamentoUseCase>.Criar();
             return new ConsultaDetalheAgendamentoViewModel(navegacao.Objeto, dialogos.Objeto, Falso<ITelemetria>.Criar().Objeto,
                 Falso<IDadosSettings>.Criar().Objeto, agendamento.Objeto, reinvestimento.Objeto, cancelar.Objeto);
@@ -99,9 +92,9 @@ namespace PelviRen.Tests
         {
             var vm = DetalheAgendamento(out var reinvestimento, out _);
 
-            vm.OnNavigatedTo(Parametros(NavigationMode.New, ("paramDetalheAgendamentoTipo", 3), ("paramDetalheAgendamentoProtocolo", 40)));
+            vm.OnNavigatedTo(Parametros.Com(NavigationMode.New, ("paramDetalheAgendamentoTipo", 3), ("paramDetalheAgendamentoProtocolo", 40)));
 
-            Assert.Equal(new object[] { 40 }, reinvestimento.Chamada("GetDetalheReinvestimento"));
+            Assert.Equal(new object[] { 40 }, reinvestimento.De("GetDetalheReinvestimento").Last());
             Assert.True(vm.IsReinvestimento);
             Assert.Single(vm.ListaTitulosReinvestimento);
             Assert.Empty(vm.ListaTitulosResgateInvestimento);
@@ -111,15 +104,15 @@ namespace PelviRen.Tests
         public void DetalheAgendamento_cancelado_com_confirmacao_volta_para_a_lista_recarregar()
         {
             var vm = DetalheAgendamento(out _, out var cancelar);
-            dialogos.Respostas["DisplayAlertAsync"] = _ => true;
-            vm.OnNavigatedTo(Parametros(NavigationMode.New, ("paramDetalheAgendamentoTipo", 1), ("paramDetalheAgendamentoProtocolo", 41)));
+            dialogos.Responde("DisplayAlertAsync", _ => true);
+            vm.OnNavigatedTo(Parametros.Com(NavigationMode.New, ("paramDetalheAgendamentoTipo", 1), ("paramDetalheAgendamentoProtocolo", 41)));
             Assert.Equal("02/03/2026", vm.ListaTitulosResgateInvestimento[0].DataOperacaoFormatada);
             Assert.True(vm.IsExibeBotaoCancelar);
 
             ((ICommand)vm.CancelarAgendamentoCommand).Execute(null);
 
-            Assert.Equal(new object[] { 1, 41 }, cancelar.Chamada("CancelarAgendamento"));
-            var volta = (INavigationParameters)navegacao.Chamada("GoBackAsync")[0];
+            Assert.Equal(new object[] { 1, 41 }, cancelar.De("CancelarAgendamento").Last());
+            var volta = (INavigationParameters)navegacao.De("GoBackAsync").Last()[0];
             Assert.True(volta.ContainsKey("paramBackCancelarAgendSucesso"));
         }
     }
