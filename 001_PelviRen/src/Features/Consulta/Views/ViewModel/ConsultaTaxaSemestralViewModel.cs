@@ -62,6 +62,8 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 			// 2021.
 			for (var ano = DateTime.Today.Year; ano > DateTime.Today.Year - 5; ano--)
 				_anos.Add(new AnoModel(ano));
+			// The year picker shows the default only when it is the list's own entry.
+			_ano = _anos.First();
 
 			Taxas = new ObservableCollection<TaxaSemestral>();
 
