@@ -618,9 +618,10 @@ public static class Funcionais
                         var dias = Math.Max(0, (fim - Calculos.Lotes(e, cpf, p.Inst, t.Cd, fim).Select(l => l.Data < ini ? ini : l.Data).Min()).TotalDays);
                         return (T: t, V: v with { Custodia = Math.Round(v.Bruto * Calculos.P.TaxaB3 / 100 * dias / 365, 2), TaxaInst = Math.Round(v.Bruto * (e.Instituicao(p.Inst)?.TaxaAnual ?? 0) / 100 * dias / 365, 2) });
                     }).ToList();
+                    // One card per institution (TaxaSemestral): its fees, and the total the app shows from the totals' ctdyFee.
                     var tot = Calculos.Somar(itens.Select(i => i.V));
-                    foreach (var i in itens)
-                        lista.Add(new { Pty = Respostas.InstituicaoCurta(e, g.Key), TrsrBdTradg = Respostas.ValoresTitulo(e, i.T, i.V), InvstrCnsltdPos = new { invdAmt = tot.Investido, grssAmt = tot.Bruto, netAmt = tot.Liquido, bdQty = tot.Quantidade, blckdAmt = 0.0, ctdyFee = tot.Custodia, ptyFee = tot.TaxaInst } });
+                    lista.Add(new { Pty = Respostas.InstituicaoCurta(e, g.Key), TrsrBdTradg = new { invdAmt = tot.Investido, grssAmt = tot.Bruto, netAmt = tot.Liquido, bdQty = tot.Quantidade, ctdyFee = tot.Custodia, ptyFee = tot.TaxaInst },
+                        InvstrCnsltdPos = new { invdAmt = tot.Investido, grssAmt = tot.Bruto, netAmt = tot.Liquido, bdQty = tot.Quantidade, blckdAmt = 0.0, ctdyFee = Math.Round(tot.Custodia + tot.TaxaInst, 2), ptyFee = tot.TaxaInst } });
                 }
                 return lista.Count == 0 ? Http.Erro("1", "Não há taxas semestrais para o período informado.", ("SmnnlTaxList", lista)) : Http.Ok(("SmnnlTaxList", lista));
             }

@@ -83,8 +83,8 @@ namespace PelviRen.Models
         }
 
         /// <summary>
-        /// These Edicao strings hold the text being edited, separate from the numeric amounts read
-        /// from JSON.
+        /// These Edicao strings hold the text the home screen shows for the amounts (masked while
+        /// the values are hidden), separate from the numeric amounts read from JSON.
         /// </summary>
         [JsonIgnore]
         public string ValorLiquidoEdicao

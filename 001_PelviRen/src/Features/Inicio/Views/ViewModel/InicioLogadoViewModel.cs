@@ -48,7 +48,28 @@ namespace PelviRen.Features.Inicio.Views.ViewModel
             set { SetProperty(ref _isListaVazia, value); }
         }
 
+        private bool _isValoresEscondidos;
+        /// <summary>
+        /// Amounts hidden on this device (IDadosSettings keeps the choice between sessions).
+        /// </summary>
+        public bool IsValoresEscondidos
+        {
+            get { return _isValoresEscondidos; }
+            set { SetProperty(ref _isValoresEscondidos, value); RaisePropertyChanged(nameof(TextoEsconderValores)); }
+        }
+
+        public string TextoEsconderValores => IsValoresEscondidos ? "Mostrar valores" : "Ocultar valores";
+
+        private const string VALOR_ESCONDIDO = "R$ ••••••";
+        private double _valorTotal;
+
         private readonly IGetExtratoConsolidadoUseCase _getExtratoConsolidadoUseCase;
+
+        public TDCommand EsconderValoresCommand => new TDCommand(() =>
+        {
+            _dadosSettings.SalvarValoresEscondidos(!IsValoresEscondidos);
+            ExibirValores();
+        });
 
         public TDCommand SelecionarAnoMesCommand => new TDCommand(async () => await _navigationService.NavigateAsync("SelecaoAnoMesPage"));
 
@@ -112,9 +133,25 @@ namespace PelviRen.Features.Inicio.Views.ViewModel
                     }
                 }
 
-                ValorTotalFormatado = UtilFormatacao.FormataNumeroComMoeda(valorTotal, 2);
+                _valorTotal = valorTotal;
+                ExibirValores();
                 IsListaVazia = ListaTitulos.Count == 0;
             });
+        }
+
+        /// <summary>
+        /// Shows the amounts, or a mask in their place while they are hidden.
+        /// </summary>
+        private void ExibirValores()
+        {
+            IsValoresEscondidos = _dadosSettings.IsValoresEscondidos();
+            ValorTotalFormatado = IsValoresEscondidos ? VALOR_ESCONDIDO : UtilFormatacao.FormataNumeroComMoeda(_valorTotal, 2);
+            foreach (var titulo in ListaTitulos)
+            {
+                titulo.ValorLiquidoEdicao = IsValoresEscondidos ? VALOR_ESCONDIDO : titulo.ValorLiquidoFormatado;
+                titulo.ValorInvestidoEdicao = IsValoresEscondidos ? VALOR_ESCONDIDO : titulo.ValorInvestidoFormatado;
+                titulo.ValorBrutoEdicao = IsValoresEscondidos ? VALOR_ESCONDIDO : titulo.ValorBrutoFormatado;
+            }
         }
 
         private async Task ExecuteExtratoAsync(ExtratoConsolidadoInstituicaoTitulo item)
