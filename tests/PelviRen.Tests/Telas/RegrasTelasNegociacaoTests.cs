@@ -81,6 +81,28 @@ namespace PelviRen.Tests.Telas
         }
 
         [Fact]
+        public void Resgate_de_hoje_confirma_os_itens_calculados_e_abre_o_detalhe_da_operacao()
+        {
+            object[] resgatado = null;
+            var confirmar = Fake<IPostConfirmarResgateUseCase>.Criar((m, a) => { resgatado = a; return new RedemptionResponse { SucessoChamadaHTTP = true, Protocolo = new Operacao { NumeroProtocolo = 55 } }; });
+            var resumo = new ResgatarResumoHojeViewModel(confirmar, _navegacao, Dialogos, Settings, Telemetria);
+            var item = new TituloOperacao { Titulo = new Titulo { Codigo = 5 } };
+            resumo.OnNavigatedTo(Novos(("instituicaoFinanceira", new InstituicaoFinanceira { Codigo = 9, Nome = "Corretora" }), ("operationValueAndTaxCalculationResponse", new OperationValueAndTaxCalculationResponse
+            {
+                Mercado = new Mercado(), TotalizadorOperacao = new TotalizadorOperacao { TotalResgateAjustado = 98.5 }, ListaTitulosOperacao = new List<TituloOperacao> { item }
+            })));
+
+            resumo.ConfirmarCommand.Execute();
+
+            Assert.Equal(9, resgatado[0]);
+            Assert.Same(item, ((List<TituloOperacao>)resgatado[1]).Single());
+            var (pagina, parametros) = Assert.Single(_navegacoes);
+            Assert.EndsWith("/ConsultaDetalheOperacaoPage", pagina);
+            Assert.Equal(55, parametros["paramDetalhesOperacaoNumeroProtocolo"]);
+            Assert.Equal(EnumTipoOperacao.RESGATE, parametros["paramDetalhesOperacaoTipoOperacao"]);
+        }
+
+        [Fact]
         public void Compra_de_hoje_com_mercado_fechado_vai_ao_agendamento_com_corretora_e_titulos()
         {
             var fechamento = new DateTime(2026, 12, 14, 18, 0, 0);
