@@ -351,6 +351,8 @@ namespace PhoneHost
             PastaDados = Environment.GetEnvironmentVariable("PELVIREN_DADOS")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PelviRen");
             Directory.CreateDirectory(PastaDados);
+            // The phone is set to Brazilian Portuguese, as the app's users' phones are.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
             Laco = new LacoUi();
             Laco.Executar(() =>
             {
