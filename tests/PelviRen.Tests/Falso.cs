@@ -19,6 +19,14 @@ namespace PelviRen.Tests
 
         public object[] Chamada(string metodo) => Chamadas.Last(c => c.Metodo == metodo).Args;
 
+        public IEnumerable<object[]> De(string metodo) => Chamadas.Where(c => c.Metodo == metodo).Select(c => c.Args);
+
+        public Falso<T> Responde(string metodo, Func<object[], object> resposta)
+        {
+            Respostas[metodo] = resposta;
+            return this;
+        }
+
         protected override object Invoke(MethodInfo metodo, object[] args)
         {
             Chamadas.Add((metodo.Name, args));
@@ -35,6 +43,10 @@ namespace PelviRen.Tests
             return resposta ?? Padrao(tipo);
         }
 
-        static object Padrao(Type tipo) => tipo.IsValueType && tipo != typeof(void) ? Activator.CreateInstance(tipo) : null;
+        static object Padrao(Type tipo)
+        {
+            if (tipo == typeof(Prism.Navigation.INavigationResult)) return new Prism.Navigation.NavigationResult { Success = true };
+            return tipo.IsValueType && tipo != typeof(void) ? Activator.CreateInstance(tipo) : null;
+        }
     }
 }
