@@ -31,7 +31,13 @@ namespace PelviRen.Tests.TelasLogin
             govBr.Respostas["AutenticarAsync"] = _ => new GovBrOAuthToken { AccessToken = "token" };
             govBr.Respostas["ObterCpfAsync"] = _ => "52998224725";
             govBr.Respostas["ObterNiveisContaAsync"] = _ => new NivelContaGovBrResponse { Niveis = new List<NivelContaGovBr> { new NivelContaGovBr { Id = nivel } } };
-            var vm = new GovBrViewModel(_navegacao.Objeto, _dialogos, _telemetria, _settings.Objeto, govBr.Objeto);
+            // A CPF the investors' server does not know signs in with no token: on to the login page.
+            var autenticacao = Falso<PelviRen.Seguranca.IServicoAutenticacao>.Criar();
+            autenticacao.Respostas["LoginAsync"] = _ => new PelviRen.Seguranca.OauthTokenResponse { StatusLogin = "2" };
+            var vm = new GovBrViewModel(_navegacao.Objeto, _dialogos, _telemetria, _settings.Objeto, govBr.Objeto,
+                Falso<IDadosSessao>.Criar().Objeto, new Prism.Events.EventAggregator(), Falso<PelviRen.Features.Login.Domain.IHasRegistroAparelhoUseCase>.Criar().Objeto,
+                Falso<IDadosSeguranca>.Criar().Objeto, autenticacao.Objeto, Falso<PelviRen.Features.Login.Domain.IGetDadosCadastraisUseCase>.Criar().Objeto,
+                Falso<PelviRen.Features.Login.Domain.IGetInstituicoesFinanceirasUseCase>.Criar().Objeto);
 
             ((ICommand)vm.CadastroComGovBrCommand).Execute(new Xamarin.Forms.CheckBox { IsChecked = false });
             Assert.Empty(govBr.Chamadas);
