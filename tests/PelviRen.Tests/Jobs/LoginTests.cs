@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace PelviRen.Tests.Jobs
@@ -158,6 +159,48 @@ namespace PelviRen.Tests.Jobs
                 lock (ambiente.Backend.Trava)
                     Assert.Equal("Tesouro2025", ambiente.Backend.Investidor("52998224725").Senha);
             });
+        }
+
+        // The rules the login jobs rest on.
+
+        [Fact]
+        public async Task Login_responde_3_com_a_senha_expirada_e_2_com_o_usuario_bloqueado()
+        {
+            var app = ambiente.NovoApp();
+            await app.RegistroAparelho.RegistrarAparelhoAsync("39053344705", "Joao2025x");
+            await app.RegistroAparelho.AtivarAparelhoAsync("39053344705", "Joao2025x", await ambiente.CodigoAtivacaoAsync(app, "39053344705"));
+
+            Assert.Equal("3", (await app.Autenticacao.LoginAsync("39053344705", "Joao2025x")).StatusLogin);
+            Assert.Equal("2", (await app.Autenticacao.LoginAsync("71460238001", "Ana12345")).StatusLogin);
+        }
+
+        [Fact]
+        public async Task Sair_revoga_o_token_e_limpa_a_sessao()
+        {
+            var app = ambiente.NovoApp();
+            await ambiente.EntrarAsync(app, "52998224725", "Tesouro2024");
+            var token = app.DadosSessao.ObterTokenAutenticacaoCorrente();
+
+            await app.Autenticacao.LogoutAsync();
+
+            Assert.False(app.DadosSessao.IsLogado());
+            Assert.Null(app.DadosSessao.ObterTokenAutenticacaoCorrente());
+            lock (ambiente.Backend.Trava)
+                Assert.False(ambiente.Backend.Tokens.ContainsKey(token));
+        }
+
+        [Fact]
+        public async Task Senha_nova_fora_da_regra_e_recusada_com_a_mensagem_do_servidor()
+        {
+            var app = ambiente.NovoApp();
+            await ambiente.EntrarAsync(app, "52998224725", "Tesouro2024");
+
+            var resposta = await app.ServicoB3.AlterarSenhaUsuarioAsync("52998224725", "Tesouro2024", "curta");
+
+            Assert.NotEqual("0", resposta.BizSts.CodigoRetorno);
+            Assert.Contains("ao menos 8 caracteres", resposta.BizSts.DescricaoErro);
+            lock (ambiente.Backend.Trava)
+                Assert.Equal("Tesouro2024", ambiente.Backend.Investidor("52998224725").Senha);
         }
     }
 }
