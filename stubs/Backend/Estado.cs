@@ -209,6 +209,8 @@ public class Estado
     public List<Operacao> Operacoes { get; } = new();
     public List<Agendamento> Agendamentos { get; } = new();
     public List<CalculoRendaMais> CalculosRendaMais { get; } = new();
+    /// <summary>The simulations "mailed" (address, text), in order.</summary>
+    public List<(string Email, string Texto)> EmailsSimulacao { get; } = new();
     public X509Certificate2 Ca { get; }
     private int proximoNumero = 100001;
     private int proximoSonho = 1;

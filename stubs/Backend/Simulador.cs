@@ -138,7 +138,10 @@ public static class Simulador
                 return Http.Erro("63", "Informe um e-mail válido.");
             var nome = Http.S(c["TrsrBd"]?["nm"]) ?? Http.S(c["Smltn"]?["TrsrBd"]?["nm"]);
             var produtos = string.Join("; ", (c["SmltnTrsrBdList"]?.AsArray() ?? new JsonArray()).Select(x => $"{Http.S(x?["TrsrBd"]?["nm"])}: líquido R$ {Http.S(x?["netAmt"])}"));
-            Console.WriteLine($"[e-mail para {email}] Simulação do {nome}: investido R$ {Http.D(c["Smltn"]?["invdAmt"]).ToString("N2", Br)}. {produtos}");
+            var texto = $"Simulação do {nome}: investido R$ {Http.D(c["Smltn"]?["invdAmt"]).ToString("N2", Br)}. {produtos}";
+            lock (e.Trava)
+                e.EmailsSimulacao.Add((email, texto));
+            Console.WriteLine($"[e-mail para {email}] {texto}");
             return Http.Ok();
         });
 

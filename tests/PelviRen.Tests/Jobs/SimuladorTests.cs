@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace PelviRen.Tests.Jobs
@@ -78,6 +80,26 @@ namespace PelviRen.Tests.Jobs
             telefone.Fazer("tap 6", "tap 5");
             Assert.Contains("O que encontramos para você:", telefone.Tela);
             Assert.Contains("Tesouro IPCA+ | 2035", telefone.Tela);
+
+            Assert.Contains("Que tipo de simulação deseja fazer?", telefone.Fazer("tap Simular"));
+        }
+
+        [Fact]
+        public void M6_orientador_numa_tela_sugere_titulos_e_compartilha()
+        {
+            var telefone = new Telefone(ambiente);
+            telefone.Fazer("menu", "tap Simulador", "tap Responder tudo em uma tela", "pick 2 Aposentadoria", "pick 4 Entre 3 a 9 anos");
+            telefone.Fazer("pick 6 Preservar poder de compra", "tap Ver resultado");
+            Assert.Contains("Os títulos mais indicados para você são:", telefone.Tela);
+            Assert.Contains("Tesouro IPCA+ | 2035", telefone.Tela);
+
+            // Xamarin.Essentials' Share on the phone stand-in prints what it shares.
+            var saida = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(saida);
+            try { telefone.Fazer("tap Compartilhar"); }
+            finally { Console.SetOut(console); }
+            Assert.Contains("Descobri que o título Tesouro IPCA+ 2035 é o mais indicado", saida.ToString());
 
             Assert.Contains("Que tipo de simulação deseja fazer?", telefone.Fazer("tap Simular"));
         }

@@ -14,6 +14,9 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
     {
         public TDCommand OrientadorCommand => new TDCommand(async () => await _navigationService.NavigateAsync("OrientadorSelecaoSonhoPage"));
 
+        // The advisor's one-screen variant: the same questions as pickers on one page.
+        public TDCommand OrientadorUmaTelaCommand => new TDCommand(async () => await _navigationService.NavigateAsync("OrientadorPasso1PerguntasPage"));
+
         public TDCommand SimuladorCommand => new TDCommand(async () => await _navigationService.NavigateAsync("SimuladorPasso1TitulosPage"));
 
         public SimuladorViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ITelemetria telemetria, IDadosSettings dadosSettings)
