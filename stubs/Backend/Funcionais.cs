@@ -353,7 +353,7 @@ public static class Funcionais
                     var valor = Http.D(n?["grssAmt"]);
                     var preco = tipo == 1 ? t.PrecoCompra : t.PrecoVenda;
                     var disponivel = Calculos.Disponivel(e, cpf, inst.Cd, t.Cd, Estado.Agora);
-                    var qtd = Math.Floor(valor / preco * 100 + 1e-6) / 100;
+                    var qtd = Math.Floor((valor + 0.005) / preco * 100 + 1e-6) / 100; // the amount is the quantity's value rounded to cents
                     if (tipo == 1 && valor < t.Minimo)
                         return Http.Erro("63", $"O valor mínimo para investir no {t.Nome} é R$ {t.Minimo.ToString("N2", new CultureInfo("pt-BR"))}.");
                     if (tipo == 2 && (disponivel <= 0 || valor > Math.Round(disponivel * preco, 2) + 0.01))

@@ -43,6 +43,8 @@ namespace PhoneHost
         void Rodar()
         {
             SetSynchronizationContext(this);
+            // The phone is set to Brazilian Portuguese (numbers as 1.234,56, dates as dd/MM/yyyy).
+            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("pt-BR");
             foreach (var (acao, estado, temporizador) in _fila.GetConsumingEnumerable())
             {
                 Interlocked.Increment(ref _emExecucao);

@@ -61,7 +61,11 @@ namespace PelviRen.CustomRenderers
             ShouldReactToTextChanges = false;
 
             Value = DumbParse(e.NewTextValue);
-            Text = Value == 0 ? string.Empty : ConvertMoeda(Value);
+            // Written only when it changes: a write made while the text is being set is applied after
+            // the binding's own, and a stale one would undo what the view model wrote back.
+            var texto = Value == 0 ? string.Empty : ConvertMoeda(Value);
+            if (texto != (e.NewTextValue ?? string.Empty))
+                Text = texto;
 
             ShouldReactToTextChanges = true;
         }
