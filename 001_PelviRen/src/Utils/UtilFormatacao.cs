@@ -183,17 +183,17 @@ namespace PelviRen.Utils
       if (!valor.HasValue)
         return null;
 
-      return String.Format(new CultureInfo("pt-BR"), "{0:N}", valor);
+      return String.Format(new CultureInfo("pt-BR"), "{0:N2}", valor);
     }
 
     public static string FormataNumeroSemMoeda(double valor)
     {
-      return String.Format(new CultureInfo("pt-BR"), "{0:N}", valor);
+      return String.Format(new CultureInfo("pt-BR"), "{0:N2}", valor);
     }
 
     public static string FormataNumeroSemMoedaDecimal(decimal valor)
     {
-      return String.Format(new CultureInfo("pt-BR"), "{0:N}", valor);
+      return String.Format(new CultureInfo("pt-BR"), "{0:N2}", valor);
     }
 
     public static string FormataNumeroSemMoedaUS(double valor)

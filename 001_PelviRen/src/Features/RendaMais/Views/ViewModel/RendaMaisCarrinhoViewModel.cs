@@ -325,6 +325,8 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 $"{UtilData.FormataDataHoraDDMMYYYYHHMMSeparadorBarra(mercado.DataHoraUltimaAtualizacaoCotacoes)}";
 
             TextoInformacaoMercado = mercado.DescricaoSituacao;
+            RaisePropertyChanged(nameof(TextoDataHoraAtualizacaoTabela));
+            RaisePropertyChanged(nameof(TextoInformacaoMercado));
 
             switch (mercado.Situacao)
             {
