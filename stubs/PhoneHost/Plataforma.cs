@@ -43,8 +43,6 @@ namespace PhoneHost
         void Rodar()
         {
             SetSynchronizationContext(this);
-            // The phone is set to Brazilian Portuguese (numbers as 1.234,56, dates as dd/MM/yyyy).
-            System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("pt-BR");
             foreach (var (acao, estado, temporizador) in _fila.GetConsumingEnumerable())
             {
                 Interlocked.Increment(ref _emExecucao);
@@ -353,6 +351,8 @@ namespace PhoneHost
             PastaDados = Environment.GetEnvironmentVariable("PELVIREN_DADOS")
                 ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PelviRen");
             Directory.CreateDirectory(PastaDados);
+            // The phone is set to Brazilian Portuguese, as the app's users' phones are.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
             Laco = new LacoUi();
             Laco.Executar(() =>
             {

@@ -58,13 +58,13 @@ namespace PelviRen.CustomRenderers
             if (!ShouldReactToTextChanges)
                 return;
 
+            var valor = DumbParse(e.NewTextValue);
+            var texto = valor == 0 ? string.Empty : ConvertMoeda(valor);
+
             ShouldReactToTextChanges = false;
 
-            Value = DumbParse(e.NewTextValue);
-            // Written only when it changes: a write made while the text is being set is applied after
-            // the binding's own, and a stale one would undo what the view model wrote back.
-            var texto = Value == 0 ? string.Empty : ConvertMoeda(Value);
-            if (texto != (e.NewTextValue ?? string.Empty))
+            Value = valor;
+            if (e.NewTextValue != texto)
                 Text = texto;
 
             ShouldReactToTextChanges = true;

@@ -198,12 +198,12 @@ namespace PelviRen.Utils
 
     public static string FormataNumeroSemMoedaUS(double valor)
     {
-      return String.Format(new CultureInfo("en-US"), "{0:N}", valor);
+      return String.Format(new CultureInfo("en-US"), "{0:N2}", valor);
     }
 
     public static string FormataNumeroComPercentual(double valor)
     {
-      return String.Format(new CultureInfo("pt-BR"), "{0:N}%", valor);
+      return String.Format(new CultureInfo("pt-BR"), "{0:N2}%", valor);
     }
 
     public static string FormataNumeroComPercentualSELIC(double valor)
