@@ -1,0 +1,106 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Xunit;
+
+namespace PelviRen.Tests.Jobs
+{
+    // P1-P5: Renda+ retirement goals, from the phone's screen, against the back end stand-in.
+    [Collection("Ambiente")]
+    public class RendaMaisTests
+    {
+        readonly AmbienteFixture ambiente;
+
+        public RendaMaisTests(AmbienteFixture ambiente)
+        {
+            this.ambiente = ambiente;
+        }
+
+        Telefone NovoTelefone(string mercado)
+        {
+            lock (ambiente.Backend.Trava)
+                ambiente.Backend.Dados.Mercado.Situacao = mercado;
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar();
+            return telefone;
+        }
+
+        Telefone Aposentadoria()
+        {
+            var telefone = NovoTelefone("aberto");
+            telefone.Fazer("menu", "tap Minha Aposentadoria");
+            return telefone;
+        }
+
+        Telefone Simulacao()
+        {
+            var telefone = Aposentadoria();
+            telefone.Fazer("tap Nova Aposentadoria", "tap 2", "type 5 3000", "type 7 5000", "tap Simular");
+            return telefone;
+        }
+
+        [Fact]
+        public void P1_minhas_metas_renda_mais_por_instituicao()
+        {
+            var tela = Aposentadoria().Tela;
+            Assert.Contains("== Minha Aposentadoria ==", tela);
+            Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Renda+ | Aposentadoria Extra | 2049", tela);
+            Assert.Contains("Títulos em carteira | ", tela);
+        }
+
+        [Fact]
+        public void P2_simula_a_renda_da_aposentadoria()
+        {
+            var tela = Simulacao().Tela;
+            Assert.Contains("Renda mensal garantida em 2049", tela);
+            Assert.Contains("Títulos necessários", tela);
+            Assert.Contains("Sugestão de aporte mensal", tela);
+            Assert.Contains("R$ 3.000,00", tela);
+        }
+
+        [Fact]
+        public void P3_detalhes_do_titulo_renda_mais()
+        {
+            var tela = Simulacao().Fazer("tap Ver detalhes do título");
+            Assert.Contains("== Detalhes do Título ==", tela);
+            Assert.Contains("Início da renda", tela);
+            Assert.Contains("15/01/2049", tela);
+        }
+
+        [Fact]
+        public void P4_carrinho_agora_e_mensal_resumo_e_protocolos()
+        {
+            var telefone = Simulacao();
+            var tela = telefone.Fazer("tap Investir", "pick 6 XP INVESTIMENTOS CCTVM S/A", "tap Agora e agendar mensalmente");
+            Assert.Contains("Mercado aberto", tela);
+            Assert.Contains("\"4.999,43\"", tela);
+            telefone.Fazer("type dd/mm/aaaa " + DateTime.Today.AddDays(5).ToString("dd/MM/yyyy"), "type Quantidade de meses 6");
+            tela = telefone.Fazer("tap Avançar");
+            Assert.Contains("== Resumo da Solicitação ==", tela);
+            Assert.Contains("R$ 7.814,23", tela);
+
+            tela = telefone.Fazer("tap Confirmar");
+            Assert.Contains("Seu investimento no Renda+ foi registrado com sucesso!", tela);
+            Assert.Contains("Seu agendamento no Renda+ foi registrado com sucesso!", tela);
+            lock (ambiente.Backend.Trava)
+            {
+                Assert.Contains(ambiente.Backend.Operacoes.Last().Numero.ToString(), tela);
+                Assert.Contains(ambiente.Backend.Agendamentos.Last().Numero.ToString(), tela);
+            }
+        }
+
+        [Fact]
+        public void P5_extrato_de_uma_meta_e_resgate_a_partir_dele()
+        {
+            var telefone = Aposentadoria();
+            var tela = telefone.Fazer("tap Extrato");
+            Assert.Contains("== Extrato ==", tela);
+            Assert.Contains("Valor bruto", tela);
+
+            tela = telefone.Fazer("tap Resgatar");
+            Assert.Contains("== Resgatar ==", tela);
+            Assert.Contains("Tesouro Renda+", tela);
+            Assert.Contains("Quantidade disponível", tela);
+        }
+    }
+}
