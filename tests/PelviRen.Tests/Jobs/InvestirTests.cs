@@ -60,6 +60,7 @@ namespace PelviRen.Tests.Jobs
 
             telefone.Fazer("type 0,00 10000");
             Assert.Contains("menores que o Investimento Mínimo", telefone.Fazer("tap Avançar"));
+            telefone.Fazer("answer OK");
         }
 
         [Fact]
