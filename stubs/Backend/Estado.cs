@@ -211,6 +211,8 @@ public class Estado
     public List<CalculoRendaMais> CalculosRendaMais { get; } = new();
     /// <summary>The simulations "mailed" (address, text), in order.</summary>
     public List<(string Email, string Texto)> EmailsSimulacao { get; } = new();
+    /// <summary>The simulations asked for (single "U" or monthly "A"; invest "A" or redemption goal "R"; amounts), in order.</summary>
+    public List<(string TipoAplicacao, string TipoSimulacao, double Inicial, double Mensal, double Resgate)> Simulacoes { get; } = new();
     public X509Certificate2 Ca { get; }
     private int proximoNumero = 100001;
     private int proximoSonho = 1;

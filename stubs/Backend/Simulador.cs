@@ -74,6 +74,8 @@ public static class Simulador
             var inicial = Http.D(sm?["invdInitlVal"]);
             var mensal = Http.D(sm?["mnthlyCntrbtnAmt"]);
             var resgate = Http.D(sm?["grssRedAmt"]);
+            lock (e.Trava)
+                e.Simulacoes.Add((tipoAplicacao, tipoSimulacao, inicial, mensal, resgate));
             if (tipoSimulacao == "R" ? resgate <= 0 : inicial <= 0 && mensal <= 0)
                 return Http.Erro("63", tipoSimulacao == "R" ? "Informe o valor que deseja resgatar." : "Informe o valor a investir.");
             if (tipoSimulacao != "R" && inicial > 0 && inicial < t.Minimo)

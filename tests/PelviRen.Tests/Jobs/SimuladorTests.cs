@@ -1,10 +1,11 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // M1-M5, M7: the simulator and the advisor, from the phone's screen.
+    // M1-M7: the simulator and the advisor, from the phone's screen.
     [Collection("Ambiente")]
     public class SimuladorTests
     {
@@ -20,6 +21,14 @@ namespace PelviRen.Tests.Jobs
             return telefone;
         }
 
+        // The amount shown under a label of the result page.
+        static string Valor(string tela, string rotulo)
+        {
+            var linhas = tela.Split('\n');
+            var i = Array.FindIndex(linhas, l => l.EndsWith(". " + rotulo));
+            return linhas[i + 1];
+        }
+
         [Fact]
         public void M1_simular_um_investimento_mostra_o_resultado_e_o_comparativo()
         {
@@ -31,8 +40,15 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("Valor líquido de resgate", telefone.Tela);
             Assert.Contains("Poupança |", telefone.Tela);
 
+            var liquido = Valor(telefone.Tela, "Valor líquido de resgate");
+
             Assert.Contains("== Simulação Detalhada ==", telefone.Fazer("tap Ver detalhes"));
             Assert.Contains("[item] CDB", telefone.Tela);
+
+            // Another amount, another projection.
+            telefone.Fazer("back", "back", "type R$0,00 200000", "tap Simular");
+            Assert.Contains("R$ 2.000,00", telefone.Tela);
+            Assert.NotEqual(liquido, Valor(telefone.Tela, "Valor líquido de resgate"));
         }
 
         [Fact]
@@ -68,6 +84,14 @@ namespace PelviRen.Tests.Jobs
 
             Assert.Contains("Email enviado com sucesso!", telefone.Fazer("tap Enviar"));
             Assert.DoesNotContain("Para qual e-mail", telefone.Fazer("answer OK"));
+            lock (ambiente.Backend.Trava)
+                Assert.Contains(ambiente.Backend.EmailsSimulacao, m => m.Email == "investidor@exemplo.com" && m.Texto.Contains("investido R$ 1.000,00"));
+
+            // An address the screen refuses is not sent.
+            telefone.Fazer("tap Enviar por e-mail", "type E-mail recusado@");
+            Assert.Contains("Email inválido.", telefone.Fazer("tap Enviar"));
+            lock (ambiente.Backend.Trava)
+                Assert.DoesNotContain(ambiente.Backend.EmailsSimulacao, m => m.Email.StartsWith("recusado"));
         }
 
         [Fact]
@@ -102,6 +126,58 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("Descobri que o título Tesouro IPCA+ 2035 é o mais indicado", saida.ToString());
 
             Assert.Contains("Que tipo de simulação deseja fazer?", telefone.Fazer("tap Simular"));
+        }
+
+        [Fact]
+        public void M7_escolha_entre_orientador_e_simulador_logado()
+        {
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar();
+
+            telefone.Fazer("menu", "tap Simulador");
+            Assert.Contains("Olá! Quer descobrir o investimento ideal para você?", telefone.Tela);
+            Assert.Contains("O que você quer conquistar com o seu investimento?", telefone.Fazer("tap Vamos começar?"));
+            Assert.Contains("Qual é o seu sonho?", telefone.Fazer("back", "tap Responder tudo em uma tela"));
+            Assert.Contains("Investimento mínimo", telefone.Fazer("back", "tap Já escolhi meu título"));
+        }
+
+        // Rules the jobs rest on.
+
+        [Fact]
+        public void Cada_caminho_de_respostas_envia_o_seu_tipo_de_simulacao()
+        {
+            (string, string) Ultima()
+            {
+                lock (ambiente.Backend.Trava)
+                {
+                    var s = ambiente.Backend.Simulacoes.Last();
+                    return (s.TipoAplicacao, s.TipoSimulacao);
+                }
+            }
+
+            NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje").Fazer("type R$0,00 100000", "tap Simular");
+            Assert.Equal(("U", "A"), Ultima());
+            NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje").Fazer("type R$0,00 100000", "type 10 10000", "tap Simular");
+            Assert.Equal(("A", "A"), Ultima());
+            NoPrimeiroTitulo(ambiente, "Quanto quero resgatar no futuro").Fazer("type R$0,00 1000000", "tap Simular", "tap Quero fazer uma única aplicação");
+            Assert.Equal(("U", "R"), Ultima());
+            NoPrimeiroTitulo(ambiente, "Quanto quero resgatar no futuro").Fazer("type R$0,00 1000000", "tap Simular", "tap Quero investir mensalmente", "type R$0,00 3000", "tap Simular");
+            Assert.Equal(("A", "R"), Ultima());
+        }
+
+        [Fact]
+        public void Valor_do_resgate_e_obrigatorio_e_o_investimento_respeita_o_minimo()
+        {
+            int simulacoes;
+            lock (ambiente.Backend.Trava)
+                simulacoes = ambiente.Backend.Simulacoes.Count;
+            Assert.Contains("O Valor do resgate é obrigatório.", NoPrimeiroTitulo(ambiente, "Quanto quero resgatar no futuro").Fazer("tap Simular"));
+            lock (ambiente.Backend.Trava)
+                Assert.Equal(simulacoes, ambiente.Backend.Simulacoes.Count);
+
+            var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
+            Assert.Contains("O valor mínimo para investir", telefone.Fazer("type R$0,00 2000", "tap Simular"));
+            Assert.DoesNotContain("Valor líquido de resgate", telefone.Fazer("answer OK"));
         }
     }
 }
