@@ -109,6 +109,36 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
+        public void M5_orientador_pergunta_o_cupom_quando_ha_titulos_com_e_sem()
+        {
+            // A long IPCA+ bond without coupons beside the one with them, for as long as the test runs.
+            var ipca2045 = new Backend.TituloDados
+            {
+                Cd = 109, Tipo = 10, TipoNome = "NTN-B Principal", Nome = "Tesouro IPCA+ 2045", Indexador = 22, Vencimento = new DateTime(2045, 5, 15),
+                TaxaCompra = 6.9, TaxaVenda = 7.0, PrecoCompra = 1150.3, PrecoVenda = 1140.1, Minimo = 34.5, Isin = "BRSTNCNTB4E0"
+            };
+            lock (ambiente.Backend.Trava)
+                ambiente.Backend.Dados.Titulos.Add(ipca2045);
+            try
+            {
+                var telefone = new Telefone(ambiente);
+                telefone.Fazer("menu", "tap Simulador", "tap Vamos começar?", "tap Aposentadoria", "tap 8", "tap 3");
+                Assert.Contains("Como deseja receber a remuneração do seu investimento?", telefone.Tela);
+
+                Assert.Contains("Tesouro IPCA+ | 2045", telefone.Fazer("tap 3"));
+                Assert.DoesNotContain("| 2040", telefone.Tela);
+                Assert.Contains("Tesouro IPCA+ | com Juros Semestrais | 2040", telefone.Fazer("back", "tap 5"));
+
+                Assert.Contains("== Carrinho ==", telefone.Fazer("tap Investir"));
+            }
+            finally
+            {
+                lock (ambiente.Backend.Trava)
+                    ambiente.Backend.Dados.Titulos.Remove(ipca2045);
+            }
+        }
+
+        [Fact]
         public void M6_orientador_numa_tela_sugere_titulos_e_compartilha()
         {
             var telefone = new Telefone(ambiente);
