@@ -498,7 +498,7 @@ public static class Funcionais
                 var ini = Data(initlRefDt);
                 var fim = Data(fnlRefDt);
                 // The schedule filter sends the picker index + 1: 1 all, 2 investment, 3 redemption, 4 reinvestment.
-                var lista = e.Agendamentos.Where(a => a.Cpf == cpf && (tpCd is null or 0 or 1 || a.Tipo == tpCd - 1) && (prtcolNb == null || a.Numero == prtcolNb) && (ptyCd == null || a.Instituicao == ptyCd)
+                var lista = e.Agendamentos.Where(a => a.Cpf == cpf && !a.Cancelado && (tpCd is null or 0 or 1 || a.Tipo == tpCd - 1) && (prtcolNb == null || a.Numero == prtcolNb) && (ptyCd == null || a.Instituicao == ptyCd)
                     && (ini == null || a.Inclusao.Date >= ini) && (fim == null || a.Inclusao.Date <= fim)).OrderByDescending(a => a.Inclusao).ToList();
                 var n = itmsPerPg is > 0 ? itmsPerPg.Value : 10;
                 var pg = pgNumber is > 0 ? pgNumber.Value : 1;

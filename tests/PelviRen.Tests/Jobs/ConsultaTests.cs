@@ -113,7 +113,7 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("Agendamento cancelado com sucesso.", telefone.Fazer("answer Sim"));
             tela = telefone.Fazer("answer OK");
             Assert.Contains("== Consulta ==", tela);
-            Assert.Contains($"Nº do protocolo - {ag.Numero} | XP INVESTIMENTOS CCTVM S/A | Status | Cancelado", tela);
+            Assert.DoesNotContain($"Nº do protocolo - {ag.Numero}", tela);
             Assert.True(ag.Cancelado);
         }
 
