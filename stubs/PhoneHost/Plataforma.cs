@@ -408,7 +408,13 @@ namespace PhoneHost
             {
                 foreach (var pagina in new[] { principal }.Concat(principal.Navigation.ModalStack).SelectMany(Paginas))
                     if (!pagina.IsPlatformEnabled)
+                    {
                         pagina.IsPlatformEnabled = true;
+                        // As a phone's renderer, the page leaving a pop gets Disappearing while it
+                        // is still in the stack.
+                        if (pagina is INavigationPageController controle)
+                            controle.PopRequested += (_, e) => Sair(e.Page);
+                    }
                 var atual = Tela.PaginaAtual();
                 if (atual != _visivel)
                 {
@@ -419,6 +425,14 @@ namespace PhoneHost
                 }
             }
             return Dialogos.Count > 0;
+        }
+
+        static void Sair(Page pagina)
+        {
+            if (pagina != _visivel)
+                return;
+            _visivel = null;
+            pagina.SendDisappearing();
         }
 
         static IEnumerable<Page> Paginas(Page pagina)

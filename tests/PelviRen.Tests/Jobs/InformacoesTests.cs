@@ -2,7 +2,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // I2, I3: not registered yet, the registration tutorial, About and Contact.
+    // I1, I2, I3: learn about the bonds, not registered yet, the registration tutorial, About and Contact.
     [Collection("Ambiente")]
     public class InformacoesTests
     {
@@ -11,13 +11,23 @@ namespace PelviRen.Tests.Jobs
         public InformacoesTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
         [Fact]
+        public void I1_conheca_o_tesouro_por_que_e_como_investir()
+        {
+            var telefone = new Telefone(ambiente);
+            Assert.Contains("[botão] Como Investir?", telefone.Fazer("tap Tutorial", "tap Conheça o Tesouro"));
+            Assert.Contains("imgComodidade.jpg", telefone.Fazer("tap Por que Investir?"));
+            Assert.Contains("Pronto! Você já é um investidor", telefone.Fazer("back", "tap Como Investir?"));
+            Assert.Contains("== Simulador ==", telefone.Fazer("tap Descubra"));
+        }
+
+        [Fact]
         public void I2_ainda_nao_sou_cadastrado_e_o_tutorial_ate_o_govbr()
         {
             var telefone = new Telefone(ambiente);
             Assert.Contains("[botão] Escolha aqui", telefone.Fazer("tap Entrar com CPF", "tap Saiba como investir!"));
 
             telefone = new Telefone(ambiente);
-            Assert.Contains("Login no gov.br", telefone.Fazer("tap Tutorial"));
+            Assert.Contains("Login no gov.br", telefone.Fazer("tap Tutorial", "tap Ver tutorial de cadastro"));
             Assert.Contains("Perguntas de segurança", telefone.Fazer("tap Avançar"));
             Assert.Contains("Suas informações", telefone.Fazer("tap Avançar"));
             Assert.Contains("Escolha de corretora", telefone.Fazer("tap Avançar"));
@@ -25,6 +35,9 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== GovBrPage ==", telefone.Fazer("tap Iniciar cadastro"));
             Assert.Contains("== HelpGovBrPage ==", telefone.Fazer("tap Por que preciso fazer isso?"));
             Assert.Contains("== LiConcordoTermoPage ==", telefone.Fazer("back", "tap 4"));
+
+            telefone = new Telefone(ambiente);
+            Assert.Contains("Tutorial concluído!", telefone.Fazer("tap Tutorial", "tap Pular tutorial"));
         }
 
         [Fact]

@@ -7,11 +7,16 @@ using PelviRen.Servicos;
 namespace PelviRen.Features.Cadastro.Views.ViewModel
 {
     /// <summary>
-    /// Welcome modal; Continuar closes it.
+    /// Welcome page of the landing's Tutorial button: learn about the bonds, or the registration
+    /// tutorial, seen step by step or skipped to its end (as the steps' Pular does).
     /// </summary>
     public class BemVindoViewModel : TDBaseViewModel
     {
-        public TDCommand ContinuarCommand => new TDCommand(async () => await _navigationService.GoBackAsync());
+        public TDCommand ConhecaTesouroCommand => new TDCommand(async () => await _navigationService.NavigateAsync("ConhecaTesouroPage"));
+
+        public TDCommand VerTutorialCommand => new TDCommand(async () => await _navigationService.NavigateAsync("LoginNoGovBrPage"));
+
+        public TDCommand PularTutorialCommand => new TDCommand(async () => await _navigationService.NavigateAsync("TutorialConcluidoPage"));
 
         public BemVindoViewModel(INavigationService navigationService, IPageDialogService pageDialogService, ITelemetria telemetria, IDadosSettings dadosSettings)
             : base(navigationService, pageDialogService, telemetria, dadosSettings)

@@ -32,7 +32,7 @@ namespace PelviRen.Features.Inicio.Views.ViewModel
 
         public TDCommand LoginComGovBrCommand => new TDCommand(async () => await _navigationService.NavigateAsync("GovBrPage"));
 
-        public TDCommand TutorialCommand => new TDCommand(async () => await _navigationService.NavigateAsync("LoginNoGovBrPage"));
+        public TDCommand TutorialCommand => new TDCommand(async () => await _navigationService.NavigateAsync("BemVindoModalPage"));
 
         public TDCommand SobreCommand => new TDCommand(async () => await _navigationService.NavigateAsync("SobrePage"));
 
