@@ -374,7 +374,7 @@ public static class Simulador
 
     static object CalculoJson(CalculoRendaMais c) => new
     {
-        investor = new { cpfNumber = c.Cpf }, participant = new { participantCode = c.Participante }, treasuryBond = new { treasuryBondCode = c.Titulo },
+        investor = new { cpfNumber = c.Cpf }, participant = c.Participante == null ? null : new { participantCode = c.Participante }, treasuryBond = new { treasuryBondCode = c.Titulo },
         estimation = new { targetAmount = c.RendaDesejada, mounthQuantity = c.QuantidadeMensal }
     };
 

@@ -1,11 +1,12 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using Backend;
 using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // P1-P5: Renda+ retirement goals, from the phone's screen, against the back end stand-in.
+    // P1-P6: Renda+ retirement goals, from the phone's screen, against the back end stand-in.
     [Collection("Ambiente")]
     public class RendaMaisTests
     {
@@ -46,6 +47,11 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== Minha Aposentadoria ==", tela);
             Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Renda+ | Aposentadoria Extra | 2049", tela);
             Assert.Contains("Títulos em carteira | ", tela);
+
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar(Investidores.Novo(ambiente), Investidores.Senha);
+            Assert.Contains("Você ainda não tem nenhum Tesouro Renda+ contratado.", telefone.Fazer("menu", "tap Minha Aposentadoria"));
+            Assert.Contains("Renda complementar", telefone.Fazer("tap Quero saber mais"));
         }
 
         [Fact]
@@ -92,7 +98,12 @@ namespace PelviRen.Tests.Jobs
         [Fact]
         public void P5_extrato_de_uma_meta_e_resgate_a_partir_dele()
         {
-            var telefone = Aposentadoria();
+            lock (ambiente.Backend.Trava)
+                ambiente.Backend.Dados.Mercado.Situacao = "aberto";
+            var cpf = Investidores.Novo(ambiente, (3, 106, 10, new DateTime(2025, 3, 10)));
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar(cpf, Investidores.Senha);
+            telefone.Fazer("menu", "tap Minha Aposentadoria");
             var tela = telefone.Fazer("tap Extrato");
             Assert.Contains("== Extrato ==", tela);
             Assert.Contains("Valor bruto", tela);
@@ -101,6 +112,31 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== Resgatar ==", tela);
             Assert.Contains("Tesouro Renda+", tela);
             Assert.Contains("Quantidade disponível", tela);
+
+            Assert.Contains("== Resumo da Solicitação ==", telefone.Fazer("type 0,00 100000", "tap Resgatar"));
+            Assert.Contains("Número do protocolo", telefone.Fazer("tap Continuar"));
+            lock (ambiente.Backend.Trava)
+                Assert.True(Calculos.Posicao(ambiente.Backend, cpf, 3, ambiente.Backend.Titulo(106), DateTime.Now).Quantidade < 10);
+        }
+
+        [Fact]
+        public void P6_o_calculo_da_aposentadoria_fica_salvo_atualizado_ou_trocado()
+        {
+            var cpf = Investidores.Novo(ambiente);
+            var telefone = new Telefone(ambiente);
+            telefone.Entrar(cpf, Investidores.Senha);
+            telefone.Fazer("menu", "tap Minha Aposentadoria", "tap Invista Agora", "tap 2", "type 5 3000", "tap Simular");
+            System.Threading.Thread.Sleep(1000); // TDCommand ignores a second tap within a second
+            Assert.Contains("\"3000\"", telefone.Fazer("back", "tap Invista Agora"));
+
+            telefone.Fazer("type 5 3500", "tap Simular", "back");
+            System.Threading.Thread.Sleep(1000);
+            telefone.Fazer("tap Invista Agora", "tap 3", "tap Simular");
+            lock (ambiente.Backend.Trava)
+            {
+                var salvo = Assert.Single(ambiente.Backend.CalculosRendaMais, c => c.Cpf == cpf);
+                Assert.Equal((107, 3500.0), (salvo.Titulo, salvo.RendaDesejada));
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using Prism.Navigation;
 using Prism.Services;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using PelviRen.Commando;
 using PelviRen.DadosLocais;
@@ -105,6 +106,15 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
         private readonly IGetTitulosRendaMaisUseCase _getTitulosRendaMais;
         private readonly IAtualizarCalculosUseCase _atualizarCalculos;
         private readonly ICalcularEstimativasUseCase _calcularEstimativas;
+        private readonly IConsultarCalculosSalvosUsecase _consultarCalculosSalvos;
+        private readonly ISalvarCalculosUseCase _salvarCalculos;
+        private readonly IDeletarCalculosUseCase _deletarCalculos;
+
+        /// <summary>
+        /// The logged-in investor's saved calculation, restored on arrival and kept by each
+        /// simulation.
+        /// </summary>
+        private CalculoRendaMaisResponse _calculoSalvo;
 
         public RendaMaisSimularViewModel(
             INavigationService navigationService,
@@ -114,9 +124,15 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             ICalcularEstimativasUseCase calcularEstimativas,
             IPageDialogService pageDialogService,
             IGetTitulosRendaMaisUseCase getTitulosRendaMais,
-            ITelemetria telemetria
+            ITelemetria telemetria,
+            IConsultarCalculosSalvosUsecase consultarCalculosSalvos,
+            ISalvarCalculosUseCase salvarCalculos,
+            IDeletarCalculosUseCase deletarCalculos
         ) : base(navigationService, pageDialogService, telemetria, dadosSettings)
         {
+            _consultarCalculosSalvos = consultarCalculosSalvos;
+            _salvarCalculos = salvarCalculos;
+            _deletarCalculos = deletarCalculos;
             _dadosSessao = dadosSessao;
             _getTitulosRendaMais = getTitulosRendaMais;
             _atualizarCalculos = atualizarCalculos;
@@ -160,6 +176,12 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 {
                     ListaTitulos.Add(titulo);
                 }
+
+                if (!_dadosSessao.IsLogado()) { return; }
+                _calculoSalvo = (await _consultarCalculosSalvos.ConsultarCalculosSalvos()).Data.FirstOrDefault();
+                if (_calculoSalvo == null) { return; }
+                TituloDisponivelSelecionado = ListaTitulos.FirstOrDefault(t => t.Titulo.Codigo == _calculoSalvo.Titulo.Codigo);
+                ValorRendaDesejada = _calculoSalvo.Estimativa.Valor;
             });
 
         /// <summary>
@@ -193,7 +215,30 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 SugestaoAporteMensal = UtilFormatacao.FormataNumeroComMoedaDecimal(sugestaoAporte > 0 ? sugestaoAporte : 0, 2);
                 RendaMensalText = $"Renda mensal garantida em {TituloDisponivelSelecionado.Titulo.AnoTitulo}";
                 MostraResultado = true;
+
+                if (_dadosSessao.IsLogado()) { await SalvarCalculoAsync(); }
             });
+        }
+
+        /// <summary>
+        /// Keeps one saved calculation: the same bond's is updated, another bond's is replaced.
+        /// </summary>
+        private async Task SalvarCalculoAsync()
+        {
+            var codigoTitulo = TituloDisponivelSelecionado.Titulo.Codigo;
+            var calculo = new CalculoRendaMais(new CalculoRendaMaisRequest
+            {
+                Titulo = new TituloPublico(codigoTitulo),
+                Estimativa = new EstimativaRendaMais(ValorRendaDesejada, Math.Max(0, SimulacaoResponse.Calculo.QuantidadeEstimadaMensal))
+            });
+
+            if (_calculoSalvo?.Titulo.Codigo == codigoTitulo)
+            {
+                _calculoSalvo = (await _atualizarCalculos.AtualizarCalculos(calculo)).Data;
+                return;
+            }
+            if (_calculoSalvo != null) { await _deletarCalculos.DeletarCalculos(_calculoSalvo.Titulo.Codigo); }
+            _calculoSalvo = (await _salvarCalculos.SalvarCalculos(calculo)).Data;
         }
 
         /// <summary>
