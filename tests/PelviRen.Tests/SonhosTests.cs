@@ -41,7 +41,7 @@ namespace PelviRen.Tests
             var titulos = Falso<IGetTitulosPorSonhoUseCase>.Criar();
             titulos.Responde("GetTitulos", _ => new DreamAvailableBondsResponse { ListaTitulosDisponiveisSonho = new List<TituloParaSonho> { a, b } });
             var incluir = Falso<IIncluirSonhoUseCase>.Criar();
-            var vm = new SonhoInclusaoViewModel(navegacao.Objeto, dialogos.Objeto, Falso<ITelemetria>.Criar().Objeto, Falso<IDadosSettings>.Criar().Objeto, incluir.Objeto, titulos.Objeto);
+            var vm = new SonhoInclusaoViewModel(incluir.Objeto, Falso<IEditarSonhoUseCase>.Criar().Objeto, Falso<IGetSonhosUseCase>.Criar().Objeto, titulos.Objeto, navegacao.Objeto, Falso<IDadosSettings>.Criar().Objeto, dialogos.Objeto, Falso<ITelemetria>.Criar().Objeto);
             vm.OnNavigatedTo(Parametros.Com(NavigationMode.New));
 
             vm.NomeSonhoPadraoSelectedItem = Sonho.NOME_SONHO_PADRAO_Casa;

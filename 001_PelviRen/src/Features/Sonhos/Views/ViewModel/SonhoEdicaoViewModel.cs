@@ -83,7 +83,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
         public DelegateCommand<TituloParaSonho> VerificaSeValorUltrapassaPorcentagemDisponivelCommand
             => new DelegateCommand<TituloParaSonho>((TituloParaSonho tituloParaSonho) => ExecuteVerificaSeValorUltrapassaPorcentagemDisponivelCommand(tituloParaSonho));
 
-        private Sonho SonhoAlteracao { get; set; }
+        protected Sonho SonhoAlteracao { get; set; }
 
         public SonhoEdicaoViewModel(IEditarSonhoUseCase editarSonhoUseCase, IGetSonhosUseCase getSonhosUseCase, IGetTitulosPorSonhoUseCase getTitulosPorSonhoUseCase, 
             INavigationService navigationService, IDadosSettings dadosSettings,IPageDialogService pageDialogService, ITelemetria telemetria) : base(navigationService, pageDialogService, telemetria, dadosSettings)
@@ -293,7 +293,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
                             : EnumTipoBotao.DESABILITADO;
         }
 
-        private async Task ExecuteSalvarAsync()
+        protected virtual async Task ExecuteSalvarAsync()
         {
             await doAsync(async () =>
             {
@@ -325,7 +325,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             });
         }
 
-        private async Task<bool> ValidaInformacoesAsync()
+        protected async Task<bool> ValidaInformacoesAsync()
         {
             if (string.IsNullOrEmpty(NomeSonho) || NomeSonho.Equals("0,00"))
             {
@@ -350,7 +350,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             return true;
         }
 
-        private void VinculaTitulos(Sonho sonhoAVincular)
+        protected void VinculaTitulos(Sonho sonhoAVincular)
         {
             foreach (TituloParaSonho item in ListaTitulosDisponiveisSonho)
             {
