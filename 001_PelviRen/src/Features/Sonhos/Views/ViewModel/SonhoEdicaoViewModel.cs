@@ -293,7 +293,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
                             : EnumTipoBotao.DESABILITADO;
         }
 
-        protected virtual async Task ExecuteSalvarAsync()
+        private async Task ExecuteSalvarAsync()
         {
             await doAsync(async () =>
             {
@@ -306,26 +306,40 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
                     SonhoAlteracao.ListaTitulosVinculados = new List<TituloParaSonho>();
 
                     VinculaTitulos(SonhoAlteracao);
-                    await _editarSonhoUseCase.EditarSonho(SonhoAlteracao);
-
-                    // Reloads this goal with refreshed yields so the detail view shows the saved
-                    // state, taking the first returned item.
-                    InvestorDreamGetResponse response = await _getSonhosUseCase.GetSonhos(
-                               atualizaRentabilidadeTitulos: true, sonhoCodigo: new long?(SonhoAlteracao.Codigo));
-
-                    INavigationParameters parameters = new NavigationParameters
-                    {
-                        { "paramSonho", response.ListaSonho[0] }
-                    };
-
-                    // Absolute URI rebuilds the stack as menu, list, detail, so going back from
-                    // the detail lands on the list rather than this editor.
-                    await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/SonhoListaPage/SonhoDetalhePage", parameters);
+                    await GravarSonhoAsync();
                 }
             });
         }
 
-        protected async Task<bool> ValidaInformacoesAsync()
+        /// <summary>
+        /// Saves the checked goal and leaves the editor.
+        /// </summary>
+        protected virtual async Task GravarSonhoAsync()
+        {
+            await _editarSonhoUseCase.EditarSonho(SonhoAlteracao);
+
+            // Reloads this goal with refreshed yields so the detail view shows the saved
+            // state, taking the first returned item.
+            InvestorDreamGetResponse response = await _getSonhosUseCase.GetSonhos(
+                       atualizaRentabilidadeTitulos: true, sonhoCodigo: new long?(SonhoAlteracao.Codigo));
+
+            INavigationParameters parameters = new NavigationParameters
+            {
+                { "paramSonho", response.ListaSonho[0] }
+            };
+
+            // Absolute URI rebuilds the stack as menu, list, detail, so going back from
+            // the detail lands on the list rather than this editor.
+            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/SonhoListaPage/SonhoDetalhePage", parameters);
+        }
+
+        /// <summary>
+        /// Only empty text and the exact text "0,00" count as no target.
+        /// </summary>
+        protected bool IsMetaVazia() =>
+            string.IsNullOrEmpty(ValorMetaSonhoFormatado) || ValorMetaSonhoFormatado.Equals("0,00");
+
+        private async Task<bool> ValidaInformacoesAsync()
         {
             if (string.IsNullOrEmpty(NomeSonho) || NomeSonho.Equals("0,00"))
             {
@@ -334,8 +348,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             }
 
 
-            // Only empty text and the exact text "0,00" are rejected here.
-            if (string.IsNullOrEmpty(ValorMetaSonhoFormatado) || ValorMetaSonhoFormatado.Equals("0,00"))
+            if (IsMetaVazia())
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "A meta do sonho deve ser maior que zero.", "OK");
                 return false;
@@ -350,7 +363,7 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
             return true;
         }
 
-        protected void VinculaTitulos(Sonho sonhoAVincular)
+        private void VinculaTitulos(Sonho sonhoAVincular)
         {
             foreach (TituloParaSonho item in ListaTitulosDisponiveisSonho)
             {

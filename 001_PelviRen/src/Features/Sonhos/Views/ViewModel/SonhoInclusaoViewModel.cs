@@ -7,14 +7,13 @@ using PelviRen.DadosLocais;
 using PelviRen.Features.Sonhos.Domain;
 using PelviRen.Models;
 using PelviRen.Servicos;
-using PelviRen.Utils;
 
 namespace PelviRen.Features.Sonhos.Views.ViewModel
 {
     /// <summary>
     /// Creates a goal: the edit view model with a new, empty goal (so the bonds load, the
-    /// allocation is kept within the target and checked alike), plus the default names and hints;
-    /// saving includes the goal and opens the list.
+    /// allocation is kept within the target, checked and filled in alike), plus the default names
+    /// and hints; saving includes the goal and opens the list.
     /// </summary>
     public class SonhoInclusaoViewModel : SonhoEdicaoViewModel
     {
@@ -66,26 +65,16 @@ namespace PelviRen.Features.Sonhos.Views.ViewModel
 
         private async Task ExecuteVerificaMetaVaziaAsync()
         {
-            if (string.IsNullOrEmpty(ValorMetaSonhoFormatado) || ValorMetaSonhoFormatado.Equals("0,00"))
+            if (IsMetaVazia())
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Informe a meta do sonho antes de alocar os títulos.", "OK");
         }
 
-        protected override async Task ExecuteSalvarAsync()
+        protected override async Task GravarSonhoAsync()
         {
-            await doAsync(async () =>
-            {
-                if (!await ValidaInformacoesAsync())
-                    return;
+            await _incluirSonhoUseCase.IncluirSonho(SonhoAlteracao);
 
-                SonhoAlteracao.Nome = NomeSonho;
-                SonhoAlteracao.MetaAtingir = UtilFormatacao.StringDecimalToDouble(UtilFormatacao.RetirarCaracteresNaoNumericos(ValorMetaSonhoFormatado));
-                SonhoAlteracao.ListaTitulosVinculados = new List<TituloParaSonho>();
-                VinculaTitulos(SonhoAlteracao);
-                await _incluirSonhoUseCase.IncluirSonho(SonhoAlteracao);
-
-                // The list is rebuilt under the menu, so going back from it does not return here.
-                await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/SonhoListaPage");
-            });
+            // The list is rebuilt under the menu, so going back from it does not return here.
+            await _navigationService.NavigateAsync("DrataDex:///Menu/TDNavigationPage/SonhoListaPage");
         }
     }
 }
