@@ -333,7 +333,9 @@ public static class Simulador
                     var t = e.Titulo(p.Item2);
                     var inst = e.Instituicao(p.Item1);
                     var v = Calculos.Posicao(e, cpf, p.Item1, t, Estado.Agora);
-                    var calc = e.CalculosRendaMais.FirstOrDefault(x => x.Cpf == cpf && x.Titulo == t.Cd && x.Participante == p.Item1.ToString());
+                    // A calculation saved without a broker (as the app saves it) applies to the bond at each broker.
+                    var calc = e.CalculosRendaMais.FirstOrDefault(x => x.Cpf == cpf && x.Titulo == t.Cd && x.Participante == p.Item1.ToString())
+                        ?? e.CalculosRendaMais.FirstOrDefault(x => x.Cpf == cpf && x.Titulo == t.Cd && x.Participante == null);
                     var meta = calc == null ? null : CalculoRenda(e, cpf, t, p.Item1.ToString(), calc.RendaDesejada, calc.QuantidadeMensal);
                     var d = new Dictionary<string, object>
                     {

@@ -43,12 +43,20 @@ namespace PelviRen.Tests.Jobs
         [Fact]
         public void P1_minhas_metas_renda_mais_por_instituicao()
         {
-            var tela = Aposentadoria().Tela;
-            Assert.Contains("== Minha Aposentadoria ==", tela);
-            Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Renda+ | Aposentadoria Extra | 2049", tela);
-            Assert.Contains("Títulos em carteira | ", tela);
-
             var telefone = new Telefone(ambiente);
+            telefone.Entrar(Investidores.Novo(ambiente, (3, 106, 10, new DateTime(2025, 3, 10))), Investidores.Senha);
+            var tela = telefone.Fazer("menu", "tap Minha Aposentadoria");
+            Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Renda+ | Aposentadoria Extra | 2049", tela);
+            Assert.Contains("Títulos em carteira | 10,00", tela);
+
+            // The calculation saved by a simulation (no broker) becomes the goal of the bond's holding.
+            telefone.Fazer("tap Nova Aposentadoria", "tap 2", "type 5 2500", "type 7 1000", "tap Simular", "back");
+            Assert.Contains("Meta de títulos | 600,00 | Renda Esperada | R$ 2.500,00", telefone.Fazer("menu", "tap Minha Aposentadoria"));
+            tela = telefone.Fazer("tap Extrato");
+            Assert.Contains("R$ 2.500,00", tela);
+            Assert.Contains("600,00", tela);
+
+            telefone = new Telefone(ambiente);
             telefone.Entrar(Investidores.Novo(ambiente), Investidores.Senha);
             Assert.Contains("Você ainda não tem nenhum Tesouro Renda+ contratado.", telefone.Fazer("menu", "tap Minha Aposentadoria"));
             Assert.Contains("Renda complementar", telefone.Fazer("tap Quero saber mais"));
