@@ -89,7 +89,7 @@ namespace PelviRen
                     if (appTrackingPermission != null)
                     {
                         var status = await appTrackingPermission.CheckStatusAsync();
-                        if (status == PermissionStatus.Granted || status == PermissionStatus.Restricted)
+                        if (status == PermissionStatus.Granted)
                         {
                             settings.SetarPermissaoTrack(true);
                             settings.SetarSolicitouPermissaoParaTrack(true);
@@ -103,7 +103,7 @@ namespace PelviRen
                 settings.SetarPermissaoTrack(true);
                 settings.SetarSolicitouPermissaoParaTrack(true);
             }
-            // On iOS this flag is set only when the status was Granted or Restricted. Any other
+            // On iOS this flag is set only when the status was Granted. Any other
             // status leaves both flags unset, so the check runs again on the next launch.
             if (settings.JaSolicitouPermissaoParaTrack())
             {
