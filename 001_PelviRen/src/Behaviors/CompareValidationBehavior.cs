@@ -8,7 +8,24 @@ namespace PelviRen.Behaviors
         private static readonly BindablePropertyKey IsValidPropertyKey = BindableProperty.CreateReadOnly(nameof(IsValid), typeof(bool), typeof(CompareValidationBehavior), false);
         public static readonly BindableProperty IsValidProperty = IsValidPropertyKey.BindableProperty;
 
-        public static readonly BindableProperty CompareToEntryProperty = BindableProperty.Create(nameof(CompareToEntry), typeof(Entry), typeof(CompareValidationBehavior));
+        public static readonly BindableProperty CompareToEntryProperty = BindableProperty.Create(nameof(CompareToEntry), typeof(Entry), typeof(CompareValidationBehavior), propertyChanged: OnCompareToEntryChanged);
+
+        private Entry associatedEntry;
+
+        private static void OnCompareToEntryChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var behavior = (CompareValidationBehavior)bindable;
+            if (oldValue is Entry oldEntry)
+                oldEntry.TextChanged -= behavior.HandleCompareTextChanged;
+            if (newValue is Entry newEntry)
+                newEntry.TextChanged += behavior.HandleCompareTextChanged;
+        }
+
+        private void HandleCompareTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (associatedEntry != null)
+                Validate(associatedEntry, associatedEntry.Text);
+        }
 
         public Entry CompareToEntry
         {
@@ -33,25 +50,31 @@ namespace PelviRen.Behaviors
         protected override void OnAttachedTo(Entry bindable)
         {
             bindable.TextChanged += HandleTextChanged;
+            associatedEntry = bindable;
             base.OnAttachedTo(bindable);
         }
 
         protected override void OnDetachingFrom(Entry bindable)
         {
             bindable.TextChanged -= HandleTextChanged;
+            associatedEntry = null;
             base.OnDetachingFrom(bindable);
         }
 
         void HandleTextChanged(object sender, TextChangedEventArgs e)
         {
+            Validate((Entry)sender, e.NewTextValue);
+        }
+
+        private void Validate(Entry entry, string texto2)
+        {
             string texto1 = CompareToEntry.Text;
-            string texto2 = e.NewTextValue;
 
             IsValid = texto1 != null && texto1.Equals(texto2);
 
             IsVisible = !IsValid;
 
-            ((Entry)sender).TextColor = IsValid ? Color.Default : Color.Red;
+            entry.TextColor = IsValid ? Color.Default : Color.Red;
         }
     }
 }
