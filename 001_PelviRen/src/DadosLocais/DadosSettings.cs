@@ -196,7 +196,7 @@ namespace PelviRen.DadosLocais
                 foreach (var tituloExcluir in listaTitulosCorrentesTipoOperacaoETipoTituloSelecionado)
                 {
                     // When no saved code matches, Remove gets null and changes nothing.
-                    listaTodosOsTitulosSalvos.Remove(listaTodosOsTitulosSalvos.FirstOrDefault(t => t.Codigo == tituloExcluir.Codigo));
+                    listaTodosOsTitulosSalvos.Remove(listaTodosOsTitulosSalvos.FirstOrDefault(t => t.Codigo == tituloExcluir.Codigo && t.CdTipoTransacao == tituloExcluir.CdTipoTransacao));
                 }
             }
 
