@@ -6,18 +6,24 @@ namespace PelviRen.Features.Consulta.Views
 {
     public partial class ConsultaPage : ContentPage
     {
+        private bool automationInitialized;
+
         public ConsultaPage()
         {
             InitializeComponent();
         }
 
         /// <summary>
-        /// Labels are reset on every appearance and always mark Operações as the selected tab.
+        /// Labels are set on the first appearance and mark Operações as the selected tab; later appearances keep the current labels.
         /// </summary>
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            this.InitAutomation();
+            if (!automationInitialized)
+            {
+                automationInitialized = true;
+                this.InitAutomation();
+            }
         }
 
         private void InitAutomation()
