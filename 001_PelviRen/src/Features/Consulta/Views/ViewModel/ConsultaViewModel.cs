@@ -105,7 +105,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
         /// <summary>
         /// Shared by both lists. It is incremented only on a paging request, and it is reset to 1
-        /// once the last page has been loaded.
+        /// once the last page has been loaded or a new filter arrives.
         /// </summary>
         private int numeroPagina = 1;
 
@@ -218,6 +218,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
         {
             // Any code other than Agendamento falls through to the operations list.
             CdTipoConsultaSelecionadoAtual = cdTipoConsulta.Value;
+            numeroPagina = 1;
 
             if (CdTipoConsultaSelecionadoAtual == (int)EnumTipoConsulta.Agendamento)
             {
@@ -298,7 +299,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
 				// The filter object itself is changed, so ultimoFiltro keeps "1" for later pages
 				// and repeats.
-				if (filtro.TipoOperacao.Equals("0") || string.IsNullOrEmpty(filtro.TipoOperacao))
+				if (string.IsNullOrEmpty(filtro.TipoOperacao) || filtro.TipoOperacao.Equals("0"))
 				{
 					filtro.TipoOperacao = "1";
 				}
