@@ -33,6 +33,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
         private string ParamQtdTitulo;
         private string ParamDtAplicacao;
         private string ParamDtPosicao;
+        private string ParamRentabilidadeContratada;
         private object _modelGraficoEvolucaoTitulo;
         private LineChart _modelGraficoEvolucaoTituloTeorico;
         private string _nomeTitulo;
@@ -125,9 +126,8 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
         {
             try
             {
-                // Only the New branch fills this value; the back-after-login reload sends it as an
-                // empty string.
-                string rentabilidadeContratada = string.Empty;
+                // The New branch fills this value; the back-after-login reload reuses the stored one.
+                string rentabilidadeContratada = ParamRentabilidadeContratada ?? string.Empty;
 
                 // Parameters are read only on first arrival; a back navigation keeps the values
                 // already stored in the fields.
@@ -149,6 +149,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
                     DataAplicacaoFormatada = UtilData.FormataDataDDMMYYYYSeparadorBarra(dataAplicacao);
 
                     rentabilidadeContratada = (string)parameters["rentabilidadeContratada"];
+                    ParamRentabilidadeContratada = rentabilidadeContratada;
                     var rentabilidadeacumuldada = (string)parameters["rentabilidadeacumuldada"];
 
                     PrecoReal = "Preço Real (" + rentabilidadeacumuldada + ")";
@@ -221,13 +222,13 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
 
                 List<ChartEntry> chartEntrysReal = dadosGrafico.Select(x =>
                 {
-                    // Real-price points use the red color while their value label shows
-                    // ValorTeorico.
+                    // Real-price points use the red color and their value label shows
+                    // ValorReal.
                     return new ChartEntry((float)x.ValorReal)
                     {
                         Label = x.DataReferencia.ToString("dd/MM/yy"),
                         Color = SKColor.Parse(corVermelha.ToHex()),
-                        ValueLabel = x.ValorTeorico.ToString(),
+                        ValueLabel = x.ValorReal.ToString(),
                     };
                 }).ToList();
 
