@@ -268,22 +268,23 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
                 int codigoTitulo = extratoConsolidadoInstituicaoTituloAtual.Titulo.Codigo;
                 string anoMesPosicao = extratoConsolidadoInstituicaoTituloAtual.AnoMesPosicao;
 
-                // Incremented before the request, e.g. after page 1 of 3 the next call asks for
-                // page 2.
-                if (origemPaginacao.GetValueOrDefault()) { numeroPagina++; }
+                // The next page is chosen before the request, e.g. after page 1 of 3 the next call
+                // asks for page 2; the counter only advances once the request returns.
+                int paginaSolicitada = origemPaginacao.GetValueOrDefault() ? numeroPagina + 1 : numeroPagina;
 
-                if (numeroPagina == 1)
+                if (paginaSolicitada == 1)
                 {
                     ListaDatasExtratoAnalitico.Clear();
                     IsBotaoPaginacaoVisivel = false;
                 }
 
-                var response = await _getExtratoAnaliticoUseCase.GetExtratoAnalitico(cpfUsuario, anoMesPosicao, codigoInstituicaoFinanceira, codigoTitulo, numeroPagina, 10);
+                var response = await _getExtratoAnaliticoUseCase.GetExtratoAnalitico(cpfUsuario, anoMesPosicao, codigoInstituicaoFinanceira, codigoTitulo, paginaSolicitada, 10);
 
                 // A missing Paginacao makes the comparison false, so the button hides and the
                 // counter resets as if the last page was reached.
-                if (numeroPagina < response.Paginacao?.NumeroTotalDePaginas)
+                if (paginaSolicitada < response.Paginacao?.NumeroTotalDePaginas)
                 {
+                    numeroPagina = paginaSolicitada;
                     IsBotaoPaginacaoVisivel = true;
                 }
                 else
