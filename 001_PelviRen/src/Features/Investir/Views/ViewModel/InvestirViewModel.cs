@@ -32,6 +32,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
         private readonly IGetTitulosInvestirUseCase _getTitulosInvestirUseCase;
         private readonly IGetTitulosSimuladorUseCase _getTitulosSimuladorUseCase;
         private readonly IDadosSessao _dadosSessao;
+        private Action _restaurarCodigoTitulo;
 
         /// <summary>
         /// Lista de títulos para investir.
@@ -279,6 +280,10 @@ namespace PelviRen.Features.Investir.Views.ViewModel
         /// <inheritdoc />
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
+            // Puts back the bond's own code if it was swapped for the simulator code.
+            _restaurarCodigoTitulo?.Invoke();
+            _restaurarCodigoTitulo = null;
+
             // 9999 is the "all types" filter; it is also the only load that fills the list of
             // available bonds used to prune the cart.
             CdTipoTituloSelecionadoAtual = 9999;
@@ -456,7 +461,10 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             if (titulo.IsDisponivelSimulacao)
             {
                 // This overwrites the bond's own code with the simulator code on the shared
-                // object. Cart lookups by code then see the new value.
+                // object. The original code is put back when this page is shown again.
+                _restaurarCodigoTitulo?.Invoke();
+                var codigoOriginal = titulo.Codigo;
+                _restaurarCodigoTitulo = () => titulo.Codigo = codigoOriginal;
                 titulo.Codigo = titulo.CodigoSimulador;
                 var navigationParams = new NavigationParameters
                 {
