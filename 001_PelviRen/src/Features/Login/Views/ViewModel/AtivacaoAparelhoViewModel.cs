@@ -85,9 +85,9 @@ namespace PelviRen.Features.Login.Views.ViewModel
             _saveRegistroAparelhoUseCase = saveRegistroAparelhoUseCase;
             _postAtivarAparelhoUseCase = postAtivarAparelhoUseCase;
             _eventAggregator = eventAggregator;
-            // Published text arrives on a background thread, so the setter raises PropertyChanged
-            // off the UI thread.
-            _eventAggregator.GetEvent<AtualizaTextoRegistroEmAndamentoEvent>().Subscribe(AtualizaTextoRegistroEmAndamento, ThreadOption.BackgroundThread);
+            // Published text is delivered on the UI thread, so the setter raises PropertyChanged
+            // on the UI thread.
+            _eventAggregator.GetEvent<AtualizaTextoRegistroEmAndamentoEvent>().Subscribe(AtualizaTextoRegistroEmAndamento, ThreadOption.UIThread);
         }
 
         public void AtualizaTextoRegistroEmAndamento(string texto)
@@ -188,8 +188,21 @@ namespace PelviRen.Features.Login.Views.ViewModel
             {
                 AtualizaTextoRegistroEmAndamento("Realizando registro do aparelho com o DrataDex, aguarde... \r\n\r\n (Esse processo pode demorar um pouco, mas será executado apenas uma vez)");
                 var cryptoKeyRequestResponse = await _saveRegistroAparelhoUseCase.RegistrarAparelho(CpfLogin, SenhaLogin);
-                // Resending repeats the full registration without the HTTP and return-code checks
+                // Resending repeats the full registration with the HTTP and return-code checks
                 // used on the first registration.
+                if (cryptoKeyRequestResponse.SucessoChamadaHTTP == false)
+                {
+                    IsRegistroEmAndamento = false;
+                    await _pageDialogService.DisplayAlertAsync("DrataDex", "O aplicativo se comportou de forma inesperada. Tente novamente mais tarde.", "OK");
+                    return;
+                }
+
+                if (cryptoKeyRequestResponse.BizSts.CodigoRetorno == "1")
+                {
+                    IsRegistroEmAndamento = false;
+                    throw new SenhaErradaException();
+                }
+
                 TextoAtivacao = "Código de ativação reenviado para o email " + cryptoKeyRequestResponse.DadosCadastrais.Email;
                 IsRegistroEmAndamento = false;
             });
