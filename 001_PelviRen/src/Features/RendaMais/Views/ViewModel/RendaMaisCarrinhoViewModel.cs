@@ -187,7 +187,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
         public void OnNavigatedFrom(INavigationParameters parameters)
         {
             // Saves only when leaving by Back; forward navigation is saved by Avancar.
-            if (parameters.GetNavigationMode() == NavigationMode.Back)
+            if (parameters.GetNavigationMode() == NavigationMode.Back && TituloDisponivel != null)
             {
                 SalvaTituloEValorParaInvestirNaSessao();
             }
@@ -624,8 +624,8 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
 
             if (TipoInvestimento != (int)TipoCompra.AGORA)
             {
-                // Rejects decimal separators before conversion because Convert.ToInt32 would throw
-                // on them; other non-digit text still reaches Convert.ToInt32.
+                // Rejects decimal separators before conversion with a specific message; other
+                // non-digit text fails the parse below.
                 if (!string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal) && (QuantidadeMesesAgendamentoMensal.Contains(",") || QuantidadeMesesAgendamentoMensal.Contains(".")))
                 {
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Favor informar somente números no campo Quantidade de meses.", "OK");
@@ -634,7 +634,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
 
                 // An empty month count, or one of zero or less, is rejected; this runs for both
                 // schedule modes.
-                if (string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal) || Convert.ToInt32(QuantidadeMesesAgendamentoMensal) <= 0)
+                if (string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal) || !int.TryParse(QuantidadeMesesAgendamentoMensal, out int qtdMeses) || qtdMeses <= 0)
                 {
                     await _pageDialogService.DisplayAlertAsync("DrataDex",
                         "Quantidade de meses é obrigatório e deve ser maior que 0.", "OK");
@@ -650,6 +650,11 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             if (InstituicaoFinanceiraSelectedItem == null && _dadosSessao.IsLogado())
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "É obrigatória a seleção de uma instituição financeira.", "OK");
+                return false;
+            }
+
+            if (!await PossuiPermissaoAgendamentoAsync())
+            {
                 return false;
             }
 
