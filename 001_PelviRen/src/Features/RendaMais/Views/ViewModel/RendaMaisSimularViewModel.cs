@@ -207,10 +207,10 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 // Suggested contribution is the estimated monthly quantity times the unit bond
                 // value, e.g. 2.5 bonds at 40.00 gives 100.00.
                 var sugestaoAporte = this.SimulacaoResponse.Calculo.QuantidadeEstimadaMensal * (decimal)TituloDisponivelSelecionado.Titulo.ValorTitulo;
-                // A negative missing quantity is shown as "0" instead of the total quantity.
+                // A negative missing quantity is shown as "0".
                 TitulosNecessarios = UtilFormatacao.StringDecimalToDouble(SimulacaoResponse.Calculo.QuantidadeFaltanteFormatada) < 0
                     ? "0"
-                    : SimulacaoResponse.Calculo.QuantidadeTotalFormatada;
+                    : SimulacaoResponse.Calculo.QuantidadeFaltanteFormatada;
                 // Negative contributions are shown as zero.
                 SugestaoAporteMensal = UtilFormatacao.FormataNumeroComMoedaDecimal(sugestaoAporte > 0 ? sugestaoAporte : 0, 2);
                 RendaMensalText = $"Renda mensal garantida em {TituloDisponivelSelecionado.Titulo.AnoTitulo}";
