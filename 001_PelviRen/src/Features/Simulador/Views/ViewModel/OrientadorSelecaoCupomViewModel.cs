@@ -85,25 +85,28 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
         }
 
         /// <summary>
-        /// Unlike the other loads this one is not wrapped in doAsync, so a failing service call
-        /// surfaces in the async void caller.
+        /// Like the other loads this one is wrapped in doAsync, so a failing service call is
+        /// handled there rather than in the async void caller.
         /// </summary>
         async Task CarregarListaTipoCupom()
         {
-            var Response = await _getCupomInvestimentoOrientadorUseCase.GetCupomInvestimentoOrientador(PrazoSelecionado.Titulo.PrazoInvestimento,
-                                                                                                               RemuneracaoSelecionada.Titulo.PerfilInvestidor);
-
-            ListaTipoCupom.Clear();
-
-            foreach (var item in Response.ListaOrientador)
+            await doAsync(async () =>
             {
-                // Coupon types with no associated bond are hidden, so an empty list means no bond
-                // fits this term and profile.
-                if (item.PossuiTituloAssociado)
+                var Response = await _getCupomInvestimentoOrientadorUseCase.GetCupomInvestimentoOrientador(PrazoSelecionado.Titulo.PrazoInvestimento,
+                                                                                                                   RemuneracaoSelecionada.Titulo.PerfilInvestidor);
+
+                ListaTipoCupom.Clear();
+
+                foreach (var item in Response.ListaOrientador)
                 {
-                    ListaTipoCupom.Add(item);
-                }
-            };
+                    // Coupon types with no associated bond are hidden, so an empty list means no bond
+                    // fits this term and profile.
+                    if (item.PossuiTituloAssociado)
+                    {
+                        ListaTipoCupom.Add(item);
+                    }
+                };
+            });
         }
 
         async Task CarregarListaTitulosOrientador(Orientador cupomSelecionado)
