@@ -52,8 +52,8 @@ namespace PelviRen.Features
         }
 
         /// <summary>
-        /// Only the error list is checked. The handler throws only for the 401 marker and otherwise
-        /// just logs, so other errors still return true.
+        /// Only the error list is checked. The handler throws UnauthorizedException for the 401 marker
+        /// and otherwise logs and throws HttpNaoTratadoException, so any error stops the caller.
         /// </summary>
         protected bool ProcessarResposta(BaseB3OpenBankingResponse resposta)
         {
@@ -122,6 +122,8 @@ namespace PelviRen.Features
             }
 
             _telemetria.LogarErro($"[Falha no processamento da requisição: {listaErros}]");
+
+            throw new HttpNaoTratadoException($"Falha no processamento da requisição: {listaErros}");
         }
 
         private void TrataErroProcessamentoBackendAsync(BaseB3Response b3Response)
