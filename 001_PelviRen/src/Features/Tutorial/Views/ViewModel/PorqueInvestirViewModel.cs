@@ -38,8 +38,16 @@ namespace PelviRen.Features.Tutorial.Views.ViewModel
                     new DataTemplate(() => new CarouselPqInvComodidade()),
         };
             // This is bound to the carousel's ItemTemplate in PorqueInvestirPage.xaml.
-            CarouselTemplateSeletor = new DataTemplate(typeof(CarouselPqInvSeguranca));
+            CarouselTemplateSeletor = new ItemTemplateSeletor();
         }
         #endregion
+
+        private class ItemTemplateSeletor : DataTemplateSelector
+        {
+            protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
+            {
+                return item as DataTemplate;
+            }
+        }
     }
 }
