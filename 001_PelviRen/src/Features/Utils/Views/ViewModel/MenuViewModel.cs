@@ -109,9 +109,9 @@ namespace PelviRen.Features.Utils.Views.ViewModel
         {
             _dadosSessao = dadosSessao;
             _servicoAutenticacao = servicoAutenticacao;
-            // The event is handled on a background thread, so this handler updates the greeting
-            // and the bound list off the UI thread.
-            eventAggregator.GetEvent<NotificaMenuEvent>().Subscribe(AtualizaInformacoesAposLoginModal, ThreadOption.BackgroundThread);
+            // The event is handled on the UI thread, so this handler updates the greeting
+            // and the bound list on the UI thread.
+            eventAggregator.GetEvent<NotificaMenuEvent>().Subscribe(AtualizaInformacoesAposLoginModal, ThreadOption.UIThread);
             ListaMenuItem = new ObservableCollection<ItemMenu>();
             // The list must be filled before the last selection is restored, because the saved
             // entry is matched against these items by title.
