@@ -3,6 +3,7 @@ namespace PelviRen.Helpers
     using Newtonsoft.Json;
 
     using System;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Security.Cryptography;
@@ -155,8 +156,8 @@ namespace PelviRen.Helpers
             if (string.IsNullOrEmpty(objetoJson)) return default;
 
             // Value types are converted from the text with Convert.ChangeType. The provider sets
-            // the number format, and null means the current culture.
-            if (typeof(T).IsValueType) return (T)Convert.ChangeType(objetoJson, typeof(T), provider);
+            // the number format, and null means the invariant culture.
+            if (typeof(T).IsValueType) return (T)Convert.ChangeType(objetoJson, typeof(T), provider ?? CultureInfo.InvariantCulture);
 
             return JsonConvert.DeserializeObject<T>(objetoJson);
         }
@@ -188,7 +189,7 @@ namespace PelviRen.Helpers
             var objetoJson = Decrypt(source);
             if (string.IsNullOrEmpty(objetoJson)) return default;
 
-            if (typeof(T).IsValueType) return (T)Convert.ChangeType(objetoJson, typeof(T), provider);
+            if (typeof(T).IsValueType) return (T)Convert.ChangeType(objetoJson, typeof(T), provider ?? CultureInfo.InvariantCulture);
 
             return JsonConvert.DeserializeObject<T>(objetoJson);
         }
