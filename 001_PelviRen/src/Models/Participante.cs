@@ -28,8 +28,8 @@ namespace PelviRen.Models
         /// </exception>
         public Participante(string cnpj)
         {
-            // The argument must parse as an int; anything else throws before Cnpj is set.
-            if (string.IsNullOrEmpty(cnpj) || !int.TryParse(cnpj, out _))
+            // The argument must parse as a long; anything else throws before Cnpj is set.
+            if (string.IsNullOrEmpty(cnpj) || !long.TryParse(cnpj, out _))
             {
                 throw new ArgumentException("Cnpj inválido ou não informado", nameof(cnpj));
             }
