@@ -59,7 +59,7 @@ namespace PelviRen.Models
         /// </summary>
         [JsonProperty("dtTm", Order = 3)]
         public DateTime? DateTimeExecution => 
-            DateTime.ParseExact(System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"), "dd/MM/yyyy HH:mm:ss", CultureInfo.GetCultureInfo("pt-br"));
+            DateTime.ParseExact(System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss", CultureInfo.GetCultureInfo("pt-br")), "dd/MM/yyyy HH:mm:ss", CultureInfo.GetCultureInfo("pt-br"));
 
         /// <summary>
         /// "0" gives a fixed success text; any other code gives "code - description", or the type
