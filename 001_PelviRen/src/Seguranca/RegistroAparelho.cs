@@ -98,9 +98,9 @@ namespace PelviRen.Seguranca
 
       var response = await ChamaApiCryptoKeyConfirmation(cpf, senha, idUnicoAppNoDispositivo, codigoAtivacao);
 
-      // Assumes BizSts and its return code are present; on HTTP failure the response built below
+      // BizSts is read only after a successful HTTP call; on HTTP failure the response built below
       // has no BizSts.
-      if (response.BizSts.CodigoRetorno.Equals("0"))
+      if (response.SucessoChamadaHTTP && response.BizSts.CodigoRetorno.Equals("0"))
       {
         await _dadosSeguranca.SalvarCertificadoClienteAsync(cpf, response.CryptoKeyConfirmationResponseDadosCertificado.Certificado);
       }
