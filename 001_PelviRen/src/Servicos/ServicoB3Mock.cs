@@ -176,6 +176,8 @@ namespace PelviRen.Servicos
                 response.DescricaoErroChamadaHTTP = _conexaoHttp.MensagemErroChamadaHttp;
                 response.Excecao = _conexaoHttp.ExcecaoChamadaHttp;
             }
+            else
+                response.SucessoChamadaHTTP = true;
             return response;
         }
 
