@@ -90,7 +90,10 @@ namespace PelviRen.Utils
     {
       if (string.IsNullOrEmpty(data))
         return "";
-      return DateStringToDateTime(data).ToString("dd/MM/yyyy | HH:mm");
+      DateTime dataHora;
+      if (!IsDateTime(data, out dataHora))
+        dataHora = DateStringToDateTime(data);
+      return dataHora.ToString("dd/MM/yyyy | HH:mm");
     }
 
     public static string FormataDataYYYYMMMDDSeparadorHifen(string data)
