@@ -45,8 +45,8 @@ namespace PelviRen.Droid
             if (v is EditText && e.Action == MotionEventActions.Up)
             {
                 EditText control = (EditText)v;
-                // check if user click on the right area using getRawX() method
-                if (e.RawX >= (control.Right - control.GetCompoundDrawables()[2].Bounds.Width()))
+                // check if user click on the right area using the view-relative GetX() method
+                if (e.GetX() >= (control.Width - control.GetCompoundDrawables()[2].Bounds.Width()))
                 {
                     // A null transformation method means the text is shown in clear.
                     if (control.TransformationMethod == null)
