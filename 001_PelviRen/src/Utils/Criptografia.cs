@@ -3,6 +3,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
+using System.Globalization;
 using System.IO;
 
 namespace PelviRen.Utils
@@ -183,7 +184,7 @@ namespace PelviRen.Utils
             }
             if (typeof(T).IsValueType)
             {
-                return (T)Convert.ChangeType(txt, typeof(T), provider);
+                return (T)Convert.ChangeType(txt, typeof(T), provider ?? CultureInfo.InvariantCulture);
             }
             else
             {
@@ -207,7 +208,7 @@ namespace PelviRen.Utils
             }
             if (typeof(T).IsValueType)
             {
-                return (T)Convert.ChangeType(txt, typeof(T), provider);
+                return (T)Convert.ChangeType(txt, typeof(T), provider ?? CultureInfo.InvariantCulture);
             }
             else
             {
