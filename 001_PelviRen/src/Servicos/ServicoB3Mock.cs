@@ -749,16 +749,16 @@ namespace PelviRen.Servicos
         }
 
         /// <summary>
-        /// filtro is read straight away, so a non-null filter is required despite the default. Null
-        /// page values produce empty query values.
+        /// Without filtro, its fields are sent as null. Null page values produce empty query
+        /// values.
         /// </summary>
         public async Task<SchedulingGetResponse> ConsultarAgendamentoAsync(FiltroConsulta filtro = null, int? numeroDaPagina = null, int? numeroItensPorPagina = null)
         {
             var queryString = new Dictionary<string, string>();
-            queryString.Add("tpCd", filtro.TipoOperacao.ToString());
-            queryString.Add("initlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryString.Add("fnlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
-            queryString.Add("prtcolNb", filtro.NumeroProtocolo);
+            queryString.Add("tpCd", filtro?.TipoOperacao.ToString());
+            queryString.Add("initlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
+            queryString.Add("fnlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryString.Add("prtcolNb", filtro?.NumeroProtocolo);
             queryString.Add("pgNumber", numeroDaPagina.ToString());
             queryString.Add("itmsPerPg", numeroItensPorPagina.ToString());
 
@@ -782,12 +782,12 @@ namespace PelviRen.Servicos
         public async Task<OperationGetResponse> ConsultarOperacoesAsync(FiltroConsulta filtro = null, int? numeroDaPagina = null, int? numeroItensPorPagina = null)
         {
             var queryString = new Dictionary<string, string>();
-            queryString.Add("qryTp", filtro.TipoOperacao.ToString());
+            queryString.Add("qryTp", filtro?.TipoOperacao.ToString());
             queryString.Add("itmsPerPg", numeroItensPorPagina.ToString());
             queryString.Add("pgNumber", numeroDaPagina.ToString());
-            queryString.Add("prtcolNb", filtro.NumeroProtocolo);
-            queryString.Add("inclsnStartDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryString.Add("inclsnEndDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryString.Add("prtcolNb", filtro?.NumeroProtocolo);
+            queryString.Add("inclsnStartDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
+            queryString.Add("inclsnEndDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
 
             var response = await _conexaoHttp.GetAsync<OperationGetResponse>(AppSettings.ENDPOINT_OperationProtocol + UtilFormatacao.ToQueryString(queryString));
 
