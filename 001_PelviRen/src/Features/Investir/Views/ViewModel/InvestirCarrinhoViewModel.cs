@@ -425,8 +425,8 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             {
                 if (!string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal))
                 {
-                    // A comma or dot is rejected with a message before the text reaches
-                    // Convert.ToInt32.
+                    // A comma or dot is rejected with its own message; other non-digit text fails
+                    // the parse below.
                     if (QuantidadeMesesAgendamentoMensal.Contains(",") || QuantidadeMesesAgendamentoMensal.Contains("."))
                     {
                         await _pageDialogService.DisplayAlertAsync("DrataDex", 
@@ -434,7 +434,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                         return false;
                     }
                 }
-                if (string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal) || Convert.ToInt32(QuantidadeMesesAgendamentoMensal) <= 0)
+                if (string.IsNullOrEmpty(QuantidadeMesesAgendamentoMensal) || !int.TryParse(QuantidadeMesesAgendamentoMensal, out int qtdMeses) || qtdMeses <= 0)
                 {
                     await _pageDialogService.DisplayAlertAsync("DrataDex",
                         "Quantidade de meses é obrigatório e deve ser maior que 0.", "OK");
