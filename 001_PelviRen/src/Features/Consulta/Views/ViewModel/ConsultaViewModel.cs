@@ -104,7 +104,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
         }
 
         /// <summary>
-        /// Shared by both lists. It is incremented only on a paging request, and it is reset to 1
+        /// Shared by both lists. It advances only when a paging request returns, and it is reset to 1
         /// once the last page has been loaded or a new filter arrives.
         /// </summary>
         private int numeroPagina = 1;
@@ -242,20 +242,18 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 				// filter.
 				ultimoFiltro = filtro;
 
-                if(origemPaginacao.GetValueOrDefault())
-				    numeroPagina++;
+                // The counter only advances once the request returns.
+                int paginaSolicitada = origemPaginacao.GetValueOrDefault() ? numeroPagina + 1 : numeroPagina;
 
 				// Only page 1 starts from an empty list. Later pages are appended to what is
 				// already shown.
-				if (numeroPagina == 1)
+				if (paginaSolicitada == 1)
 				{
                     ListaAgendamentos.Clear();
                     IsBotaoPaginacaoVisivel = false;
                 }
 
-				// The query must be made only after numeroPagina has been updated, because that
-				// value selects the page requested.
-				var response = await _consultarAgendamentoUseCase.ConsultarAgendamento(filtro, numeroPagina, null);
+				var response = await _consultarAgendamentoUseCase.ConsultarAgendamento(filtro, paginaSolicitada, null);
 
 				if (response.ListaAgendamento.Count == 0)
 				{
@@ -265,8 +263,9 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 				// If the pagination info is null, the comparison is false, so the list is treated
 				// as complete. For example, with 3 total pages the button shows after pages 1 and
 				// 2. After page 3 the counter returns to 1 and the button hides.
-				if (numeroPagina < response.Paginacao?.NumeroTotalDePaginas)
+				if (paginaSolicitada < response.Paginacao?.NumeroTotalDePaginas)
 				{
+					numeroPagina = paginaSolicitada;
 					IsBotaoPaginacaoVisivel = true;
 				}
 				else
@@ -290,12 +289,11 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 			{
 				ultimoFiltro = filtro;
 
-                if (origemPaginacao.GetValueOrDefault())
-                    numeroPagina++;
+                // The counter only advances once the request returns.
+                int paginaSolicitada = origemPaginacao.GetValueOrDefault() ? numeroPagina + 1 : numeroPagina;
 
-                // This must run after the page increment, so a paging request does not clear what
-                // is shown.
-                TrataPrimeiraPagina();
+                // A paging request does not clear what is shown.
+                TrataPrimeiraPagina(paginaSolicitada);
 
 				// The filter object itself is changed, so ultimoFiltro keeps "1" for later pages
 				// and repeats.
@@ -304,7 +302,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 					filtro.TipoOperacao = "1";
 				}
 
-				var response = await _consultarOperacoesUseCase.ConsultarOperacoes(filtro, numeroPagina, null);
+				var response = await _consultarOperacoesUseCase.ConsultarOperacoes(filtro, paginaSolicitada, null);
 
 				if (response.ListaOperacoes.Count == 0)
 				{
@@ -313,7 +311,7 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
                 // This also resets the shared counter on the last page. The next query then starts
                 // again from page 1.
-                TrataBotaoPaginacao(response);
+                TrataBotaoPaginacao(response, paginaSolicitada);
 
                 foreach (var listaOperacao in response.ListaOperacoes)
                 {
@@ -323,19 +321,20 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
             });
         }
 
-        private void TrataPrimeiraPagina()
+        private void TrataPrimeiraPagina(int pagina)
         {
-            if (numeroPagina == 1)
+            if (pagina == 1)
             {
                 ListaOperacoes.Clear();
                 IsBotaoPaginacaoOperacaoVisivel = false;
             }
         }
 
-        private void TrataBotaoPaginacao(Models.Servicos.OperationGetResponse response)
+        private void TrataBotaoPaginacao(Models.Servicos.OperationGetResponse response, int pagina)
         {
-            if (numeroPagina < response.Paginacao?.NumeroTotalDePaginas)
+            if (pagina < response.Paginacao?.NumeroTotalDePaginas)
             {
+                numeroPagina = pagina;
                 IsBotaoPaginacaoOperacaoVisivel = true;
             }
             else
