@@ -57,6 +57,20 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
+        public void C1_filtro_depois_de_uma_pagina_a_mais_mostra_so_o_filtro()
+        {
+            var compras = Enumerable.Range(0, 22).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
+                .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
+            var telefone = Entrar(Investidores.Novo(ambiente, compras));
+            telefone.Fazer("menu", "tap Consultas", "tap + 10 itens", "tap 1");
+
+            var tela = telefone.Fazer("type \"Selecione a Data Inicial\" 01/01/2025", "type \"Selecione a Data Final\" 31/12/2025",
+                "pick \"Selecione a Instituição Financeira\" NU INVEST", "tap Aplicar");
+            Assert.Contains("[item] Investimento | 10/06/2025 |", tela);
+            Assert.DoesNotContain("XP INVESTIMENTOS", tela);
+        }
+
+        [Fact]
         public void C2_lista_os_agendamentos()
         {
             var cpf = Investidores.Novo(ambiente, (3, 101, 0.5, new DateTime(2025, 3, 10)));
