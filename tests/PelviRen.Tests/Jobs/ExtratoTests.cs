@@ -87,6 +87,7 @@ namespace PelviRen.Tests.Jobs
                 Assert.Equal(2, grafico.MultiLineEntrys.Count);
                 Assert.Equal(curva.Select(c => (float)c.Teorico), grafico.MultiLineEntrys[0].Select(p => p.Value));
                 Assert.Equal(curva.Select(c => (float)c.Real), grafico.MultiLineEntrys[1].Select(p => p.Value));
+                Assert.All(grafico.MultiLineEntrys[1], p => Assert.Equal(p.Value, float.Parse(p.ValueLabel), 2));
             }
             finally
             {
