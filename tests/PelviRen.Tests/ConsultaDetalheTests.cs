@@ -16,7 +16,7 @@ using Xunit;
 
 namespace PelviRen.Tests
 {
-    // Operation and schedule detail (jobs C3, C4, C5).
+    // Operation and schedule detail.
     public class ConsultaDetalheTests
     {
         readonly Falso<INavigationService> navegacao = Falso<INavigationService>.Criar();

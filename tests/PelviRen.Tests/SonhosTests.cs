@@ -14,7 +14,7 @@ using Xunit;
 
 namespace PelviRen.Tests
 {
-    // Savings goals: list (G1) and create (G2).
+    // Savings goals: list and create.
     public class SonhosTests
     {
         readonly Falso<INavigationService> navegacao = Falso<INavigationService>.Criar();

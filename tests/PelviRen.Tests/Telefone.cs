@@ -45,7 +45,7 @@ namespace PelviRen.Tests
 
         /// <summary>
         /// Logs in from the landing page with CPF and password, activating this new device with the
-        /// mailed code on the way (L1, L2); returns the screen after the login.
+        /// mailed code on the way; returns the screen after the login.
         /// </summary>
         public string Entrar(string cpf = "52998224725", string senha = "Tesouro2024")
         {

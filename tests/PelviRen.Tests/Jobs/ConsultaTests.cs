@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // C1-C6: operations and schedules (Consultas), an operation's detail and its PIX payment, a
+    // Operations and schedules (Consultas), an operation's detail and its PIX payment, a
     // schedule's detail and cancelling, the semiannual fees.
     [Collection("Ambiente")]
     public class ConsultaTests
@@ -37,7 +37,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C1_operacoes_mais_10_e_filtro()
+        public void Operacoes_mais_10_e_filtro()
         {
             var compras = Enumerable.Range(0, 12).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
                 .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
@@ -57,7 +57,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C1_filtro_depois_de_uma_pagina_a_mais_mostra_so_o_filtro()
+        public void Filtro_depois_de_uma_pagina_a_mais_mostra_so_o_filtro()
         {
             var compras = Enumerable.Range(0, 22).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
                 .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
@@ -71,7 +71,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C2_lista_os_agendamentos()
+        public void Lista_os_agendamentos()
         {
             var cpf = Investidores.Novo(ambiente, (3, 101, 0.5, new DateTime(2025, 3, 10)));
             var ag = Agendar(cpf);
@@ -82,7 +82,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C3_detalhe_da_operacao()
+        public void Detalhe_da_operacao()
         {
             var cpf = Investidores.Novo(ambiente, (27, 104, 1.0, new DateTime(2025, 6, 10)));
             var telefone = Entrar(cpf);
@@ -97,7 +97,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C4_pagar_com_pix_abre_o_pagtesouro()
+        public void Pagar_com_pix_abre_o_pagtesouro()
         {
             var cpf = Investidores.Novo(ambiente);
             lock (ambiente.Backend.Trava)
@@ -112,7 +112,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C5_detalhe_e_cancelamento_do_agendamento()
+        public void Detalhe_e_cancelamento_do_agendamento()
         {
             var cpf = Investidores.Novo(ambiente, (3, 101, 0.5, new DateTime(2025, 3, 10)));
             var ag = Agendar(cpf);
@@ -132,7 +132,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void C6_taxas_semestrais_por_instituicao_ano_e_semestre()
+        public void Taxas_semestrais_por_instituicao_ano_e_semestre()
         {
             var cpf = Investidores.Novo(ambiente, (3, 101, 0.5, new DateTime(2025, 3, 10)), (3, 104, 1.0, new DateTime(2025, 5, 2)), (27, 104, 2.0, new DateTime(2024, 8, 5)));
             var telefone = Entrar(cpf);

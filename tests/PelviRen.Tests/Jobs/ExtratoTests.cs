@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // H1-H3: the logged-in home, a bond's analytical statement and its evolution chart.
+    // The logged-in home, a bond's analytical statement and its evolution chart.
     [Collection("Ambiente")]
     public class ExtratoTests
     {
@@ -17,7 +17,7 @@ namespace PelviRen.Tests.Jobs
         public ExtratoTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
         [Fact]
-        public void H1_posicao_do_mes_por_instituicao_outro_mes_e_valores_escondidos()
+        public void Posicao_do_mes_por_instituicao_outro_mes_e_valores_escondidos()
         {
             var telefone = new Telefone(ambiente);
 
@@ -39,7 +39,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void H2_extrato_analitico_do_titulo_com_mais_10()
+        public void Extrato_analitico_do_titulo_com_mais_10()
         {
             var compras = Enumerable.Range(0, 12).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i))).ToArray();
             var cpf = Investidores.Novo(ambiente, compras);
@@ -64,7 +64,7 @@ namespace PelviRen.Tests.Jobs
         [Theory]
         [InlineData("API")]
         [InlineData("LEGADO")]
-        public void H3_grafico_de_evolucao_com_as_curvas_do_back_end(string parametro551)
+        public void Grafico_de_evolucao_com_as_curvas_do_back_end(string parametro551)
         {
             var anterior = ambiente.Backend.Dados.Parametro551;
             lock (ambiente.Backend.Trava)

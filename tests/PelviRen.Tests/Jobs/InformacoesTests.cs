@@ -2,7 +2,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // I1, I2, I3: learn about the bonds, not registered yet, the registration tutorial, About and Contact.
+    // Learn about the bonds, not registered yet, the registration tutorial, About and Contact.
     [Collection("Ambiente")]
     public class InformacoesTests
     {
@@ -11,7 +11,7 @@ namespace PelviRen.Tests.Jobs
         public InformacoesTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
         [Fact]
-        public void I1_conheca_o_tesouro_por_que_e_como_investir()
+        public void Conheca_o_tesouro_por_que_e_como_investir()
         {
             var telefone = new Telefone(ambiente);
             Assert.Contains("[botão] Como Investir?", telefone.Fazer("tap Tutorial", "tap Conheça o Tesouro"));
@@ -21,7 +21,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void I2_ainda_nao_sou_cadastrado_e_o_tutorial_ate_o_govbr()
+        public void Ainda_nao_sou_cadastrado_e_o_tutorial_ate_o_govbr()
         {
             var telefone = new Telefone(ambiente);
             Assert.Contains("[botão] Escolha aqui", telefone.Fazer("tap Entrar com CPF", "tap Saiba como investir!"));
@@ -41,7 +41,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void I3_sobre_mostra_a_versao_e_limpa_o_cache()
+        public void Sobre_mostra_a_versao_e_limpa_o_cache()
         {
             var telefone = new Telefone(ambiente);
             Assert.Contains("Versão 1.0.0", telefone.Fazer("tap Sobre"));

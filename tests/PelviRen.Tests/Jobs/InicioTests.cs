@@ -2,7 +2,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // S1, S2: the start and the side menu, from the phone's screen.
+    // The start and the side menu, from the phone's screen.
     [Collection("Ambiente")]
     public class InicioTests
     {
@@ -11,7 +11,7 @@ namespace PelviRen.Tests.Jobs
         public InicioTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
         [Fact]
-        public void S1_inicio_mostra_a_pagina_de_entrada_no_menu()
+        public void Inicio_mostra_a_pagina_de_entrada_no_menu()
         {
             var telefone = new Telefone(ambiente);
 
@@ -21,7 +21,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void S2_menu_abre_cada_pagina_e_sair_volta_a_entrada()
+        public void Menu_abre_cada_pagina_e_sair_volta_a_entrada()
         {
             var telefone = new Telefone(ambiente);
 

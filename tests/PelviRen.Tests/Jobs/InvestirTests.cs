@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // V1-V5: buying bonds, from the phone's screen, against the back end stand-in.
+    // Buying bonds, from the phone's screen, against the back end stand-in.
     [Collection("Ambiente")]
     public class InvestirTests
     {
@@ -35,7 +35,7 @@ namespace PelviRen.Tests.Jobs
         static string Data(int dias) => DateTime.Today.AddDays(dias).ToString("dd/MM/yyyy");
 
         [Fact]
-        public void V1_filtra_titulos_ve_detalhes_simula_e_adiciona_ao_carrinho()
+        public void Filtra_titulos_ve_detalhes_simula_e_adiciona_ao_carrinho()
         {
             var telefone = NovoTelefone("aberto");
             var tela = telefone.Fazer("menu", "tap Investir", "tap Selic");
@@ -52,7 +52,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void V2_carrinho_valores_instituicao_e_minimo()
+        public void Carrinho_valores_instituicao_e_minimo()
         {
             var telefone = CarrinhoSelic("aberto");
             Assert.Contains("\"517,50\"", telefone.Tela);
@@ -64,7 +64,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void V3_investe_hoje_e_ve_o_protocolo_o_historico_e_a_posicao()
+        public void Investe_hoje_e_ve_o_protocolo_o_historico_e_a_posicao()
         {
             double antes;
             lock (ambiente.Backend.Trava)
@@ -87,7 +87,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void V4_investir_com_mercado_fechado_vira_agendamento_unico()
+        public void Investir_com_mercado_fechado_vira_agendamento_unico()
         {
             var telefone = CarrinhoSelic("fechado");
             var tela = telefone.Fazer("tap Avançar", "tap Confirmar");
@@ -103,7 +103,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void V5_agenda_uma_data_e_mensal_por_meses()
+        public void Agenda_uma_data_e_mensal_por_meses()
         {
             var telefone = CarrinhoSelic("aberto");
             telefone.Fazer("tap Agendar", "pick 23 Data única", "type dd/mm/aaaa " + Data(5));

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // L1-L8: logging in and the investor's own data, typed at the phone's screens.
+    // Logging in and the investor's own data, typed at the phone's screens.
     [Collection("Ambiente")]
     public class LoginTests
     {
@@ -28,7 +28,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L1_entrar_com_cpf_e_senha()
+        public void Entrar_com_cpf_e_senha()
         {
             var telefone = new Telefone(ambiente);
             // A CPF with wrong check digits is refused by the page: Continuar stays there.
@@ -44,7 +44,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L2_primeiro_login_no_aparelho_ativa_com_o_codigo_enviado()
+        public void Primeiro_login_no_aparelho_ativa_com_o_codigo_enviado()
         {
             var telefone = new Telefone(ambiente);
             telefone.Fazer("tap Entrar com CPF", "type 3 52998224725", "tap Continuar", "type Senha Tesouro2024", "tap Continuar");
@@ -60,7 +60,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L3_entrar_com_biometria_ligada_em_meus_dados()
+        public void Entrar_com_biometria_ligada_em_meus_dados()
         {
             var telefone = new Telefone(ambiente);
             telefone.Entrar();
@@ -76,7 +76,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L4_govbr_entra_com_nivel_suficiente_e_pede_aumento_com_nivel_baixo()
+        public void Govbr_entra_com_nivel_suficiente_e_pede_aumento_com_nivel_baixo()
         {
             var telefone = new Telefone(ambiente);
             Assert.Contains("== GovBrPage ==", telefone.Fazer("tap Entrar com GOV.BR"));
@@ -98,7 +98,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L5_esqueci_a_senha_envia_o_link_para_o_email()
+        public void Esqueci_a_senha_envia_o_link_para_o_email()
         {
             SemMudarASenha("52998224725", () =>
             {
@@ -111,7 +111,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L6_senha_expirada_e_trocada_e_o_login_continua()
+        public void Senha_expirada_e_trocada_e_o_login_continua()
         {
             SemMudarASenha("39053344705", () =>
             {
@@ -127,7 +127,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L7_meus_dados_mostra_o_cadastro_e_guarda_as_chaves()
+        public void Meus_dados_mostra_o_cadastro_e_guarda_as_chaves()
         {
             var telefone = new Telefone(ambiente);
             telefone.Entrar();
@@ -144,7 +144,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void L8_alterar_a_senha_logado()
+        public void Alterar_a_senha_logado()
         {
             SemMudarASenha("52998224725", () =>
             {

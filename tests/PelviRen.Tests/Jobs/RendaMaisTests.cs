@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // P1-P6: Renda+ retirement goals, from the phone's screen, against the back end stand-in.
+    // Renda+ retirement goals, from the phone's screen, against the back end stand-in.
     [Collection("Ambiente")]
     public class RendaMaisTests
     {
@@ -41,7 +41,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P1_minhas_metas_renda_mais_por_instituicao()
+        public void Minhas_metas_renda_mais_por_instituicao()
         {
             var telefone = new Telefone(ambiente);
             telefone.Entrar(Investidores.Novo(ambiente, (3, 106, 10, new DateTime(2025, 3, 10))), Investidores.Senha);
@@ -63,7 +63,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P2_simula_a_renda_da_aposentadoria()
+        public void Simula_a_renda_da_aposentadoria()
         {
             var tela = Simulacao().Tela;
             Assert.Contains("Renda mensal garantida em 2049", tela);
@@ -73,7 +73,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P3_detalhes_do_titulo_renda_mais()
+        public void Detalhes_do_titulo_renda_mais()
         {
             var tela = Simulacao().Fazer("tap Ver detalhes do título");
             Assert.Contains("== Detalhes do Título ==", tela);
@@ -82,7 +82,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P4_carrinho_agora_e_mensal_resumo_e_protocolos()
+        public void Carrinho_agora_e_mensal_resumo_e_protocolos()
         {
             var telefone = Simulacao();
             var tela = telefone.Fazer("tap Investir", "pick 6 XP INVESTIMENTOS CCTVM S/A", "tap Agora e agendar mensalmente");
@@ -104,7 +104,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P5_extrato_de_uma_meta_e_resgate_a_partir_dele()
+        public void Extrato_de_uma_meta_e_resgate_a_partir_dele()
         {
             lock (ambiente.Backend.Trava)
                 ambiente.Backend.Dados.Mercado.Situacao = "aberto";
@@ -128,7 +128,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void P6_o_calculo_da_aposentadoria_fica_salvo_atualizado_ou_trocado()
+        public void O_calculo_da_aposentadoria_fica_salvo_atualizado_ou_trocado()
         {
             var cpf = Investidores.Novo(ambiente);
             var telefone = new Telefone(ambiente);

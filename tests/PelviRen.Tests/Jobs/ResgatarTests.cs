@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // R1-R4: redeeming bonds, from the phone's screen, against the back end stand-in.
+    // Redeeming bonds, from the phone's screen, against the back end stand-in.
     [Collection("Ambiente")]
     public class ResgatarTests
     {
@@ -33,7 +33,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void R1_titulos_para_resgate_por_instituicao()
+        public void Titulos_para_resgate_por_instituicao()
         {
             var telefone = NovoTelefone("aberto");
             telefone.Fazer("menu", "tap Resgatar");
@@ -44,7 +44,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void R2_carrinho_de_resgate_datas_e_taxas()
+        public void Carrinho_de_resgate_datas_e_taxas()
         {
             var telefone = CarrinhoSelicXp("aberto");
             Assert.Contains("Valor total a resgatar\n21. R$ 1.000,00".Replace("\n", Environment.NewLine), telefone.Tela);
@@ -57,7 +57,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void R3_resgata_hoje_e_a_posicao_diminui()
+        public void Resgata_hoje_e_a_posicao_diminui()
         {
             double antes;
             lock (ambiente.Backend.Trava)
@@ -74,7 +74,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void R4_resgate_apos_fechamento_ou_em_data_escolhida_vira_agendamento()
+        public void Resgate_apos_fechamento_ou_em_data_escolhida_vira_agendamento()
         {
             var telefone = CarrinhoSelicXp("fechado");
             Assert.Contains("definidos na abertura de mercado do próximo dia útil", telefone.Fazer("tap Resgatar"));

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // M1-M7: the simulator and the advisor, from the phone's screen.
+    // The simulator and the advisor, from the phone's screen.
     [Collection("Ambiente")]
     public class SimuladorTests
     {
@@ -13,7 +13,7 @@ namespace PelviRen.Tests.Jobs
 
         public SimuladorTests(AmbienteFixture ambiente) => this.ambiente = ambiente;
 
-        // From the menu to the first bond's amounts question, through the chooser (M7).
+        // From the menu to the first bond's amounts question, through the chooser.
         static Telefone NoPrimeiroTitulo(AmbienteFixture ambiente, string pergunta)
         {
             var telefone = new Telefone(ambiente);
@@ -22,7 +22,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M1_simular_um_investimento_mostra_o_resultado_e_o_comparativo()
+        public void Simular_um_investimento_mostra_o_resultado_e_o_comparativo()
         {
             var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
 
@@ -37,7 +37,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M2_simular_um_resgate_pede_o_valor_unico_que_o_alcanca()
+        public void Simular_um_resgate_pede_o_valor_unico_que_o_alcanca()
         {
             var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero resgatar no futuro");
 
@@ -49,7 +49,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M3_alterar_as_premissas_recalcula_e_volta_ao_resultado()
+        public void Alterar_as_premissas_recalcula_e_volta_ao_resultado()
         {
             var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
             var antes = telefone.Fazer("type R$0,00 100000", "tap Simular");
@@ -62,7 +62,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M4_enviar_a_simulacao_por_email()
+        public void Enviar_a_simulacao_por_email()
         {
             var telefone = NoPrimeiroTitulo(ambiente, "Quanto quero investir hoje");
             telefone.Fazer("type R$0,00 100000", "tap Simular", "tap Enviar por e-mail", "type E-mail investidor@exemplo.com");
@@ -74,7 +74,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M5_orientador_sugere_titulos_para_simular()
+        public void Orientador_sugere_titulos_para_simular()
         {
             var telefone = new Telefone(ambiente);
             telefone.Fazer("menu", "tap Simulador", "tap Vamos começar?", "tap Aposentadoria");
@@ -88,7 +88,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M5_orientador_pergunta_o_cupom_quando_ha_titulos_com_e_sem()
+        public void Orientador_pergunta_o_cupom_quando_ha_titulos_com_e_sem()
         {
             // A long IPCA+ bond without coupons beside the one with them, for as long as the test runs.
             var ipca2045 = new Backend.TituloDados
@@ -118,7 +118,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M6_orientador_numa_tela_sugere_titulos_e_compartilha()
+        public void Orientador_numa_tela_sugere_titulos_e_compartilha()
         {
             var telefone = new Telefone(ambiente);
             telefone.Fazer("menu", "tap Simulador", "tap Responder tudo em uma tela", "pick 2 Aposentadoria", "pick 4 Entre 3 a 9 anos");
@@ -138,7 +138,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void M7_escolha_entre_orientador_e_simulador_logado()
+        public void Escolha_entre_orientador_e_simulador_logado()
         {
             var telefone = new Telefone(ambiente);
             telefone.Entrar();

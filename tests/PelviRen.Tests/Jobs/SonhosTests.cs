@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PelviRen.Tests.Jobs
 {
-    // G1-G5: savings goals (Meus Sonhos): list, create, view, edit, delete.
+    // Savings goals (Meus Sonhos): list, create, view, edit, delete.
     [Collection("Ambiente")]
     public class SonhosTests
     {
@@ -35,7 +35,7 @@ namespace PelviRen.Tests.Jobs
             => int.Parse(tela.Split('\n').Where(l => l.Contains(texto)).ElementAt(n).Trim().Split('.')[0]);
 
         [Fact]
-        public void G1_lista_os_sonhos_com_os_totais()
+        public void Lista_os_sonhos_com_os_totais()
         {
             var (telefone, _) = Entrar("Casa própria");
 
@@ -48,7 +48,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void G1_sem_sonhos_abre_a_pagina_vazia()
+        public void Sem_sonhos_abre_a_pagina_vazia()
         {
             var (telefone, _) = Entrar();
 
@@ -58,7 +58,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void G2_cria_um_sonho()
+        public void Cria_um_sonho()
         {
             var (telefone, inv) = Entrar();
 
@@ -79,7 +79,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void G3_ve_um_sonho()
+        public void Ve_um_sonho()
         {
             var (telefone, _) = Entrar("Casa própria");
 
@@ -93,7 +93,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void G4_edita_um_sonho()
+        public void Edita_um_sonho()
         {
             var (telefone, inv) = Entrar("Casa própria");
 
@@ -112,7 +112,7 @@ namespace PelviRen.Tests.Jobs
         }
 
         [Fact]
-        public void G5_exclui_um_sonho_depois_de_confirmar()
+        public void Exclui_um_sonho_depois_de_confirmar()
         {
             var (telefone, inv) = Entrar("Casa própria");
 
