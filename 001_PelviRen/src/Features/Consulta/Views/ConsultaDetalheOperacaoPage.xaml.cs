@@ -301,12 +301,12 @@ namespace PelviRen.Features.Consulta.Views
         }
 
         /// <summary>
-        /// One bond card per list item (the template in agl), resolving resources through this
+        /// One bond card per list item (the template in TituloItemTemplate), resolving resources through this
         /// page.
         /// </summary>
         private object CarregarTemplateTitulo()
         {
-            return new agl { parentValues = new object[] { this } }.LoadDataTemplate();
+            return new TituloItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
         }
 
         private object Recurso(string chave)
@@ -318,7 +318,7 @@ namespace PelviRen.Features.Consulta.Views
             return Application.Current.Resources[chave];
         }
 
-		private sealed partial class agl
+		private sealed partial class TituloItemTemplate
 		{
 		    /// <summary>
 		    /// Elements outside the cell that resource lookups may climb to (the page).
@@ -333,14 +333,14 @@ namespace PelviRen.Features.Consulta.Views
 		    /// </summary>
 		    internal object LoadDataTemplate ()
 		    {
-		        StaticResourceExtension titulosStringResourceExtension;
-		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(titulosStringResourceExtension = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 213, 68);
+		        StaticResourceExtension corFundoExtension;
+		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(corFundoExtension = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 213, 68);
 		        StaticResourceExtension __StaticResourceExtension1;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__StaticResourceExtension1 = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 220, 45);
 		        BindingExtension bindingExtension1;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(bindingExtension1 = new BindingExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 230, 53);
-		        BoxView stackLayout4SideColor;
-		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(stackLayout4SideColor = new BoxView(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 226, 50);
+		        BoxView barraCor;
+		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(barraCor = new BoxView(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 226, 50);
 		        BindingExtension bindingExtension2;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(bindingExtension2 = new BindingExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 234, 60);
 		        BindingExtension bindingExtension3;
@@ -371,16 +371,16 @@ namespace PelviRen.Features.Consulta.Views
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(labelStringResourceExtension2 = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 268, 53);
 		        StaticResourceExtension __StaticResourceExtension30;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__StaticResourceExtension30 = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 275, 53);
-		        Label labelValorConteudo;
-		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(labelValorConteudo = new Label(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 266, 50);
+		        Label rotuloRentabilidade;
+		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(rotuloRentabilidade = new Label(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 266, 50);
 		        BindingExtension __BindingExtension41;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__BindingExtension41 = new BindingExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 277, 56);
 		        StaticResourceExtension __StaticResourceExtension42;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(__StaticResourceExtension42 = new StaticResourceExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 278, 57);
 		        BindingExtension bindingExtension14;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(bindingExtension14 = new BindingExtension(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 286, 57);
-		        Label labelValorValor;
-		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(labelValorValor = new Label(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 277, 50);
+		        Label valorRentabilidade;
+		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(valorRentabilidade = new Label(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 277, 50);
 		        StackLayout stackLayout9;
 		        Xamarin.Forms.Xaml.Diagnostics.VisualDiagnostics.RegisterSourceInfo(stackLayout9 = new StackLayout(), new global::System.Uri("Features\\Consulta\\Views\\ConsultaDetalheOperacaoPage.xaml" + ";assembly=" + "PelviRen", System.UriKind.Relative), 265, 46);
 		        StaticResourceExtension __StaticResourceExtension44;
@@ -428,19 +428,19 @@ namespace PelviRen.Features.Consulta.Views
 		        // that cell and repeated cells do not clash.
 		        Xamarin.Forms.Internals.NameScope.SetNameScope(viewCell, nameScope);
 		        stackLayout.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(30.0, 30.0, 30.0, 30.0));
-		        titulosStringResourceExtension.Key = "CorCinzaFundo";
+		        corFundoExtension.Key = "CorCinzaFundo";
 		        // Static resources are resolved through the chain given here: the target element
 		        // first, then its ancestors up to the cell. The same order is used for every
 		        // lookup below, so a key defined closer to the element takes precedence over one
 		        // further out.
-		        var titulosStringProvideValue = titulosStringResourceExtension.ProvideValue(CreateServiceProvider(new object[] {
+		        var corFundo = corFundoExtension.ProvideValue(CreateServiceProvider(new object[] {
 		                stackLayout,
 		                viewCell,
 		            }, VisualElement.BackgroundColorProperty, nameScope, 213, 68));
 		        // The cast throws if "CorCinzaFundo" resolves to something other than a Color. The
 		        // same holds for every "Cor..." key cast to Color and every "Fonte16" key cast to
 		        // double below.
-		        stackLayout.BackgroundColor = (Color)titulosStringProvideValue;
+		        stackLayout.BackgroundColor = (Color)corFundo;
 		        // The 8 radius works together with IsClippedToBounds: the side bar and rows are
 		        // cut to the rounded corners rather than drawn over them.
 		        operacaoCaixa.SetValue(Frame.CornerRadiusProperty, 8f);
@@ -452,14 +452,14 @@ namespace PelviRen.Features.Consulta.Views
 		        operacaoCaixa.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
 		        operacaoCaixa.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
 		        __StaticResourceExtension1.Key = "CorBranca";
-		        var titulosStringProvideValue1 = __StaticResourceExtension1.ProvideValue(CreateServiceProvider(new object[] {
+		        var corCartao = __StaticResourceExtension1.ProvideValue(CreateServiceProvider(new object[] {
 		                operacaoCaixa,
 		                stackLayout,
 		                viewCell,
 		            }, VisualElement.BackgroundColorProperty, nameScope, 220, 45));
 		        // White card on the grey wrapper, which has 30 padding on every side. That padding
 		        // is the visible gap around the card.
-		        operacaoCaixa.BackgroundColor = (Color)titulosStringProvideValue1;
+		        operacaoCaixa.BackgroundColor = (Color)corCartao;
 		        stackLayout4.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
 		        stackLayout4.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
 		        // 10 above the header and 30 below the last row. The rows add only top padding
@@ -471,17 +471,17 @@ namespace PelviRen.Features.Consulta.Views
 		        stackLayout2.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
 		        // A fixed 8 wide by 60 high bar, centred vertically against the title block. It
 		        // does not stretch when the subtitle is hidden or the title wraps.
-		        stackLayout4SideColor.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
-		        stackLayout4SideColor.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
-		        stackLayout4SideColor.SetValue(VisualElement.WidthRequestProperty, 8.0);
-		        stackLayout4SideColor.SetValue(VisualElement.HeightRequestProperty, 60.0);
+		        barraCor.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
+		        barraCor.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
+		        barraCor.SetValue(VisualElement.WidthRequestProperty, 8.0);
+		        barraCor.SetValue(VisualElement.HeightRequestProperty, 60.0);
 		        // The bar, title, subtitle, year and each value share the bound
 		        // "Titulo.CorTitulo", so one colour per item drives the whole card. If Titulo is
 		        // null, these bindings fall back to the property defaults.
 		        bindingExtension1.Path = "Titulo.CorTitulo";
 		        var bindingBase = ((IMarkupExtension<BindingBase>)bindingExtension1).ProvideValue(null);
-		        stackLayout4SideColor.SetBinding(VisualElement.BackgroundColorProperty, bindingBase);
-		        stackLayout2.Children.Add(stackLayout4SideColor);
+		        barraCor.SetBinding(VisualElement.BackgroundColorProperty, bindingBase);
+		        stackLayout2.Children.Add(barraCor);
 		        stackLayout3.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
 		        stackLayout3.SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);
 		        // A 16 left margin separates the text column from the 8-wide bar.
@@ -518,7 +518,7 @@ namespace PelviRen.Features.Consulta.Views
 		        // cast on the assignment below throws. It has to be set before ProvideValue,
 		        // because the binding object is built from the extension's current state.
 		        __StaticResourceExtension6.Key = "StringPreenchidaParaBoolConverter";
-		        var titulosStringProvideValue2 = __StaticResourceExtension6.ProvideValue(CreateServiceProvider(new object[] {
+		        var conversorLegenda = __StaticResourceExtension6.ProvideValue(CreateServiceProvider(new object[] {
 		                bindingExtension6,
 		                labelSubTitulo,
 		                stackLayout3,
@@ -528,7 +528,7 @@ namespace PelviRen.Features.Consulta.Views
 		                stackLayout,
 		                viewCell,
 		            }, typeof(BindingExtension).GetRuntimeProperty("Converter"), nameScope, 244, 36));
-		        bindingExtension6.Converter = (IValueConverter)titulosStringProvideValue2;
+		        bindingExtension6.Converter = (IValueConverter)conversorLegenda;
 		        // Text and visibility both read "Titulo.LegendaNomeTitulo". Visibility goes
 		        // through the converter, so an item without a subtitle takes no space in the
 		        // column.
@@ -587,65 +587,65 @@ namespace PelviRen.Features.Consulta.Views
 		        stackLayout9.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
 		        // Fixed caption text; only the value on the right of each row is bound. MaxLines 1
 		        // keeps this caption on a single line.
-		        labelValorConteudo.SetValue(Label.TextProperty, "Rentabilidade");
-		        labelValorConteudo.SetValue(Label.MaxLinesProperty, 1);
+		        rotuloRentabilidade.SetValue(Label.TextProperty, "Rentabilidade");
+		        rotuloRentabilidade.SetValue(Label.MaxLinesProperty, 1);
 		        labelStringResourceExtension2.Key = "Fonte16";
 		        var labelValorConteudoFontSizeProvideValue = labelStringResourceExtension2.ProvideValue(CreateServiceProvider(new object[] {
-		                labelValorConteudo,
+		                rotuloRentabilidade,
 		                stackLayout9,
 		                stackLayout4,
 		                operacaoCaixa,
 		                stackLayout,
 		                viewCell,
-		            }, Label.FontSizeProperty, nameScope, 268, 53)); labelValorConteudo.FontSize = (double)labelValorConteudoFontSizeProvideValue;
-		        labelValorConteudo.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
-		        labelValorConteudo.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
-		        labelValorConteudo.SetValue(Label.FontFamilyProperty, "SourceSansRegular");
-		        labelValorConteudo.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
-		        labelValorConteudo.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
-		        labelValorConteudo.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
+		            }, Label.FontSizeProperty, nameScope, 268, 53)); rotuloRentabilidade.FontSize = (double)labelValorConteudoFontSizeProvideValue;
+		        rotuloRentabilidade.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
+		        rotuloRentabilidade.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
+		        rotuloRentabilidade.SetValue(Label.FontFamilyProperty, "SourceSansRegular");
+		        rotuloRentabilidade.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
+		        rotuloRentabilidade.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
+		        rotuloRentabilidade.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
 		        // Captions use the neutral "CorPreta"; values use the item colour, so only the
 		        // figures carry the bond's colour.
 		        __StaticResourceExtension30.Key = "CorPreta";
 		        var labelValorConteudoTextColorProvideValue = __StaticResourceExtension30.ProvideValue(CreateServiceProvider(new object[] {
-		                labelValorConteudo,
+		                rotuloRentabilidade,
 		                stackLayout9,
 		                stackLayout4,
 		                operacaoCaixa,
 		                stackLayout,
 		                viewCell,
-		            }, Label.TextColorProperty, nameScope, 275, 53)); labelValorConteudo.TextColor = (Color)labelValorConteudoTextColorProvideValue;
-		        labelValorConteudo.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
-		        stackLayout9.Children.Add(labelValorConteudo);
+		            }, Label.TextColorProperty, nameScope, 275, 53)); rotuloRentabilidade.TextColor = (Color)labelValorConteudoTextColorProvideValue;
+		        rotuloRentabilidade.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
+		        stackLayout9.Children.Add(rotuloRentabilidade);
 		        // The row values bind to "TextoTaxaFormatada", "ValorBrutoFormatado" and
 		        // "QuantidadeFormatada" on the item itself, not under Titulo, and are shown
 		        // exactly as formatted by the item.
 		        __BindingExtension41.Path = "TextoTaxaFormatada";
 		        var bindingBase8 = ((IMarkupExtension<BindingBase>)__BindingExtension41).ProvideValue(null);
-		        labelValorValor.SetBinding(Label.TextProperty, bindingBase8);
+		        valorRentabilidade.SetBinding(Label.TextProperty, bindingBase8);
 		        __StaticResourceExtension42.Key = "Fonte16";
 		        var labelValorValorFontSizeProvideValue = __StaticResourceExtension42.ProvideValue(CreateServiceProvider(new object[] {
-		                labelValorValor,
+		                valorRentabilidade,
 		                stackLayout9,
 		                stackLayout4,
 		                operacaoCaixa,
 		                stackLayout,
 		                viewCell,
-		            }, Label.FontSizeProperty, nameScope, 278, 57)); labelValorValor.FontSize = (double)labelValorValorFontSizeProvideValue;
-		        labelValorValor.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
-		        labelValorValor.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
-		        labelValorValor.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
-		        labelValorValor.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
+		            }, Label.FontSizeProperty, nameScope, 278, 57)); valorRentabilidade.FontSize = (double)labelValorValorFontSizeProvideValue;
+		        valorRentabilidade.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
+		        valorRentabilidade.SetValue(Label.VerticalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
+		        valorRentabilidade.SetValue(Label.HorizontalTextAlignmentProperty, new TextAlignmentConverter().ConvertFromInvariantString("Start"));
+		        valorRentabilidade.SetValue(AutomationProperties.IsInAccessibleTreeProperty, true);
 		        // EndAndExpand pushes the value to the right edge of the horizontal row, with the
 		        // caption staying at the start. The Start text alignment only matters if the value
 		        // wraps.
-		        labelValorValor.SetValue(View.HorizontalOptionsProperty, LayoutOptions.EndAndExpand);
-		        labelValorValor.SetValue(Label.FontFamilyProperty, "SourceSansBold");
-		        labelValorValor.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
+		        valorRentabilidade.SetValue(View.HorizontalOptionsProperty, LayoutOptions.EndAndExpand);
+		        valorRentabilidade.SetValue(Label.FontFamilyProperty, "SourceSansBold");
+		        valorRentabilidade.SetValue(View.MarginProperty, new Thickness(0.0, 0.0, 0.0, 0.0));
 		        bindingExtension14.Path = "Titulo.CorTitulo";
 		        var bindingBase9 = ((IMarkupExtension<BindingBase>)bindingExtension14).ProvideValue(null);
-		        labelValorValor.SetBinding(Label.TextColorProperty, bindingBase9);
-		        stackLayout9.Children.Add(labelValorValor);
+		        valorRentabilidade.SetBinding(Label.TextColorProperty, bindingBase9);
+		        stackLayout9.Children.Add(valorRentabilidade);
 		        stackLayout4.Children.Add(stackLayout9);
 		        stackLayout12.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(24.0, 20.0, 24.0, 0.0));
 		        stackLayout12.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
@@ -793,7 +793,7 @@ namespace PelviRen.Features.Consulta.Views
 		        namespaceResolver.Add("svg", "clr-namespace:Xamarin.Forms.Svg;assembly=SvgImageSource");
 		        // Unprefixed or clr-namespace types without an assembly are resolved against the
 		        // assembly containing this class.
-		        serviceProvider.Add(typeof(IXamlTypeResolver), new Xamarin.Forms.Xaml.Internals.XamlTypeResolver(namespaceResolver, typeof(agl).GetTypeInfo().Assembly));
+		        serviceProvider.Add(typeof(IXamlTypeResolver), new Xamarin.Forms.Xaml.Internals.XamlTypeResolver(namespaceResolver, typeof(TituloItemTemplate).GetTypeInfo().Assembly));
 		        // Line and position are used only for error reporting, so a failing lookup points
 		        // to its element.
 		        serviceProvider.Add(typeof(IXmlLineInfoProvider), new Xamarin.Forms.Xaml.Internals.XmlLineInfoProvider(new Xamarin.Forms.Xaml.XmlLineInfo(lineNumber, linePosition)));

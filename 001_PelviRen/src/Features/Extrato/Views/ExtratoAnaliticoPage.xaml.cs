@@ -17,8 +17,7 @@ namespace PelviRen.Features.Extrato.Views {
         /// Builds a new cell on each call, so every row gets its own ExtratoAnaliticoCell instance.
         /// </summary>
         private object LoadDataTemplate() {
-            ExtratoAnaliticoCell __valueNode = new ExtratoAnaliticoCell();
-            return __valueNode;
+            return new ExtratoAnaliticoCell();
         }
     }
 }

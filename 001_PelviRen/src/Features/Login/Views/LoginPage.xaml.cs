@@ -36,11 +36,11 @@ namespace PelviRen.Features.Login.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            var navigationPageImage = (this.Parent as TDNavigationPage);
+            var navigationPage = (this.Parent as TDNavigationPage);
 
             // The bar is left transparent with dark text for whichever page is shown next.
-            navigationPageImage.BarBackgroundColor = Color.Transparent;
-            navigationPageImage.BarTextColor = Color.FromHex(UtilFormatacao.GetColorHexString("CorToolbarEscura"));
+            navigationPage.BarBackgroundColor = Color.Transparent;
+            navigationPage.BarTextColor = Color.FromHex(UtilFormatacao.GetColorHexString("CorToolbarEscura"));
         }
         private void SetButtonEnabled(bool isEnabled)
         {

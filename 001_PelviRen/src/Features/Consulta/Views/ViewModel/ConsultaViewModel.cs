@@ -274,11 +274,11 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 					IsBotaoPaginacaoVisivel = false;
 				}
 
-                foreach(var listaAgendamento in response.ListaAgendamento)
+                foreach(var agendamento in response.ListaAgendamento)
                 {
                     // Items already in the list are skipped, so the same entry is not shown twice.
-                    if (!ListaAgendamentos.Contains(listaAgendamento))
-                        ListaAgendamentos.Add(listaAgendamento);
+                    if (!ListaAgendamentos.Contains(agendamento))
+                        ListaAgendamentos.Add(agendamento);
                 }                
             });
         }
@@ -297,9 +297,9 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 
 				// The filter object itself is changed, so ultimoFiltro keeps "1" for later pages
 				// and repeats.
-				if (string.IsNullOrEmpty(filtro.TipoOperacao) || filtro.TipoOperacao.Equals("0"))
+				if (string.IsNullOrEmpty(filtro.TipoOperacao) || filtro.TipoOperacao.Equals(((int)EnumTipoOperacao.TODOS).ToString()))
 				{
-					filtro.TipoOperacao = "1";
+					filtro.TipoOperacao = ((int)EnumTipoOperacao.INVESTIMENTO).ToString();
 				}
 
 				var response = await _consultarOperacoesUseCase.ConsultarOperacoes(filtro, paginaSolicitada, null);
@@ -313,10 +313,10 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
                 // again from page 1.
                 TrataBotaoPaginacao(response, paginaSolicitada);
 
-                foreach (var listaOperacao in response.ListaOperacoes)
+                foreach (var operacao in response.ListaOperacoes)
                 {
-                    if (!ListaOperacoes.Contains(listaOperacao))
-                        ListaOperacoes.Add(listaOperacao);
+                    if (!ListaOperacoes.Contains(operacao))
+                        ListaOperacoes.Add(operacao);
                 }                
             });
         }

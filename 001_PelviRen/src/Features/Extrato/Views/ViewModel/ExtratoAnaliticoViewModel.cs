@@ -151,7 +151,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
             ListaDatasExtratoAnalitico = new ObservableCollection<ExtratoAnaliticoData>();
 
             // The text matches the page size of 10 sent to the service in the statement load.
-            TextoBotaoPaginacao = $"+{10} itens";
+            TextoBotaoPaginacao = $"+{ConstantesSistema.EXTRATO_ANALITICO_NUMERO_ITENS_POR_PAGINA} itens";
 
             _orientationHandler = orientationHandler;
         }
@@ -278,7 +278,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
                     IsBotaoPaginacaoVisivel = false;
                 }
 
-                var response = await _getExtratoAnaliticoUseCase.GetExtratoAnalitico(cpfUsuario, anoMesPosicao, codigoInstituicaoFinanceira, codigoTitulo, paginaSolicitada, 10);
+                var response = await _getExtratoAnaliticoUseCase.GetExtratoAnalitico(cpfUsuario, anoMesPosicao, codigoInstituicaoFinanceira, codigoTitulo, paginaSolicitada, ConstantesSistema.EXTRATO_ANALITICO_NUMERO_ITENS_POR_PAGINA);
 
                 // A missing Paginacao makes the comparison false, so the button hides and the
                 // counter resets as if the last page was reached.

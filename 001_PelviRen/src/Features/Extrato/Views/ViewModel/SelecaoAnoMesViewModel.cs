@@ -176,7 +176,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
 
         private async Task ExecuteAplicarFiltro()
         {
-            if (VerificaCamposVazios())
+            if (CamposPreenchidos())
             {
                 // Year and two-digit month id are concatenated, for example 2023 and "07" give
                 // "202307". Both are known to be non-null here.
@@ -198,7 +198,7 @@ namespace PelviRen.Features.Extrato.Views.ViewModel
             }
         }
 
-        private bool VerificaCamposVazios()
+        private bool CamposPreenchidos()
         {
             // The result is true only when both year and month are chosen. A false result triggers
             // the alert.

@@ -67,7 +67,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             TelaDestinoAposLogin = TelaDestinoAposLoginParam;
 
             // "1" is success. Every other value, including unknown ones, goes to the error path.
-            if (oauthTokenResponse.StatusLogin.Equals("1"))
+            if (oauthTokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_SUCESSO))
             {
                 await ProcessarLoginSucessoAsync(oauthTokenResponse, cpfUsuarioLogado);
             }
@@ -126,12 +126,12 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
             switch (oauthTokenResponse.StatusLogin)
             {
-                case ("9"):
+                case OauthTokenResponse.STATUS_LOGIN_ATUALIZAR_APP:
                     await SolicitarAtualizacaoAppAsync();
                     break;
                 // "2" is ambiguous: if the device is not registered, activation is needed;
                 // otherwise the credentials are wrong.
-                case ("2"):
+                case OauthTokenResponse.STATUS_LOGIN_INFORMACOES_INVALIDAS:
                     var hasRegistroAparelho = await _hasRegistroAparelhoUse.VerificaRegistroAparelho(_cpfUsuario);
                     if (!hasRegistroAparelho)
                     {
@@ -149,13 +149,13 @@ namespace PelviRen.Features.Login.Views.ViewModel
 
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Usuário e/ou senha inválidos. Atenção: após cinco tentativas incorretas, a senha será bloqueada.", "OK");
                     break;
-                case ("5"):
+                case OauthTokenResponse.STATUS_LOGIN_ERRO_GERAL_VERIFICAR_TELEMETRIA:
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Não foi possível efetuar login no momento, tente novamente mais tarde.", "OK");
                     break;
-                case ("99"):
+                case OauthTokenResponse.STATUS_LOGIN_SISTEMA_INDISPONIVEL:
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "\r\nNo momento o sistema está passando por instabilidade. Tente novamente em alguns minutos.\r\n\r\nCaso o problema persista, verifique se há atualizações em sua loja de aplicativos.", "OK");
                     break;
-                case ("3"):
+                case OauthTokenResponse.STATUS_LOGIN_SENHA_EXPIRADA:
                     await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
                     DadosSettings.SalvarCpfUltimoUsuario(_cpfUsuario);
                     // The password field is cleared because the expired password must not be
@@ -192,7 +192,7 @@ namespace PelviRen.Features.Login.Views.ViewModel
             var dadosCadastrais = await _getDadosCadastraisUseCase.GetDadosCadastrais(cpfUsuario);
             // The profile name replaces the login name only when the return code is "0"; otherwise
             // the login name stays.
-            if ("0".Equals(dadosCadastrais.BizSts.CodigoRetorno))
+            if (BizSts.PROCESSAMENTO_OK.Equals(dadosCadastrais.BizSts.CodigoRetorno))
             {
                 usuario.Nome = dadosCadastrais.DadosCadastrais.Nome;
             }

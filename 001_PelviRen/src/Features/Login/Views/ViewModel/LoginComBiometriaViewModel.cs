@@ -106,22 +106,22 @@ namespace PelviRen.Features.Login.Views.ViewModel
             var senhaUsuario = await _dadosSeguranca.ObterSenhaUsuarioAsync(cpfUltimoUsuarioLogado);
             var tokenResponse = await _servicoAutenticacao.LoginAsync(cpfUltimoUsuarioLogado, senhaUsuario);
 
-            if (tokenResponse.StatusLogin.Equals("1"))
+            if (tokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_SUCESSO))
             {
                 // The password must be set before ProcessarLoginAsync, because the success path
                 // saves _senhaUsuario again.
                 _senhaUsuario = senhaUsuario;
                 await ProcessarLoginAsync(tokenResponse, cpfUltimoUsuarioLogado, TelaDestinoAposLogin);
             }
-            else if (tokenResponse.StatusLogin.Equals("9"))
+            else if (tokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_ATUALIZAR_APP))
             {
                 await SolicitarAtualizacaoAppAsync();
             }
-            else if (tokenResponse.StatusLogin.Equals("5"))
+            else if (tokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_ERRO_GERAL_VERIFICAR_TELEMETRIA))
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Não foi possível efetuar login no momento, tente novamente mais tarde.", "OK");
             }
-            else if (tokenResponse.StatusLogin.Equals("3"))
+            else if (tokenResponse.StatusLogin.Equals(OauthTokenResponse.STATUS_LOGIN_SENHA_EXPIRADA))
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex", "Agora defina uma nova senha para prosseguir com o acesso.", "OK");
                 DadosSettings.SalvarCpfUltimoUsuario(cpfUltimoUsuarioLogado);
