@@ -36,7 +36,7 @@ namespace PelviRen.Features.Investir.Views
 
         }
 
-        private void dtpkDataNascimento_DateSelected(object sender, DateChangedEventArgs e)
+        private void dpkDataAgendamentoMensal_DateSelected(object sender, DateChangedEventArgs e)
         {
 
             // MinValue is the unset default, so the field keeps its current text rather than

@@ -22,14 +22,14 @@ namespace PelviRen.Features.Investir.Views
 
         void InitAutomation()
         {
-            (this as ContentPage).SetAutomationProperty(btnCarrinho, availableForTest: true, fixingDescription: "Ver Carrinho, Botão", fixingLabel: "");
+            this.SetAutomationProperty(btnCarrinho, availableForTest: true, fixingDescription: "Ver Carrinho, Botão", fixingLabel: "");
 
-            (this as ContentPage).SetAutomationProperty(lvTitulosInvestir, availableForTest: true, fixingDescription: "", fixingLabel: "");
+            this.SetAutomationProperty(lvTitulosInvestir, availableForTest: true, fixingDescription: "", fixingLabel: "");
 
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos, Selecionado", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos, Selecionado", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
         }
 
         /// <summary>
@@ -39,10 +39,10 @@ namespace PelviRen.Features.Investir.Views
         /// </summary>
         void btnTipoTituloTodos_Clicked(object sender, System.EventArgs e)
         {
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos, Selecionado", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos, Selecionado", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
         }
 
         /// <summary>
@@ -50,10 +50,10 @@ namespace PelviRen.Features.Investir.Views
         /// </summary>
         void btnTipoTituloSelic_Clicked(object sender, System.EventArgs e)
         {
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC, Selecionado", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC, Selecionado", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
         }
 
         /// <summary>
@@ -61,10 +61,10 @@ namespace PelviRen.Features.Investir.Views
         /// </summary>
         void btnTipoTituloPrefixado_Clicked(object sender, System.EventArgs e)
         {
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO, Selecionado", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO, Selecionado", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação", fixingLabel: "");
         }
 
         /// <summary>
@@ -72,10 +72,10 @@ namespace PelviRen.Features.Investir.Views
         /// </summary>
         void btnTipoTituloInflacao_Clicked(object sender, System.EventArgs e)
         {
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
-            (this as ContentPage).SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação, Selecionado", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloTodos, availableForTest: true, fixingDescription: "Filtrar por todos os Títulos", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloSelic, availableForTest: true, fixingDescription: "Filtrar por SELIC", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloPrefixado, availableForTest: true, fixingDescription: "Filtrar por PREFIXADO", fixingLabel: "");
+            this.SetAutomationProperty(btnTipoTituloInflacao, availableForTest: true, fixingDescription: "Filtrar por Inflação, Selecionado", fixingLabel: "");
         }
     }
 }

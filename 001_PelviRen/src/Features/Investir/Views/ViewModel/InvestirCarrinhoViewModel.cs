@@ -291,7 +291,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             {
                 var response = await _getTitulosInvestirUseCase.GetTitulosInvestir(
                     (int)TipoMercado.MercadoSecundario,
-                    9999);
+                    Indexador.TODOS);
                 // The title is matched by its exact name. If it is not found, the user is warned
                 // and sent back, and the existing cart is left untouched.
                 var titulo = response.ListaTitulosDisponiveis.FirstOrDefault(t => t.Titulo.Nome.Equals(nomeTituloOrigemOriSim));
@@ -446,8 +446,8 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             // returned, so choosing "Não" stops the advance.
             if (TipoInvestimento == (int)TipoInvestimentoEnum.TipoInvestimentoImediato)
             {
-                var clicouSim = await ValidaInvestimentoDuplicado();
-                if (clicouSim)
+                var isInvestimentoDuplicado = await ValidaInvestimentoDuplicado();
+                if (isInvestimentoDuplicado)
                 {                    
                     return await _pageDialogService.DisplayAlertAsync(
                         "DrataDex",
@@ -635,7 +635,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
         {
             await doAsync(async () =>
             {
-                var responseTitulosAll = await _getTitulosInvestirUseCase.GetTitulosInvestir((int) TipoMercado.MercadoSecundario, 9999);
+                var responseTitulosAll = await _getTitulosInvestirUseCase.GetTitulosInvestir((int) TipoMercado.MercadoSecundario, Indexador.TODOS);
                 foreach (var titulo in responseTitulosAll.ListaTitulosDisponiveis)
                 {
                     if (listaCodigosBuscar.Contains(titulo.Titulo.Codigo.ToString()))
@@ -654,7 +654,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
         private void BuscaDadosOffline(List<string> listaCodigosBuscar)
         {
-            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline((int) TipoMercado.MercadoSecundario, 9999);
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline((int) TipoMercado.MercadoSecundario, Indexador.TODOS);
             foreach (var titulo in listaTitulosOffline)
             {
                 if (listaCodigosBuscar.Contains(titulo.Codigo.ToString()))
@@ -737,7 +737,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
                 // Index 0 is a single scheduled date and index 1 is monthly. Both use the date
                 // parsed from DataAgendamento.
-                if (ItemPickerTipoDataSelectedIndex == 0)
+                if (ItemPickerTipoDataSelectedIndex == (int)TipoAgendamentoInvestimento.InvestDataEspecifica)
                 {
                     parametros.Add("paramListaTitulosCarrinho", new List<Titulo>(ListaTitulosCarrinho));
                     parametros.Add("instituicaoFinanceira", InstituicaoFinanceiraSelectedItem);
@@ -746,7 +746,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                     return;
                 }
 
-                if (ItemPickerTipoDataSelectedIndex == 1)
+                if (ItemPickerTipoDataSelectedIndex == (int)TipoAgendamentoInvestimento.AgendamentosMensais)
                 {
                     parametros.Add("paramListaTitulosCarrinho", new List<Titulo>(ListaTitulosCarrinho));
                     parametros.Add("agendamentoMensalDtPrimAplic", datAgendamento);

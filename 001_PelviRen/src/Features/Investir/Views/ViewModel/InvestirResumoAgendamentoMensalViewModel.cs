@@ -121,9 +121,9 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                     listaTitulosInformados, 
                     UtilData.DateStringToDateTime(DataPrimAplicacao), 
                     Enums.EnumDuracaoAgendamento.ATE_NUM_OPER_PROG_INVESTIMENTO, 
-                    1, 
+                    (int)Enums.EnumTipoAgendamento.INVESTIMENTO, 
                     QuantidadeMeses.ToString(), 
-                    1, 
+                    (int)Enums.EnumModalidadeAgendamento.INVEST_PROG_VALOR, 
                     null
                 );
 

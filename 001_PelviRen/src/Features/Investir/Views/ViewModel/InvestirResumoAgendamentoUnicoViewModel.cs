@@ -106,9 +106,9 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                     listaTitulosInformados, 
                     UtilData.DateStringToDateTime(Data), 
                     Enums.EnumDuracaoAgendamento.APENAS_INVESTIMENTO, 
-                    1, 
+                    (int)Enums.EnumTipoAgendamento.INVESTIMENTO, 
                     string.Empty, 
-                    1, 
+                    (int)Enums.EnumModalidadeAgendamento.INVEST_PROG_VALOR, 
                     null
                 );
 

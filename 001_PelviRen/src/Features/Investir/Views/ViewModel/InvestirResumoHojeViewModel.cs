@@ -116,7 +116,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                     return;
 
                 // aviso que agora ta fora do expediente
-                if (response.SucessoChamadaHTTP && response.BizSts.CodigoRetorno != "-1" && response.Mercado != null && response.Mercado.Situacao == 4)
+                if (response.SucessoChamadaHTTP && response.BizSts.CodigoRetorno != BizSts.ERRO_PROCESSAMENTO_BACKEND && response.Mercado != null && response.Mercado.Situacao == (int)SituacaoMercado.MercadoEncerrado)
                 {
                     INavigationParameters parameterApos18 = new NavigationParameters();
                     parameterApos18.Add("agendamentoUnicoData", response.Mercado.DataHoraFechamento);

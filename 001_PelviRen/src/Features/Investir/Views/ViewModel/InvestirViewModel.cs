@@ -8,6 +8,7 @@ using PelviRen.Commando;
 using PelviRen.DadosLocais;
 using PelviRen.Enums;
 using PelviRen.Features.Investir.Domain;
+using PelviRen.Features.Investir.Views.Page;
 using PelviRen.Features.Simulador.Domain;
 using PelviRen.Models;
 using PelviRen.Models.Servicos;
@@ -286,9 +287,9 @@ namespace PelviRen.Features.Investir.Views.ViewModel
 
             // 9999 is the "all types" filter; it is also the only load that fills the list of
             // available bonds used to prune the cart.
-            CdTipoTituloSelecionadoAtual = 9999;
+            CdTipoTituloSelecionadoAtual = Indexador.TODOS;
 
-            await AtualizarListaTitulosAsync(9999);
+            await AtualizarListaTitulosAsync(Indexador.TODOS);
         }
 
         private async System.Threading.Tasks.Task AtualizarListaTitulosAsync(int cdTipoTitulo)
@@ -319,7 +320,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
         {
             await doAsync(async () =>
             {
-                Models.Servicos.TreasuryBondsInfoResponse response = await _getTitulosInvestirUseCase.GetTitulosInvestir(1, cdTipoTitulo);
+                Models.Servicos.TreasuryBondsInfoResponse response = await _getTitulosInvestirUseCase.GetTitulosInvestir((int)TipoMercado.MercadoSecundario, cdTipoTitulo);
                 var simuladorTitulosResponse = await _getTitulosSimuladorUseCase.GetTitulosSimulador();
                 // Matching is by exact name. A bond in both lists becomes simulable and takes the
                 // simulator's code; with duplicate names, the last match wins.
@@ -337,7 +338,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 
                 // Filled once, on the first "all types" load. Later filtered loads never replace
                 // it, so cart pruning always checks against that first full list.
-                if (cdTipoTitulo == 9999 && ListaTitulosInvestirDisponiveis.Count == 0)
+                if (cdTipoTitulo == Indexador.TODOS && ListaTitulosInvestirDisponiveis.Count == 0)
                 {
                     ListaTitulosInvestirDisponiveis.AddRange(response.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList());
                 }
@@ -347,7 +348,7 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 // The market, the list per type and the quote time are saved after display so the
                 // offline path can replay them. A failed call saves nothing.
                 DadosSettings.SalvarMercadoOffline(response.Mercado);
-                DadosSettings.SalvarListaTitulosOffline(response.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 1, cdTipoTitulo);
+                DadosSettings.SalvarListaTitulosOffline(response.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), (int)TipoMercado.MercadoSecundario, cdTipoTitulo);
                 DadosSettings.SalvarDataHoraUltimaAtualizacaoCotacoes(response.Mercado.DataHoraUltimaAtualizacaoCotacoes);
             });
         }
@@ -360,8 +361,8 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                 return;
             
             SetarInformacoesMercado(mercado);
-            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline(1, cdTipoTitulo);
-            if (cdTipoTitulo == 9999 && ListaTitulosInvestirDisponiveis.Count == 0)
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline((int)TipoMercado.MercadoSecundario, cdTipoTitulo);
+            if (cdTipoTitulo == Indexador.TODOS && ListaTitulosInvestirDisponiveis.Count == 0)
             {
                 ListaTitulosInvestirDisponiveis.AddRange(listaTitulosOffline.Select(t => t).ToList());
             }
@@ -382,16 +383,16 @@ namespace PelviRen.Features.Investir.Views.ViewModel
             // Status codes map to icon-font glyphs; an unknown code shows the same glyph as 3.
             switch (mercado.Situacao)
             {
-                case 1:
+                case (int)SituacaoMercado.APURACAO:
                     FonteIconeInformacaoMercado = "~";
                     break;
-                case 3:
+                case (int)SituacaoMercado.INDISPONIVEL:
                     FonteIconeInformacaoMercado = "^";
                     break;
-                case 4:
+                case (int)SituacaoMercado.EMERGENCIA:
                     FonteIconeInformacaoMercado = "x";
                     break;
-                case 2:
+                case (int)SituacaoMercado.MAIS_DEMANDA:
                     FonteIconeInformacaoMercado = "|";
                     break;
                 default:

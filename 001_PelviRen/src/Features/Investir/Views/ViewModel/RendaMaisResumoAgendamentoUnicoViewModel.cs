@@ -146,9 +146,9 @@ namespace PelviRen.Features.Investir.Views.ViewModel
                                                                              listaTitulosOperacao,
                                                                              UtilData.DateStringToDateTime(Data),
                                                                              EnumDuracaoAgendamento.APENAS_INVESTIMENTO,
-                                                                             1,
+                                                                             (int)EnumTipoAgendamento.INVESTIMENTO,
                                                                              string.Empty,
-                                                                             1);
+                                                                             (int)EnumModalidadeAgendamento.INVEST_PROG_VALOR);
 
                 // Stops here when the connection dropped or the session expired; that helper
                 // handles the user notice.
