@@ -37,7 +37,7 @@ namespace PelviRen.Features.RendaMais.Views
             TelaRendaMaisResumoAgendamentoMensalPage = this;
             // The item template finds the page by this name to bind the date and month count.
             NameScope.SetNameScope(this, new NameScope());
-            ((INameScope)NameScope.GetNameScope(this)).RegisterName(nameof(TelaRendaMaisResumoAgendamentoMensalPage), this);
+            NameScope.GetNameScope(this).RegisterName(nameof(TelaRendaMaisResumoAgendamentoMensalPage), this);
             Title = "Resumo Agendamentos Mensais";
             BackgroundColor = ((Color)Recurso<OnPlatform<Color>>("CorCinzaClaro"));
             NavigationPage.SetBackButtonTitle(this, "");
@@ -210,9 +210,9 @@ namespace PelviRen.Features.RendaMais.Views
         }
 
         
-        private object CriarTemplateTitulo() => new tu { parentValues = new object[] { this } }.LoadDataTemplate();
+        private object CriarTemplateTitulo() => new CartaoTituloTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-        private sealed partial class tu
+        private sealed partial class CartaoTituloTemplate
         {
             internal object[] parentValues;
 

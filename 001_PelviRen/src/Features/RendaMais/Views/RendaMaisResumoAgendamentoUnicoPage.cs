@@ -8,10 +8,10 @@ namespace PelviRen.Features.RendaMais.Views {
 
 		public RendaMaisResumoAgendamentoUnicoPage() {
 			InitializeComponent();
-			rptTitulosCarrinho.ItemTemplate = new DataTemplate(new tv { parentValues = new object[] { this } }.LoadDataTemplate);
+			rptTitulosCarrinho.ItemTemplate = new DataTemplate(new CartaoTituloTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
 		}
 
-		private sealed partial class tv {
+		private sealed partial class CartaoTituloTemplate {
 			internal object[] parentValues;
 
 			/// <summary>

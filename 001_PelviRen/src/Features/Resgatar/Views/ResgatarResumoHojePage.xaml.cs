@@ -151,7 +151,7 @@ namespace PelviRen.Features.Resgatar.Views
             AutomationProperties.SetIsInAccessibleTree(lblTituloData, true);
             stkData.Children.Add(lblTituloData);
 
-            var lblValorTotalAgendado = new Label
+            var lblData = new Label
             {
                 AutomationId = "lblValorTotalAgendado",
                 FontSize = 18,
@@ -160,9 +160,9 @@ namespace PelviRen.Features.Resgatar.Views
                 HorizontalTextAlignment = TextAlignment.End,
                 HorizontalOptions = LayoutOptions.EndAndExpand
             };
-            lblValorTotalAgendado.SetBinding(Label.TextProperty, "Data");
-            AutomationProperties.SetIsInAccessibleTree(lblValorTotalAgendado, true);
-            stkData.Children.Add(lblValorTotalAgendado);
+            lblData.SetBinding(Label.TextProperty, "Data");
+            AutomationProperties.SetIsInAccessibleTree(lblData, true);
+            stkData.Children.Add(lblData);
 
             stkRodape.Children.Add(stkData);
 

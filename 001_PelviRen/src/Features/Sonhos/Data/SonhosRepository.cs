@@ -26,41 +26,31 @@ namespace PelviRen.Features.Sonhos.Data
         /// </summary>
         public async Task<Models.Servicos.InvestorDreamGetResponse> GetSonhos(bool listarTitulosSonho, long? codigoSonho = null)
         {
-            var response = await _servicoB3.ObterSonhoAsync(listarTitulosSonho, codigoSonho);
-
-            return response;
+            return await _servicoB3.ObterSonhoAsync(listarTitulosSonho, codigoSonho);
         }
 
 
         public async Task<Models.Servicos.InvestorDreamDeleteResponse> ExcluirSonho(long codigoSonho)
         {
-            var response = await _servicoB3.ExcluirSonhoAsync(codigoSonho);
-
-            return response;
+            return await _servicoB3.ExcluirSonhoAsync(codigoSonho);
         }
 
 
         public async Task<Models.Servicos.DreamAvailableBondsResponse> GetTitulosDisponiveisParaSonho()
         {
-            var response = await _servicoB3.ObterTitulosDisponiveisParaSonhoAsync();
-
-            return response;
+            return await _servicoB3.ObterTitulosDisponiveisParaSonhoAsync();
         }
 
 
         public async Task<Models.Servicos.InvestorDreamPutResponse> AlterarSonho(Sonho sonho)
         {
-            var response = await _servicoB3.AlterarSonhoAsync(sonho);
-
-            return response;
+            return await _servicoB3.AlterarSonhoAsync(sonho);
         }
 
 
         public async Task<Models.Servicos.InvestorDreamPostResponse> IncluirSonho(Sonho sonho)
         {
-            var response = await _servicoB3.IncluirSonhoAsync(sonho);
-
-            return response;
+            return await _servicoB3.IncluirSonhoAsync(sonho);
         }
     }
 }

@@ -258,7 +258,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
         {
             await doAsync(async () =>
             {
-                TreasuryBondsInfoResponse response = await _getTitulosRendaMaisUseCase.GetTitulos(1);
+                TreasuryBondsInfoResponse response = await _getTitulosRendaMaisUseCase.GetTitulos(TipoTransacao.INVESTIR);
 
                 foreach (TituloDisponivel t in response.ListaTitulosDisponiveis)
                 {
@@ -298,14 +298,14 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                         }
                         else
                         {
-                            var myVar = t.Titulo.ValorMinimoInvestir;
+                            var valorMinimoInvestir = t.Titulo.ValorMinimoInvestir;
                             // With no monthly quantity, one minimum step is added to the current
                             // quantity. Example: minimum 35.00 and price 1,400.00 give 0.025,
                             // which rounds to 0.03; the text still shows the minimum, 35.00, not
                             // 0.03 × price.
                             TituloDisponivel.Titulo.QtdDoTituloAInvestirAgendar += TituloDisponivel.Titulo.ValorMinimoInvestir / TituloDisponivel.Titulo.ValorTitulo;
                             TituloDisponivel.Titulo.QtdDoTituloAInvestirAgendar = Math.Round(TituloDisponivel.Titulo.QtdDoTituloAInvestirAgendar, 2, MidpointRounding.AwayFromZero);
-                            TituloDisponivel.Titulo.ValorOperacaoInformadoCarrinhoAgendar = myVar.ToString("N2");
+                            TituloDisponivel.Titulo.ValorOperacaoInformadoCarrinhoAgendar = valorMinimoInvestir.ToString("N2");
 
                             IsVisibleAgendar = true;
                         }

@@ -170,7 +170,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             {
                 ListaTitulos.Clear();
 
-                var getTitulosResponse = await _getTitulosRendaMais.GetTitulos(1);
+                var getTitulosResponse = await _getTitulosRendaMais.GetTitulos(TipoTransacao.INVESTIR);
 
                 foreach (var titulo in getTitulosResponse.ListaTitulosDisponiveis)
                 {

@@ -118,7 +118,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 _listaCompletaTitulos.Clear();
                 _listaCompletaTitulos.AddRange(extrato.Data.ConsolidatedStatementReportItems);
 
-                var titulos = await _getTitulosRendaMaisUseCase.GetTitulos(1);
+                var titulos = await _getTitulosRendaMaisUseCase.GetTitulos(TipoTransacao.INVESTIR);
                 SetarInformacoesMercado(titulos.Mercado);
                 carregado = true;
             });

@@ -568,13 +568,13 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
         private async Task<bool> ValidaInformacoesAsync()
         {
-            // The parse result is not checked. On failure paramData1 keeps default(DateTime).
+            // The parse result is not checked. On failure dataAgendamento keeps default(DateTime).
             DateTime.TryParseExact(
                 DataAgendamentoResgateSelecionada,
                 "dd/MM/yyyy",
                 CultureInfo.GetCultureInfo("pt-BR"),
                 DateTimeStyles.None,
-                out var paramData1
+                out var dataAgendamento
             );
 
             // Checks run in this order: empty cart, missing or zero amounts, amounts above
@@ -614,7 +614,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             if (TipoResgate == 1 )
             {
                 if (DataAgendamentoResgateSelecionada == null 
-                    || UtilData.IsData1MenorIgualData2(paramData1, DateTime.Now))
+                    || UtilData.IsData1MenorIgualData2(dataAgendamento, DateTime.Now))
                 {
                     await _pageDialogService.DisplayAlertAsync(
                         "DrataDex",
@@ -673,7 +673,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
                 // request.
                 OperationValueAndTaxCalculationResponse operationValueAndTaxCalculationResponse = await _postCalcularTaxasUseCase
                     .PostCalcularTaxas(
-                        canal: 2,
+                        canal: TipoTransacao.RESGATAR,
                         instituicao: InstituicaoFinanceira.Codigo,
                         titulos: titulos
                     );
@@ -690,7 +690,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
                     }
                     else
                     {
-                        if (operationValueAndTaxCalculationResponse.Mercado.Situacao == 4)
+                        if (operationValueAndTaxCalculationResponse.Mercado.Situacao == (int)SituacaoMercado.MercadoEncerrado)
                         {
                             // The parameter keys must match those read by the destination summary
                             // pages.
@@ -769,41 +769,41 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
         private async Task ExecuteDiminuirQuantidade(Titulo titulo)
         {
-            var qtd = UtilFormatacao.StringDecimalToDouble(titulo.ValorOperacaoInformadoCarrinho);
+            var valor = UtilFormatacao.StringDecimalToDouble(titulo.ValorOperacaoInformadoCarrinho);
             // Only an amount of exactly zero is blocked. Otherwise the amount drops by one
             // minimum.
-            if (qtd == 0)
+            if (valor == 0)
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex",
                     $"Não é possível selecionar um valor menor do que o mínimo para este título.", "OK");
                 return;
             }
 
-            qtd -= titulo.ValorMinimoResgatar;
+            valor -= titulo.ValorMinimoResgatar;
             // N2 formatting follows the current culture. The "0,00" checks elsewhere rely on pt-BR
             // output.
-            titulo.ValorOperacaoInformadoCarrinho = qtd.ToString("N2");
+            titulo.ValorOperacaoInformadoCarrinho = valor.ToString("N2");
         }
 
         private async Task ExecuteAumentarQuantidadeAsync(Titulo titulo)
         {
-            var qtd = UtilFormatacao.StringDecimalToDouble(titulo.ValorOperacaoInformadoCarrinho);
+            var valor = UtilFormatacao.StringDecimalToDouble(titulo.ValorOperacaoInformadoCarrinho);
             // At or above the available amount, alerts and stops.
-            if (qtd >= titulo.ValorDisponivelResgateFiltrado)
+            if (valor >= titulo.ValorDisponivelResgateFiltrado)
             {
                 await _pageDialogService.DisplayAlertAsync("DrataDex",
                     $"O valor máximo para resgate é de {titulo.ValorDisponivelResgateFiltradoFormatado}", "OK");
                 return;
             }
 
-            qtd += titulo.ValorMinimoResgatar;
+            valor += titulo.ValorMinimoResgatar;
 
             // Caps at the available amount. Example: available 120, minimum 50, current 100 gives
             // 150, so 120.00 is written.
-            if (titulo.ValorDisponivelResgateFiltrado < qtd)
+            if (titulo.ValorDisponivelResgateFiltrado < valor)
                 titulo.ValorOperacaoInformadoCarrinho = titulo.ValorDisponivelResgateFiltrado.ToString("N2");
             else
-                titulo.ValorOperacaoInformadoCarrinho = qtd.ToString("N2");
+                titulo.ValorOperacaoInformadoCarrinho = valor.ToString("N2");
         }
 
         private async Task ExecuteAdicionarMaisTitulos()

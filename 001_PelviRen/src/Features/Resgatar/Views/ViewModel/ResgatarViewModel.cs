@@ -122,7 +122,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
         private void VerificarExibicaoTitulos(int cdTipoTitulo)
         {
             IsExibirTitulos = true;
-            if(cdTipoTitulo == 7777)
+            if(cdTipoTitulo == Indexador.MEUS_TITULOS)
             {
                 if(!_dadosSessao.IsLogado())
                 {
@@ -192,8 +192,8 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
         {
             IsPaginaRecemAberta = true;
             CarregarListaInstituicoesUsuarioSessao();
-            CdTipoTituloSelecionadoAtual = 7777;
-            await AtualizarListaTitulosAsync(7777);
+            CdTipoTituloSelecionadoAtual = Indexador.MEUS_TITULOS;
+            await AtualizarListaTitulosAsync(Indexador.MEUS_TITULOS);
             IsLogado = _dadosSessao.IsLogado();
         }
 
@@ -220,7 +220,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
         private async Task BuscaDadosServicoB3Async(int cdTipoTitulo)
         {
-            var treasuryBondsInfoResponse = await _getTitulosUseCase.GetTitulos(2, cdTipoTitulo);
+            var treasuryBondsInfoResponse = await _getTitulosUseCase.GetTitulos(TipoTransacao.RESGATAR, cdTipoTitulo);
             var listaTitulosFiltrados = FiltrarTitulosPorInstituicao(treasuryBondsInfoResponse);
 
             foreach (var tituloDisponivelFiltrado in listaTitulosFiltrados)
@@ -248,7 +248,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             // per-institution values.
             SetarInformacoesMercado(treasuryBondsInfoResponse.Mercado);
             DadosSettings.SalvarMercadoOffline(treasuryBondsInfoResponse.Mercado);
-            DadosSettings.SalvarListaTitulosOffline(treasuryBondsInfoResponse.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), 2, cdTipoTitulo);
+            DadosSettings.SalvarListaTitulosOffline(treasuryBondsInfoResponse.ListaTitulosDisponiveis.Select(t => t.Titulo).ToList(), TipoTransacao.RESGATAR, cdTipoTitulo);
             DadosSettings.SalvarDataHoraUltimaAtualizacaoCotacoes(treasuryBondsInfoResponse.Mercado.DataHoraUltimaAtualizacaoCotacoes);
         }
 
@@ -262,7 +262,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             SetarInformacoesMercado(mercado);
 
             List<TituloDisponivel> listaTitulosDisponivel = new List<TituloDisponivel>();
-            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline(2, cdTipoTitulo);
+            var listaTitulosOffline = DadosSettings.ObterListaTitulosOffline(TipoTransacao.RESGATAR, cdTipoTitulo);
             foreach (var titulo in listaTitulosOffline)
             {
                 // Cached titles lose their Indexador, so it is rebuilt from CdTipoTitulo.
@@ -282,16 +282,16 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
             switch (mercado.Situacao)
             {
-                case 1:
+                case (int)SituacaoMercado.APURACAO:
                     FonteIconeInformacaoMercado = "~";
                     break;
-                case 3:
+                case (int)SituacaoMercado.INDISPONIVEL:
                     FonteIconeInformacaoMercado = "^";
                     break;
-                case 4:
+                case (int)SituacaoMercado.EMERGENCIA:
                     FonteIconeInformacaoMercado = "x";
                     break;
-                case 2:
+                case (int)SituacaoMercado.MAIS_DEMANDA:
                     FonteIconeInformacaoMercado = "|";
                     break;
                 default:
@@ -314,7 +314,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
             {
                 // For type 7777 only items flagged IsDisponivelResgate are shown. Other types show
                 // everything returned.
-                if(cdTipoTitulo == 7777)
+                if(cdTipoTitulo == Indexador.MEUS_TITULOS)
                 {                    
                     if (tituloDisponivel.IsDisponivelResgate)
                         ListaTitulosResgatar.Add(tituloDisponivel);
@@ -409,7 +409,7 @@ namespace PelviRen.Features.Resgatar.Views.ViewModel
 
             // On first load the view is forced back to type 7777 whatever filter was set
             // meanwhile.
-            if (IsPaginaRecemAberta) CdTipoTituloSelecionadoAtual = 7777;
+            if (IsPaginaRecemAberta) CdTipoTituloSelecionadoAtual = Indexador.MEUS_TITULOS;
 
             await AtualizarListaTitulosAsync(CdTipoTituloSelecionadoAtual);
             // Cleared only after a successful reload. Early returns above leave the page still

@@ -48,7 +48,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
 
         private Orientador PrazoSelecionado { get; set; }
         private readonly IGetTitulosOrientadorUseCase _getTitulosOrientadorUseCase;
-        private readonly IGetRemuneracaoOrientadorUseCase _getPrazosInvestimentoUseCase;
+        private readonly IGetRemuneracaoOrientadorUseCase _getRemuneracaoOrientadorUseCase;
         private readonly IGetCupomInvestimentoOrientadorUseCase _getCupomInvestimentoOrientadorUseCase;
 
         public TDCommand<Orientador> AvancarCommand
@@ -64,7 +64,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                                  : base(navigationService, pageDialogService, telemetria, dadosSettings)
         {
             _getTitulosOrientadorUseCase = getTitulosOrientadorUseCase;
-            _getPrazosInvestimentoUseCase = getRemuneracaoOrientadorUseCase;
+            _getRemuneracaoOrientadorUseCase = getRemuneracaoOrientadorUseCase;
             _getCupomInvestimentoOrientadorUseCase = getCupomInvestimentoOrientadorUseCase;
             ListaRemuneracao = new ObservableCollection<Orientador>();
             ListaTipoCupom = new ObservableCollection<Orientador>();
@@ -93,7 +93,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             await doAsync(async () =>
             {
                 // PrazoSelecionado must be set by now, or this dereference throws.
-                RemunerationResponse response = await _getPrazosInvestimentoUseCase.GetRemuneracaoOrientador(PrazoSelecionado.Titulo.PrazoInvestimento);
+                RemunerationResponse response = await _getRemuneracaoOrientadorUseCase.GetRemuneracaoOrientador(PrazoSelecionado.Titulo.PrazoInvestimento);
                 // Cleared first so that repeated loads replace the items rather than append to
                 // them.
                 ListaRemuneracao.Clear();

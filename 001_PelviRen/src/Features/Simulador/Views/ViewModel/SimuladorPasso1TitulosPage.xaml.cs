@@ -105,13 +105,13 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                             // every other code falls into the IPCA group.
                             switch (tituloInfo.Titulo.IndexadorTitulo.Codigo)
                             {
-                                case 17:
+                                case Indexador.SELIC:
                                     tituloSimulador.PerfilInvestidor = "POF";
                                     break;
-                                case 1:
+                                case Indexador.IGPM:
                                     tituloSimulador.PerfilInvestidor = "POF";
                                     break;
-                                case 19:
+                                case Indexador.PREFIXADO:
                                     tituloSimulador.PerfilInvestidor = "PRF";
                                     break;
                                 default:

@@ -117,9 +117,9 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             await doAsync(async () =>
             {
                 //Formata valores
-                string comAporteMensalStr = IsTipoComAporte() ? "A" : "U";
+                string comAporteMensalStr = IsTipoComAporte() ? Simulacao.TP_APLICACAO_APORTES_MENSAIS : Simulacao.TP_APLICACAO_UNICA;
                 // "A" marks the invest flow; the redeem flow sends "R" for the same argument.
-                string tipoInvestimento = "A";
+                string tipoInvestimento = Simulacao.TP_SIMULACAO_APLICACAO;
 
                 //Chama API
                 var simularResponse = await _postSimularUseCase.SimularInvestimento(titulo.Codigo,

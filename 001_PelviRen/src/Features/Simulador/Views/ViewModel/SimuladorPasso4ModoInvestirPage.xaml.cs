@@ -107,11 +107,11 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                 string valorInicialInvestimento = null;
                 // The mode is fixed to "U" (single) with type "R"; the target amount is sent and
                 // the initial amount is null, so the service works out the amount to invest.
-                string comAporteMensal = "U";
-                string tipoInvestimento = "R";
+                string tipoAplicacao = Simulacao.TP_APLICACAO_UNICA;
+                string tipoInvestimento = Simulacao.TP_SIMULACAO_RESGATE;
 
                 var simularResponse = await _postSimularUseCase.SimularInvestimento(titulo.Codigo,
-                    null, valorResgatarFuturo, valorInicialInvestimento, comAporteMensal, tipoInvestimento);
+                    null, valorResgatarFuturo, valorInicialInvestimento, tipoAplicacao, tipoInvestimento);
 
                 //Guarda os últimos valores utilizados na simulação na sessão
                 var dadosSessaoSimulacao = new DadosSessaoSimulacao

@@ -108,12 +108,10 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                 // The same entered amount goes to the simulation and to both ValorAporteMensal and
                 // ValorInicial in the session data.
                 var valorInicialInformado = ValorAporteInformado;
-                string COD_SIMULADOR_APORTAR = "A";
-                string COD_SIMULADOR_RESGATAR = "R";
 
                 // The second argument is passed as null while the future redemption value and the
                 // contribution are filled in.
-                var resultadoSimulacao = await _postSimularUseCase.SimularInvestimento(titulo.Codigo, null, valorResgatarFuturo, valorInicialInformado, COD_SIMULADOR_APORTAR, COD_SIMULADOR_RESGATAR);
+                var resultadoSimulacao = await _postSimularUseCase.SimularInvestimento(titulo.Codigo, null, valorResgatarFuturo, valorInicialInformado, Simulacao.TP_APLICACAO_APORTES_MENSAIS, Simulacao.TP_SIMULACAO_RESGATE);
 
                 // Saved before navigating, so the session keeps these inputs even if the results
                 // screen fails to open.

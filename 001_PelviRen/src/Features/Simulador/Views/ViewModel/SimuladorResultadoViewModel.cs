@@ -340,8 +340,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             // 10, valorAtual 5 on a 400-unit-wide screen gives 0.5, 200, and after subtracting 110
             // a bar of 90.
             double resultado = ((valorAtual * 100) / valorMaximo) / 100;
-            int resultado2 = Convert.ToInt32(larguraTela * resultado);
-            return resultado2 - tamanho;
+            return Convert.ToInt32(larguraTela * resultado) - tamanho;
         }
 
         private SKColor ObterCorLinhaPorNomeProduto(string nome)
@@ -577,7 +576,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             }
 
             Dictionary<string, List<DadosEvolucaoDataValor>> dicNomeValores = new Dictionary<string, List<DadosEvolucaoDataValor>>();
-            Dictionary<string, List<DadosEvolucaoDataValor>> dicNomeValores2 = new Dictionary<string, List<DadosEvolucaoDataValor>>();
+            Dictionary<string, List<DadosEvolucaoDataValor>> dicNomeValoresMinMax = new Dictionary<string, List<DadosEvolucaoDataValor>>();
 
             MontaDicionarioValores(ref dicNomeValores, response.ListaEvolucao);
 
@@ -586,7 +585,7 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
                 // Menor e maior valor de cada produto
                 var itemMenor = item.Value.OrderBy(x => x.Valor).FirstOrDefault();
                 var itemMaior = item.Value.OrderByDescending(x => x.Valor).FirstOrDefault();
-                dicNomeValores2.Add(item.Key,
+                dicNomeValoresMinMax.Add(item.Key,
                      new List<DadosEvolucaoDataValor>()
                      {
                          itemMenor,
@@ -595,12 +594,12 @@ namespace PelviRen.Features.Simulador.Views.ViewModel
             }
 
             // Legenda para legendas vindas do multiLineChart
-            List<string> legendas = dicNomeValores2.OrderBy(x => x.Key)
+            List<string> legendas = dicNomeValoresMinMax.OrderBy(x => x.Key)
                                                    .Select(x => x.Key)
                                                    .ToList();
 
             // Pontos do grafico
-            List<List<ChartEntry>> multiLineEntrys = dicNomeValores2.OrderBy(x => x.Key)
+            List<List<ChartEntry>> multiLineEntrys = dicNomeValoresMinMax.OrderBy(x => x.Key)
                                                                          .Select(x =>
                                                                                  x.Value.Select(y =>
                                                                                         new ChartEntry((float)y.Valor)
