@@ -29,13 +29,13 @@ namespace PelviRen.Behaviors
 
         protected override void OnAttachedTo(Entry bindable)
         {
-            ((Entry)bindable).TextChanged += OnTextChanged;
+            bindable.TextChanged += OnTextChanged;
             base.OnAttachedTo(bindable);
         }
 
         protected override void OnDetachingFrom(Entry bindable)
         {
-            ((Entry)bindable).TextChanged -= OnTextChanged;
+            bindable.TextChanged -= OnTextChanged;
             base.OnDetachingFrom(bindable);
         }
     }

@@ -243,13 +243,13 @@ namespace PelviRen.DadosLocais
         /// </summary>
         private List<Titulo> FiltraTitulos(IList<Titulo> listaAFiltrar, int cdTipoTransacao, int cdTipoTitulo)
         {
-            if (cdTipoTitulo.Equals(9999))  // TODOS OS TIPOS
+            if (cdTipoTitulo.Equals(Indexador.TODOS))  // TODOS OS TIPOS
             {
                 return listaAFiltrar.Where(t => t.CdTipoTransacao == cdTipoTransacao).ToList();
             }
-            else if (cdTipoTitulo.Equals(8888))
+            else if (cdTipoTitulo.Equals(Indexador.TODOS_INFLACAO))
             {
-                return listaAFiltrar.Where(t => t.CdTipoTransacao == cdTipoTransacao && (t.IndexadorTitulo.Codigo == 1 || t.IndexadorTitulo.Codigo == 22)).ToList();
+                return listaAFiltrar.Where(t => t.CdTipoTransacao == cdTipoTransacao && (t.IndexadorTitulo.Codigo == Indexador.IGPM || t.IndexadorTitulo.Codigo == Indexador.IPCA)).ToList();
             }
 
             return listaAFiltrar.Where(t => t.CdTipoTransacao == cdTipoTransacao && t.IndexadorTitulo.Codigo == cdTipoTitulo).ToList();

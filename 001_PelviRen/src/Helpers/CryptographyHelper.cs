@@ -133,10 +133,10 @@ namespace PelviRen.Helpers
 
             // Source must be the URL-encoded form from Encrypt, because UrlDecode turns a raw +
             // into a space. FromBase64String ignores the line breaks.
-            var built = Convert.FromBase64String(HttpUtility.UrlDecode(source));
+            var cipherBytes = Convert.FromBase64String(HttpUtility.UrlDecode(source));
             var decryptor = CreateDecryptor(key, vector);
 
-            using var memoryStream = new MemoryStream(built);
+            using var memoryStream = new MemoryStream(cipherBytes);
             using var cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             using var streamReader = new StreamReader(cryptoStream);
             return streamReader.ReadToEnd();

@@ -91,10 +91,10 @@ namespace PelviRen.Integration
             path = AdjustPathIfDirectAccess(client, path);
 
             var beginDate = DateTime.Now;
-            var responseTask = client.GetAsync(path).Result;
+            var response = client.GetAsync(path).Result;
             var milliSeconds = DateTime.Now.Subtract(beginDate).TotalMilliseconds;
 
-            return responseTask;
+            return response;
         }
 
         /// <summary>
@@ -108,10 +108,10 @@ namespace PelviRen.Integration
             path = AdjustPathIfDirectAccess(client, path);
 
             var beginDate = DateTime.Now;
-            var responseTask = client.PostAsync(path, content).Result;
+            var response = client.PostAsync(path, content).Result;
             var milliSeconds = DateTime.Now.Subtract(beginDate).TotalMilliseconds;
 
-            return responseTask;
+            return response;
         }
 
         protected HttpResponseMessage ExecutePost(HttpClient client, string path, HttpContent content, System.Threading.CancellationToken cancellationToken)
@@ -119,10 +119,10 @@ namespace PelviRen.Integration
             path = AdjustPathIfDirectAccess(client, path);
 
             var beginDate = DateTime.Now;
-            var responseTask = client.PostAsync(path, content, cancellationToken).Result;
+            var response = client.PostAsync(path, content, cancellationToken).Result;
             var milliSeconds = DateTime.Now.Subtract(beginDate).TotalMilliseconds;
 
-            return responseTask;
+            return response;
         }
 
         protected HttpResponseMessage ExecutePut(HttpClient client, string path, object content) =>
@@ -133,10 +133,10 @@ namespace PelviRen.Integration
             path = AdjustPathIfDirectAccess(client, path);
 
             var beginDate = DateTime.Now;
-            var responseTask = client.PutAsync(path, content).Result;
+            var response = client.PutAsync(path, content).Result;
             var milliSeconds = DateTime.Now.Subtract(beginDate).TotalMilliseconds;
 
-            return responseTask;
+            return response;
         }
 
         protected HttpResponseMessage ExecuteDelete(HttpClient client, string path)
@@ -144,13 +144,13 @@ namespace PelviRen.Integration
             path = AdjustPathIfDirectAccess(client, path);
 
             var beginDate = DateTime.Now;
-            var responseTask = client.DeleteAsync(path).Result;
+            var response = client.DeleteAsync(path).Result;
             var milliSeconds = DateTime.Now.Subtract(beginDate).TotalMilliseconds;
 
-            return responseTask;
+            return response;
         }
 
         protected virtual bool BypassSslCertificate =>
-            Convert.ToBoolean(AppSettings.ObtemBypassSslCertificate());
+            AppSettings.ObtemBypassSslCertificate();
     }
 }

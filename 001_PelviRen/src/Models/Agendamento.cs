@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using PelviRen.Enums;
 using PelviRen.Utils;
 
 namespace PelviRen.Models
@@ -96,11 +97,11 @@ namespace PelviRen.Models
 
             switch (codigoTipo)
             {
-                case 1:
+                case (int)EnumTipoAgendamento.INVESTIMENTO:
                     return $"Início em:";
-                case 3: // reinvestimento
+                case (int)EnumTipoAgendamento.REINVESTIMENTO: // reinvestimento
                     return $"Data reinvestimento:";
-                case 2: // resgate
+                case (int)EnumTipoAgendamento.RESGATE: // resgate
                     return $"{label}resgate:";
             }
 

@@ -218,7 +218,7 @@ namespace PelviRen.Models
             set
             {
                 SetProperty(ref _adicionadoAoCarrinho, value);
-                TextoBotaoCarrinho = AdicionadoAoCarrinho ? "Remover" : CdTipoTransacao == 1? "Adicionar": "Selecionar";
+                TextoBotaoCarrinho = AdicionadoAoCarrinho ? "Remover" : CdTipoTransacao == TipoTransacao.INVESTIR? "Adicionar": "Selecionar";
             }
         }
 
@@ -233,7 +233,7 @@ namespace PelviRen.Models
         {
             get
             {
-                return !AdicionadoAoCarrinho ? (CdTipoTransacao == 1 ? "Adicionar" : "Selecionar") : "Remover";
+                return !AdicionadoAoCarrinho ? (CdTipoTransacao == TipoTransacao.INVESTIR ? "Adicionar" : "Selecionar") : "Remover";
             }
             set => SetProperty(ref _textoBotaoCarrinho, value);
         }
@@ -272,12 +272,12 @@ namespace PelviRen.Models
         /// the plain percent format.
         /// </summary>
         public string TaxaInvestimentoAnualFormatada =>
-            IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(17)
+            IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(Indexador.SELIC)
                 ? UtilFormatacao.FormataNumeroComPercentualSELIC(TaxaInvestimentoAnual)
                 : UtilFormatacao.FormataNumeroComPercentual(TaxaInvestimentoAnual);
 
         public string TaxaResgateAnualFormatada =>
-            IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(17)
+            IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(Indexador.SELIC)
                 ? UtilFormatacao.FormataNumeroComPercentualSELIC(TaxaResgateAnual)
                 : UtilFormatacao.FormataNumeroComPercentual(TaxaResgateAnual);
 
@@ -285,7 +285,7 @@ namespace PelviRen.Models
         /// No prefix for code 19 or when there is no indexer; otherwise the indexer name is
         /// followed by " + ", e.g. "IPCA + ".
         /// </summary>
-        public string TextoPrefixoTaxa => IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(19)
+        public string TextoPrefixoTaxa => IndexadorTitulo == null || IndexadorTitulo.Codigo.Equals(Indexador.PREFIXADO)
             ? string.Empty
             : IndexadorTitulo.Nome + " + ";
 
@@ -359,22 +359,21 @@ namespace PelviRen.Models
         /// </summary>
         private string ObterCorTipoTitulo(int codigo)
         {
-            if (IndexadorTitulo.Codigo == 11)
+            if (IndexadorTitulo.Codigo == Indexador.RENDAMAIS)
             {
                 return "CorRendaMais";
             }
 
             switch (codigo)
             {
-                case 17:
+                case Indexador.SELIC:
                     return "CorTituloSelic";
-                case 19:
+                case Indexador.PREFIXADO:
                     return "CorTituloPrefixado";
-                // Codes 1, 22 and 8888 share the post-fixed colour; the leading zeros do not
-                // change the values.
-                case 01:
-                case 022:
-                case 8888:
+                // Codes 1, 22 and 8888 share the post-fixed colour.
+                case Indexador.IGPM:
+                case Indexador.IPCA:
+                case Indexador.TODOS_INFLACAO:
                     return "CorTituloPosFixado";
                 default:
                     break;

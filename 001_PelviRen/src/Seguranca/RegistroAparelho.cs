@@ -10,6 +10,7 @@ using Prism.Events;
 using PelviRen.DadosLocais;
 using PelviRen.Dependencias;
 using PelviRen.Eventos;
+using PelviRen.Models;
 using PelviRen.Models.Servicos;
 using PelviRen.Servicos;
 using System;
@@ -100,7 +101,7 @@ namespace PelviRen.Seguranca
 
       // BizSts is read only after a successful HTTP call; on HTTP failure the response built below
       // has no BizSts.
-      if (response.SucessoChamadaHTTP && response.BizSts.CodigoRetorno.Equals("0"))
+      if (response.SucessoChamadaHTTP && response.BizSts.CodigoRetorno.Equals(BizSts.PROCESSAMENTO_OK))
       {
         await _dadosSeguranca.SalvarCertificadoClienteAsync(cpf, response.CryptoKeyConfirmationResponseDadosCertificado.Certificado);
       }

@@ -72,7 +72,7 @@ namespace PelviRen.Seguranca
                     // The token is stored before returning, so later authenticated calls can read
                     // it from the session.
                     _dadosSessao.SalvarTokenAutenticacaoCorrente(oauthTokenResponse.TokenOauth);
-                    oauthTokenResponse.StatusLogin = "1";
+                    oauthTokenResponse.StatusLogin = OauthTokenResponse.STATUS_LOGIN_SUCESSO;
                     return oauthTokenResponse;
                 }
             }
@@ -89,7 +89,7 @@ namespace PelviRen.Seguranca
             OauthTokenResponse oauthTokenResponse = new OauthTokenResponse();
             if (response == null)
             {
-                oauthTokenResponse.StatusLogin = "5";
+                oauthTokenResponse.StatusLogin = OauthTokenResponse.STATUS_LOGIN_ERRO_GERAL_VERIFICAR_TELEMETRIA;
                 _telemetria.LogarErro(
                     $"Erro {nameof(ServicoAutenticacao)}.{nameof(ServicoAutenticacaoMock.LoginAsync)} : response = null.   _conexaoHttp.ObtemMensagemErroChamadaHTTP = {_conexaoHttp.MensagemErroChamadaHttp}",
                     null, null);
@@ -100,13 +100,13 @@ namespace PelviRen.Seguranca
             // credentials were rejected, not the user's.
             if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
             {
-                var strResultAsync = await response.Content.ReadAsStringAsync();
-                var clientIdInvalido = strResultAsync.ToUpper().Equals("CLIENT ID INVALIDO");
+                var conteudo = await response.Content.ReadAsStringAsync();
+                var clientIdInvalido = conteudo.ToUpper().Equals("CLIENT ID INVALIDO");
 
                 if (clientIdInvalido)
                     oauthTokenResponse.StatusLogin = "99";
                 else
-                    oauthTokenResponse.StatusLogin = "2";
+                    oauthTokenResponse.StatusLogin = OauthTokenResponse.STATUS_LOGIN_INFORMACOES_INVALIDAS;
                 
                 return oauthTokenResponse;
             }
@@ -115,16 +115,16 @@ namespace PelviRen.Seguranca
             // ignoring case; any other 403 is treated as bad credentials.
             if (response.StatusCode == System.Net.HttpStatusCode.Forbidden)
             {
-                var strResultAsync = await response.Content.ReadAsStringAsync();
-                var senhaExpirada = strResultAsync.ToUpper().Equals("SENHA EXPIRADA");
+                var conteudo = await response.Content.ReadAsStringAsync();
+                var senhaExpirada = conteudo.ToUpper().Equals("SENHA EXPIRADA");
                 
                 
-                oauthTokenResponse.StatusLogin = senhaExpirada ?  "3" : "2";
+                oauthTokenResponse.StatusLogin = senhaExpirada ?  OauthTokenResponse.STATUS_LOGIN_SENHA_EXPIRADA : OauthTokenResponse.STATUS_LOGIN_INFORMACOES_INVALIDAS;
 
                 return oauthTokenResponse;
             }
             
-            oauthTokenResponse.StatusLogin = "5";
+            oauthTokenResponse.StatusLogin = OauthTokenResponse.STATUS_LOGIN_ERRO_GERAL_VERIFICAR_TELEMETRIA;
             _telemetria.LogarErro(
                 $"Erro {nameof(ServicoAutenticacao)}.{nameof(ServicoAutenticacaoMock.LoginAsync)} : response.StatusCode = {((int) response.StatusCode)}",
                 null, null);

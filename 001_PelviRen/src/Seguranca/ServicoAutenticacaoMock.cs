@@ -11,7 +11,7 @@ namespace PelviRen.Seguranca
         {
             return Task.Run(() => new OauthTokenResponse
             {
-                StatusLogin = "1",
+                StatusLogin = OauthTokenResponse.STATUS_LOGIN_SUCESSO,
                 NomeUsuario = "usuario mock",
                 TokenOauth = System.Guid.NewGuid().ToString()
             });

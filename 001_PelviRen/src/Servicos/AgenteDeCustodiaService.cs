@@ -31,7 +31,7 @@ namespace PelviRen.Servicos
 
                 var resultJson = await _agenteDeCustodiaIntegration.GetAgentesDeCustodia(tokenClientCredentials);
 
-                if (!resultJson.ProcessingStatus.StatusCode.Equals("0"))
+                if (!resultJson.ProcessingStatus.StatusCode.Equals(BizSts.PROCESSAMENTO_OK))
                 {
                     response.ProcessingStatus = resultJson.ProcessingStatus;
                     return response;
@@ -57,7 +57,7 @@ namespace PelviRen.Servicos
 
                 var resultJson = await _agenteDeCustodiaIntegration.GetTokens(formContent);
 
-                if (!"0".Equals(resultJson.ProcessingStatus.StatusCode))
+                if (!BizSts.PROCESSAMENTO_OK.Equals(resultJson.ProcessingStatus.StatusCode))
                     return null;
 
                 var resultado = System.Text.Json.JsonSerializer.Deserialize<JsonElement>(await resultJson.ResponseMessage.Content.ReadAsStringAsync());

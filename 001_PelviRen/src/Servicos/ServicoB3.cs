@@ -166,10 +166,10 @@ namespace PelviRen.Servicos
             {
                 // 9999 and 7777 both skip filtering and return every bond. 8888 keeps indexers 1
                 // and 22 together. Any other value is matched against the indexer code.
-                if (cdTipoTitulo != 9999 && cdTipoTitulo != 7777)
+                if (cdTipoTitulo != Indexador.TODOS && cdTipoTitulo != Indexador.MEUS_TITULOS)
                 {
-                    if (cdTipoTitulo.Equals(8888))
-                        result.ListaTitulosDisponiveis = result.ListaTitulosDisponiveis.Where(t => t.Titulo.IndexadorTitulo.Codigo == 1 || t.Titulo.IndexadorTitulo.Codigo == 22).ToList();
+                    if (cdTipoTitulo.Equals(Indexador.TODOS_INFLACAO))
+                        result.ListaTitulosDisponiveis = result.ListaTitulosDisponiveis.Where(t => t.Titulo.IndexadorTitulo.Codigo == Indexador.IGPM || t.Titulo.IndexadorTitulo.Codigo == Indexador.IPCA).ToList();
                     else
                         result.ListaTitulosDisponiveis = result.ListaTitulosDisponiveis.Where(t => t.Titulo.IndexadorTitulo.Codigo == cdTipoTitulo).ToList();
                 }
@@ -336,7 +336,7 @@ namespace PelviRen.Servicos
                     }
                 };
 
-                ((List<OperationValueAndTaxCalculationRequestTituloValorOperacao>)request.ListaTituloValor).Add(valorOperacao);
+                request.ListaTituloValor.Add(valorOperacao);
             }
 
             var result = await _conexaoHttp.PostAsync<OperationValueAndTaxCalculationResponse>(AppSettings.ENDPOINT_OperationValueAndTaxCalculation, request);
@@ -373,7 +373,7 @@ namespace PelviRen.Servicos
                     }
                 };
 
-                ((List<InvestmentRequestTituloInvestimento>)request.ListaTituloInvestimento).Add(tituloInvestimento);
+                request.ListaTituloInvestimento.Add(tituloInvestimento);
             }
 
             var result = await _conexaoHttp.PostAsync<InvestmentResponse>(AppSettings.ENDPOINT_Investment, request);
@@ -409,7 +409,7 @@ namespace PelviRen.Servicos
                     }
                 };
 
-                ((List<RedemptionRequestTituloResgate>)request.ListaTituloInvestimento).Add(tituloInvestimento);
+                request.ListaTituloInvestimento.Add(tituloInvestimento);
             }
 
             var result = await _conexaoHttp.PostAsync<RedemptionResponse>(AppSettings.ENDPOINT_Redemption, request);
@@ -987,10 +987,10 @@ namespace PelviRen.Servicos
                 listaEvolucao.Add(tituloEvolucao);
             }
 
-            List<SimulacaoProdutoSendMail> listalistaSimulacaoAvancadaProdutos = new List<SimulacaoProdutoSendMail>();
+            List<SimulacaoProdutoSendMail> listaSimulacaoAvancadaProdutos = new List<SimulacaoProdutoSendMail>();
             foreach (var item in simulationResponse.ListaSimulacaoAvancadaProdutos)
             {
-                listalistaSimulacaoAvancadaProdutos.Add(new SimulacaoProdutoSendMail
+                listaSimulacaoAvancadaProdutos.Add(new SimulacaoProdutoSendMail
                 {
                     CodigoProduto = item.CodigoProduto.ToString(),
                     Rentabilidade = item.Rentabilidade.ToString(),
@@ -1061,7 +1061,7 @@ namespace PelviRen.Servicos
             SimulationSentEmailRequest requestModel = new SimulationSentEmailRequest()
             {
                 ListaEvolucao = listaEvolucao,
-                ListaSimulacaoAvancadaProdutos = listalistaSimulacaoAvancadaProdutos,
+                ListaSimulacaoAvancadaProdutos = listaSimulacaoAvancadaProdutos,
                 ListaSimulacaoAvancadaIndexadores = listaSimulacaoAvancadaIndexadores,
                 DadosSimulacaoAvancada = new SimulacaoDadosSendEmail(),
                 Titulo = titulo,

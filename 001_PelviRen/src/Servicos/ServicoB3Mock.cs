@@ -352,7 +352,7 @@ namespace PelviRen.Servicos
             // Otherwise the list is returned as received.
             if (response.BizSts.CodigoRetorno.EndsWith("0") && response.ListaPosicao != null && response.ListaPosicao.Count > 0)
             {
-                var listaTmp = new List<Posicao>();
+                var listaNova = new List<Posicao>();
                 double tmpTotalInvestido = 0;
                 double tmpPercentualAlocado = 0;
                 foreach (var item in response.ListaPosicao)
@@ -376,23 +376,23 @@ namespace PelviRen.Servicos
                         // The previously merged entry is replaced by the latest one, which holds
                         // the running totals. The combined entry therefore sits at the position of
                         // the last merged item in the list.
-                        var jaExisteElemento = listaTmp.FirstOrDefault(p => p.IndexadorTitulo.Codigo == (int)EnumIndexador.LFT_RendaMais);
+                        var jaExisteElemento = listaNova.FirstOrDefault(p => p.IndexadorTitulo.Codigo == (int)EnumIndexador.LFT_RendaMais);
                         if (jaExisteElemento == null)
-                            listaTmp.Add(item);
+                            listaNova.Add(item);
                         else
                         {
-                            listaTmp.Remove(jaExisteElemento);
-                            listaTmp.Add(item);
+                            listaNova.Remove(jaExisteElemento);
+                            listaNova.Add(item);
                         }
                     }
                     else
                     {
                         // Positions with any other indexer keep their order and values.
-                        listaTmp.Add(item);
+                        listaNova.Add(item);
                     }
 
                 }
-                response.ListaPosicao = listaTmp;
+                response.ListaPosicao = listaNova;
             }
 
             response.SucessoChamadaHTTP = true;
@@ -540,7 +540,7 @@ namespace PelviRen.Servicos
             var listaTitulos = new List<SchedulingRequestTituloOperacao>();
             foreach (var titulo in listaTituloOperacao)
             {
-                if (codigoTipoAgendamento == 1)
+                if (codigoTipoAgendamento == (int)EnumTipoAgendamento.INVESTIMENTO)
                 {
                     var novoTituloInvestimento = new SchedulingRequestTituloOperacao
                     {
@@ -552,7 +552,7 @@ namespace PelviRen.Servicos
                     };
                     listaTitulos.Add(novoTituloInvestimento);
                 }
-                else if (codigoTipoAgendamento == 2)
+                else if (codigoTipoAgendamento == (int)EnumTipoAgendamento.RESGATE)
                 {
                     var novoTituloInvestimento = new SchedulingRequestTituloOperacao
                     {
@@ -576,8 +576,8 @@ namespace PelviRen.Servicos
                 Agendamento = new SchedulingRequestAgendamento
                 {
                     CodigoTipo = codigoTipoAgendamento,
-                    CodigoPeriodo = 4,
-                    CodigoFormaPagamento = 1,
+                    CodigoPeriodo = (int)EnumPeriodoAgendamento.MENSAL,
+                    CodigoFormaPagamento = (int)EnumFormaPagamentoAgendamento.AGENTE_CUSTODIA,
                     CodigoDuracao = (int)codigoDuracao,
                     DataPrimeiraOperacao = dataPrimeiraAplicacao.ToString("yyyy-MM-dd"),
                     DetalheDuracao = detalheDuracao,
@@ -1040,23 +1040,23 @@ namespace PelviRen.Servicos
             }
 
             var listaProdutosSimulacao = new List<SimulacaoProdutoSendMail>();
-            foreach (var tmp in simulationResponse.ListaSimulacaoAvancadaProdutos)
+            foreach (var produto in simulationResponse.ListaSimulacaoAvancadaProdutos)
             {
                 listaProdutosSimulacao.Add(new SimulacaoProdutoSendMail()
                 {
-                    CodigoProduto = tmp.CodigoProduto.ToString(),
-                    Rentabilidade = tmp.Rentabilidade.ToString(),
-                    TaxaAdministracao = tmp.TaxaAdministracao.ToString()
+                    CodigoProduto = produto.CodigoProduto.ToString(),
+                    Rentabilidade = produto.Rentabilidade.ToString(),
+                    TaxaAdministracao = produto.TaxaAdministracao.ToString()
                 });
             }
 
             var listaIndexadoresSimulacao = new List<SimulacaoIndexadorSendEmail>();
-            foreach (var tmp in simulationResponse.ListaSimulacaoAvancadaIndexadores)
+            foreach (var indexador in simulationResponse.ListaSimulacaoAvancadaIndexadores)
             {
                 listaIndexadoresSimulacao.Add(new SimulacaoIndexadorSendEmail()
                 {
-                    Indexador = tmp.Indexador,
-                    MediaProjecao = tmp.MediaProjecao
+                    Indexador = indexador.Indexador,
+                    MediaProjecao = indexador.MediaProjecao
                 });
             }
 
@@ -1069,23 +1069,23 @@ namespace PelviRen.Servicos
             };
 
             var listaTitulos = new List<SimulacaoDadosSendEmail>();
-            foreach (var tmp in simulationResponse.ListaTitulosSimulacao)
+            foreach (var titulo in simulationResponse.ListaTitulosSimulacao)
             {
                 // Commas are replaced with dots so the numbers keep a dot decimal separator under
                 // a comma culture. Example: 12,5 becomes "12.5".
                 listaTitulos.Add(new SimulacaoDadosSendEmail()
                 {
-                    RentabilidadeBruta = tmp.RentabilidadeBruta.ToString().Replace(",", "."),
-                    RentabilidadeLiquida = tmp.RentabilidadeLiquida.ToString().Replace(",", "."),
-                    ValorAplicacaoUnica = tmp.ValorAplicacaoUnica.ToString().Replace(",", "."),
-                    ValorBrutoResgate = tmp.ValorBrutoResgate.ToString().Replace(",", "."),
-                    ValorImpostoRenda = tmp.ValorImpostoRenda.ToString().Replace(",", "."),
-                    ValorLiquidoResgate = tmp.ValorLiquidoResgate.ToString().Replace(",", "."),
-                    ValorTaxaCustodia = tmp.ValorTaxaCustodia.ToString().Replace(",", "."),
-                    ValorTotalAportesMensais = tmp.ValorTotalAportesMensais.ToString().Replace(",", "."),
+                    RentabilidadeBruta = titulo.RentabilidadeBruta.ToString().Replace(",", "."),
+                    RentabilidadeLiquida = titulo.RentabilidadeLiquida.ToString().Replace(",", "."),
+                    ValorAplicacaoUnica = titulo.ValorAplicacaoUnica.ToString().Replace(",", "."),
+                    ValorBrutoResgate = titulo.ValorBrutoResgate.ToString().Replace(",", "."),
+                    ValorImpostoRenda = titulo.ValorImpostoRenda.ToString().Replace(",", "."),
+                    ValorLiquidoResgate = titulo.ValorLiquidoResgate.ToString().Replace(",", "."),
+                    ValorTaxaCustodia = titulo.ValorTaxaCustodia.ToString().Replace(",", "."),
+                    ValorTotalAportesMensais = titulo.ValorTotalAportesMensais.ToString().Replace(",", "."),
                     Titulo = new TituloSendMail()
                     {
-                        Nome = tmp.Titulo.Nome
+                        Nome = titulo.Titulo.Nome
                     }
                 });
             }
@@ -1101,12 +1101,12 @@ namespace PelviRen.Servicos
             };
 
             var listaRentabilidade = new List<ProdutoRentabilidadeSendEmail>();
-            foreach (var tmp in simulationResponse.ListaRentabilidade)
+            foreach (var rentabilidade in simulationResponse.ListaRentabilidade)
             {
                 listaRentabilidade.Add(new ProdutoRentabilidadeSendEmail()
                 {
-                    RentabilidadeLiquida = tmp.RentabilidadeLiquida,
-                    Titulo = tmp.Titulo
+                    RentabilidadeLiquida = rentabilidade.RentabilidadeLiquida,
+                    Titulo = rentabilidade.Titulo
                 });
             }
 

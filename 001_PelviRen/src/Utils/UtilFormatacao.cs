@@ -100,7 +100,7 @@ namespace PelviRen.Utils
         }
         else if (resultadoNomeTitulo.Count() <= 2)
         {
-          return resultadoNomeTitulo[0].ToString();
+          return resultadoNomeTitulo[0];
         }
       }
 
@@ -222,7 +222,7 @@ namespace PelviRen.Utils
         return 0;
 
       string valorFormatado = string.Empty;
-      valorFormatado = valor.ToString().Replace(",", "").Replace(".", "");
+      valorFormatado = valor.Replace(",", "").Replace(".", "");
 
       if (valorFormatado.Equals(""))
       {
@@ -245,7 +245,7 @@ namespace PelviRen.Utils
         return 0;
 
       string valorFormatado = string.Empty;
-      valorFormatado = valor.ToString().Replace(",", "").Replace(".", "");
+      valorFormatado = valor.Replace(",", "").Replace(".", "");
 
       if (valorFormatado.Equals(""))
       {
