@@ -60,16 +60,15 @@ namespace PelviRen.Droid.CustomRenderers
             if (e.PropertyName.Equals(TesouroBorderlessDecimalEntry.ValueProperty.PropertyName))
             {
                 var nativeEntryCustom = (TesouroBorderlessDecimalEntry)Element;
-                var oldAmount = TesouroBorderlessDecimalEntry.ConvertMoeda(nativeEntryCustom.Value);
+                var textoFormatado = TesouroBorderlessDecimalEntry.ConvertMoeda(nativeEntryCustom.Value);
 
                 if (nativeEntryCustom.Value == 0)
                 {
-                    oldAmount = "";
+                    textoFormatado = "";
                 }
-                var editedAmount = oldAmount;
                 // Assigning the text raises AfterTextChanged, which parses and formats the text
                 // again.
-                Control.Text = editedAmount;
+                Control.Text = textoFormatado;
             }
             else
             {
@@ -101,19 +100,18 @@ namespace PelviRen.Droid.CustomRenderers
 
             nativeEntryCustom.Value = amount;
 
-            var oldAmount = TesouroBorderlessDecimalEntry.ConvertMoeda(amount);
+            var textoFormatado = TesouroBorderlessDecimalEntry.ConvertMoeda(amount);
 
             if (amount == 0)
             {
-                oldAmount = "";
+                textoFormatado = "";
             }
 
-            var editedAmount = oldAmount;
-            Control.Text = editedAmount;
+            Control.Text = textoFormatado;
 
             // Keeps the cursor at the same distance from the end. For example, "1,23" with the
             // cursor at 4 becoming "12,34" gives a difference of -1, so the cursor moves to 5.
-            int lengthDiff = initialText.Length - editedAmount.Length;
+            int lengthDiff = initialText.Length - textoFormatado.Length;
             int newCursorPosition = initialCursorPosition - lengthDiff;
             (Control as EditText).SetSelection(newCursorPosition < 0 ? 0 : newCursorPosition);
 

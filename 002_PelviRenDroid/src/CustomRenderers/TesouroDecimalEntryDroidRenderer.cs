@@ -65,15 +65,14 @@ namespace PelviRen.Droid.CustomRenderers
             if (e.PropertyName.Equals(TesouroDecimalEntry.ValueProperty.PropertyName))
             {
                 var nativeEntryCustom = (TesouroDecimalEntry)Element;
-                var oldAmount = TesouroDecimalEntry.ConvertMoeda(nativeEntryCustom.Value);
+                var textoFormatado = TesouroDecimalEntry.ConvertMoeda(nativeEntryCustom.Value);
 
                 if (nativeEntryCustom.Value == 0)
                 {
-                    oldAmount = "";
+                    textoFormatado = "";
                 }
-                var editedAmount = oldAmount;
                 // This triggers AfterTextChanged, which parses and formats again.
-                Control.Text = editedAmount;
+                Control.Text = textoFormatado;
             }
             else
             {
@@ -100,19 +99,18 @@ namespace PelviRen.Droid.CustomRenderers
             // Value holds the parsed number before the text is reformatted.
             nativeEntryCustom.Value = amount;
 
-            var oldAmount = TesouroDecimalEntry.ConvertMoeda(amount);
+            var textoFormatado = TesouroDecimalEntry.ConvertMoeda(amount);
 
             if (amount == 0)
             {
-                oldAmount = "";
+                textoFormatado = "";
             }
 
-            var editedAmount = oldAmount;
-            Control.Text = editedAmount;
+            Control.Text = textoFormatado;
 
             // Keeps the cursor at the same distance from the end after reformatting, and never
             // lets it go below zero.
-            int lengthDiff = initialText.Length - editedAmount.Length;
+            int lengthDiff = initialText.Length - textoFormatado.Length;
             int newCursorPosition = initialCursorPosition - lengthDiff;
             (Control as EditText).SetSelection(newCursorPosition < 0 ? 0 : newCursorPosition);
 
