@@ -1,4 +1,4 @@
-// Stand-in for the Android head's platform services (002_PelviRenDroid/src/Configuration/AndroidInitializer.cs,
+// Stand-in for the Android head's platform services (PelviRen.Droid/src/Configuration/AndroidInitializer.cs,
 // Dependencias/*, Helpers/SettingsHelper.cs, Notificacoes/NotificationsInterface.cs): the same services
 // for a phone without a screen, registered in Prism's container and in Xamarin.Forms' DependencyService.
 using System;
