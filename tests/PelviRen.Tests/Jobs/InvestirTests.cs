@@ -16,12 +16,16 @@ namespace PelviRen.Tests.Jobs
             this.ambiente = ambiente;
         }
 
+        // Each phone is a new investor's, so a purchase made by one test is no duplicate for another.
+        string cpf;
+
         Telefone NovoTelefone(string mercado)
         {
             lock (ambiente.Backend.Trava)
                 ambiente.Backend.Dados.Mercado.Situacao = mercado;
             var telefone = new Telefone(ambiente);
-            telefone.Entrar();
+            cpf = Investidores.Novo(ambiente);
+            telefone.Entrar(cpf, Investidores.Senha);
             return telefone;
         }
 
@@ -66,10 +70,10 @@ namespace PelviRen.Tests.Jobs
         [Fact]
         public void Investe_hoje_e_ve_o_protocolo_o_historico_e_a_posicao()
         {
+            var telefone = CarrinhoSelic("aberto");
             double antes;
             lock (ambiente.Backend.Trava)
-                antes = Backend.Calculos.Disponivel(ambiente.Backend, "52998224725", 3, 101, DateTime.Now);
-            var telefone = CarrinhoSelic("aberto");
+                antes = Backend.Calculos.Disponivel(ambiente.Backend, cpf, 3, 101, DateTime.Now);
             var tela = telefone.Fazer("tap Avançar");
             Assert.Contains("Taxa da B3 | R$ 1,0", tela);
             tela = telefone.Fazer("tap Confirmar");
@@ -78,7 +82,7 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("Seu pedido de investimento foi registrado com sucesso!", tela);
             int protocolo;
             lock (ambiente.Backend.Trava)
-                protocolo = ambiente.Backend.Operacoes.Last(o => o.Cpf == "52998224725" && o.Tipo == 1).Numero;
+                protocolo = ambiente.Backend.Operacoes.Last(o => o.Cpf == cpf && o.Tipo == 1).Numero;
             Assert.Contains(protocolo.ToString(), tela);
 
             tela = telefone.Fazer("menu", "tap Meus Investimentos");
