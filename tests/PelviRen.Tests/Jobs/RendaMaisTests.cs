@@ -50,7 +50,10 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("Títulos em carteira | 10,00", tela);
 
             // The calculation saved by a simulation (no broker) becomes the goal of the bond's holding.
-            telefone.Fazer("tap Nova Aposentadoria", "tap 2", "type 5 2500", "type 7 1000", "tap Simular", "back");
+            telefone.Fazer("tap Nova Aposentadoria", "tap 2", "type 5 2500", "type 7 1000");
+            // The bonds still needed are the 600 of the goal less the 10 held.
+            Assert.Contains("590,00", telefone.Fazer("tap Simular"));
+            telefone.Fazer("back");
             Assert.Contains("Meta de títulos | 600,00 | Renda Esperada | R$ 2.500,00", telefone.Fazer("menu", "tap Minha Aposentadoria"));
             tela = telefone.Fazer("tap Extrato");
             Assert.Contains("R$ 2.500,00", tela);
