@@ -129,6 +129,9 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== Consulta ==", tela);
             Assert.DoesNotContain($"Nº do protocolo - {ag.Numero}", tela);
             Assert.True(ag.Cancelado);
+            // The only schedule is gone: the reloaded list's alert is answered, so no phone is left waiting on it.
+            Assert.Contains("A consulta não retornou nenhum agendamento.", tela);
+            telefone.Fazer("answer OK");
         }
 
         [Fact]
