@@ -764,10 +764,10 @@ namespace PelviRen.Servicos
             // Without filtro, its fields are sent as null. Null page values become empty strings through
             // ToString on a null Nullable.
             queryStringNameValueCollection.Add("tpCd", filtro?.TipoOperacao.ToString());
-            queryStringNameValueCollection.Add("initlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryStringNameValueCollection.Add("fnlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryStringNameValueCollection.Add("initlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataInicio));
+            queryStringNameValueCollection.Add("fnlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataFim));
             queryStringNameValueCollection.Add("prtcolNb", filtro?.NumeroProtocolo);
-            queryStringNameValueCollection.Add("ptyCd", filtro?.InstituicaoSelecionada == null ? null : filtro.InstituicaoSelecionada.Codigo.ToString());
+            queryStringNameValueCollection.Add("ptyCd", filtro?.InstituicaoSelecionada?.Codigo.ToString());
             queryStringNameValueCollection.Add("pgNumber", numeroDaPagina.ToString()); // número da página
             queryStringNameValueCollection.Add("itmsPerPg", numeroItensPorPagina.ToString()); // número de itens por página
 
@@ -789,9 +789,9 @@ namespace PelviRen.Servicos
             queryStringNameValueCollection.Add("itmsPerPg", numeroItensPorPagina.ToString()); // número de itens por página
             queryStringNameValueCollection.Add("pgNumber", numeroDaPagina.ToString()); // número da página
             queryStringNameValueCollection.Add("prtcolNb", filtro?.NumeroProtocolo);
-            queryStringNameValueCollection.Add("ptyCd", filtro?.InstituicaoSelecionada == null ? null : filtro.InstituicaoSelecionada.Codigo.ToString());
-            queryStringNameValueCollection.Add("inclsnStartDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryStringNameValueCollection.Add("inclsnEndDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryStringNameValueCollection.Add("ptyCd", filtro?.InstituicaoSelecionada?.Codigo.ToString());
+            queryStringNameValueCollection.Add("inclsnStartDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataInicio));
+            queryStringNameValueCollection.Add("inclsnEndDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataFim));
 
             var result = await _conexaoHttp.GetAsync<OperationGetResponse>(AppSettings.ENDPOINT_OperationProtocol + UtilFormatacao.ToQueryString(queryStringNameValueCollection));
 

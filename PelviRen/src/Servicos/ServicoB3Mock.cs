@@ -756,8 +756,8 @@ namespace PelviRen.Servicos
         {
             var queryString = new Dictionary<string, string>();
             queryString.Add("tpCd", filtro?.TipoOperacao.ToString());
-            queryString.Add("initlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryString.Add("fnlRefDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryString.Add("initlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataInicio));
+            queryString.Add("fnlRefDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataFim));
             queryString.Add("prtcolNb", filtro?.NumeroProtocolo);
             queryString.Add("pgNumber", numeroDaPagina.ToString());
             queryString.Add("itmsPerPg", numeroItensPorPagina.ToString());
@@ -786,8 +786,8 @@ namespace PelviRen.Servicos
             queryString.Add("itmsPerPg", numeroItensPorPagina.ToString());
             queryString.Add("pgNumber", numeroDaPagina.ToString());
             queryString.Add("prtcolNb", filtro?.NumeroProtocolo);
-            queryString.Add("inclsnStartDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataInicio));
-            queryString.Add("inclsnEndDt", filtro == null ? null : UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro.DataFim));
+            queryString.Add("inclsnStartDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataInicio));
+            queryString.Add("inclsnEndDt", UtilData.FormataDataYYYYMMMDDSeparadorHifen(filtro?.DataFim));
 
             var response = await _conexaoHttp.GetAsync<OperationGetResponse>(AppSettings.ENDPOINT_OperationProtocol + UtilFormatacao.ToQueryString(queryString));
 
