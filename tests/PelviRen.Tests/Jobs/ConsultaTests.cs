@@ -36,12 +36,23 @@ namespace PelviRen.Tests.Jobs
             }
         }
 
+        // An investor with this many weekly purchases at XP from 05/01/2026 and one at NU on 10/06/2025.
+        Telefone ComprasNaXpEUmaNaNu(int naXp)
+        {
+            var compras = Enumerable.Range(0, naXp).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
+                .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
+            return Entrar(Investidores.Novo(ambiente, compras));
+        }
+
+        // On the filter page: NU INVEST's operations of 2025; returns the list it opens.
+        static string FiltraNuEm2025(Telefone telefone) =>
+            telefone.Fazer("type \"Selecione a Data Inicial\" 01/01/2025", "type \"Selecione a Data Final\" 31/12/2025",
+                "pick \"Selecione a Instituição Financeira\" NU INVEST", "tap Aplicar");
+
         [Fact]
         public void Operacoes_mais_10_e_filtro()
         {
-            var compras = Enumerable.Range(0, 12).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
-                .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
-            var telefone = Entrar(Investidores.Novo(ambiente, compras));
+            var telefone = ComprasNaXpEUmaNaNu(12);
 
             var tela = telefone.Fazer("menu", "tap Consultas");
             Assert.Equal(10, tela.Split('\n').Count(l => l.Contains("[item] Investimento")));
@@ -49,8 +60,7 @@ namespace PelviRen.Tests.Jobs
             Assert.Equal(13, tela.Split('\n').Count(l => l.Contains("[item] Investimento")));
 
             Assert.Contains("== Opções do Filtro ==", telefone.Fazer("tap 1"));
-            tela = telefone.Fazer("type \"Selecione a Data Inicial\" 01/01/2025", "type \"Selecione a Data Final\" 31/12/2025",
-                "pick \"Selecione a Instituição Financeira\" NU INVEST", "tap Aplicar");
+            tela = FiltraNuEm2025(telefone);
             Assert.Contains("== Consulta ==", tela);
             Assert.Contains("[item] Investimento | 10/06/2025 |", tela);
             Assert.DoesNotContain("XP INVESTIMENTOS", tela);
@@ -59,13 +69,10 @@ namespace PelviRen.Tests.Jobs
         [Fact]
         public void Filtro_depois_de_uma_pagina_a_mais_mostra_so_o_filtro()
         {
-            var compras = Enumerable.Range(0, 22).Select(i => (3, 101, 0.1, new DateTime(2026, 1, 5).AddDays(7 * i)))
-                .Append((27, 104, 1.0, new DateTime(2025, 6, 10))).ToArray();
-            var telefone = Entrar(Investidores.Novo(ambiente, compras));
+            var telefone = ComprasNaXpEUmaNaNu(22);
             telefone.Fazer("menu", "tap Consultas", "tap + 10 itens", "tap 1");
 
-            var tela = telefone.Fazer("type \"Selecione a Data Inicial\" 01/01/2025", "type \"Selecione a Data Final\" 31/12/2025",
-                "pick \"Selecione a Instituição Financeira\" NU INVEST", "tap Aplicar");
+            var tela = FiltraNuEm2025(telefone);
             Assert.Contains("[item] Investimento | 10/06/2025 |", tela);
             Assert.DoesNotContain("XP INVESTIMENTOS", tela);
         }
