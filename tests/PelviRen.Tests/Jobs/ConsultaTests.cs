@@ -147,7 +147,10 @@ namespace PelviRen.Tests.Jobs
             var cpf = Investidores.Novo(ambiente, (3, 101, 0.5, new DateTime(2025, 3, 10)), (3, 104, 1.0, new DateTime(2025, 5, 2)), (27, 104, 2.0, new DateTime(2024, 8, 5)));
             var telefone = Entrar(cpf);
 
-            var tela = telefone.Fazer("menu", "tap Taxas Semestrais", "pick \"Selecione o ano\" 2025", "pick \"Selecione o semestre\" 2º semestre", "tap Aplicar");
+            // Without picking a semester, the first one of the current year.
+            Assert.Equal(2, telefone.Fazer("menu", "tap Taxas Semestrais", "tap Aplicar").Split('\n').Count(l => l.Contains("[item]")));
+
+            var tela = telefone.Fazer("pick \"Selecione o ano\" 2025", "pick \"Selecione o semestre\" 2º semestre", "tap Aplicar");
             var cartoes = tela.Split('\n').Where(l => l.Contains("[item]")).ToList();
             // One card per institution, its bonds' fees added up.
             Assert.Equal(2, cartoes.Count);

@@ -56,6 +56,9 @@ namespace PelviRen.Features.Consulta.Views.ViewModel
 				new SemestreModel(1),
 				new SemestreModel(2)
 			};
+			// The first semester is picked by default, so a lookup without picking one still has a
+			// semester.
+			_semestre = _semestres.First();
 
 			Anos = new ObservableCollection<AnoModel>();
 			// Offers the current year and the four before it. In 2025 that gives 2025 down to
