@@ -95,6 +95,8 @@ namespace PelviRen.Tests.Jobs
             tela = telefone.Fazer("tap Avançar");
             Assert.Contains("== Resumo da Solicitação ==", tela);
             Assert.Contains("R$ 7.814,23", tela);
+            // Back from the bond's details, the summary is still there.
+            Assert.Equal(tela, telefone.Fazer("tap Ver detalhes", "back"));
 
             tela = telefone.Fazer("tap Confirmar");
             Assert.Contains("Seu investimento no Renda+ foi registrado com sucesso!", tela);

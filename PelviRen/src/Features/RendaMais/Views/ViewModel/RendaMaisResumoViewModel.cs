@@ -152,7 +152,8 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
 
         public void OnNavigatedTo(INavigationParameters parameters)
         {
-            if (parameters != null)
+            // A return from the details page carries no investment type, so the summary keeps what it shows.
+            if (parameters != null && parameters.ContainsKey("tipoInvestimento"))
             {
               
                 TipoInvestimento = (int)parameters["tipoInvestimento"];
