@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Backend;
 using Microcharts;
 using PelviRen.Helpers;
@@ -25,17 +26,24 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== Meus Investimentos ==", tela);
             Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Selic | 2029 | Valor líquido | R$", tela);
             Assert.Contains("NU INVEST CORRETORA DE VALORES S.A. | Tesouro IPCA+ | 2035", tela);
+            // Prices are carried back from today's, so the values are read off the screens.
+            var selic = new Regex(@"Tesouro Selic \| 2029 \| Valor líquido \| (R\$ [\d.,]+) \| Valor investido \| (R\$ [\d.,]+)");
+            var hoje = selic.Match(tela);
 
             tela = telefone.Fazer("tap Alterar mês", "pick Selecionar Ano 2025", "pick Selecionar Mês Junho", "tap Aplicar");
             Assert.Contains("Junho / 2025", tela);
-            // In June 2025 the Selic bond (bought in March) is worth its purchase price and a little more.
-            Assert.Contains("Tesouro Selic | 2029 | Valor líquido | R$ 7.389,84 | Valor investido | R$ 7.223,08", tela);
+            // In June 2025 the Selic bond (bought in March) was worth less than today, for the same amount invested.
+            var junho = selic.Match(tela);
+            Assert.True(junho.Success);
+            Assert.Equal(hoje.Groups[2].Value, junho.Groups[2].Value);
+            Assert.NotEqual(hoje.Groups[1].Value, junho.Groups[1].Value);
+            var liquido = junho.Groups[1].Value;
 
             tela = telefone.Fazer("tap Ocultar valores");
-            Assert.DoesNotContain("R$ 7.389,84", tela);
+            Assert.DoesNotContain(liquido, tela);
             Assert.Contains("Valor líquido | R$ •••••• | Valor investido | R$ ••••••", tela);
             System.Threading.Thread.Sleep(1000); // TDCommand ignores a second tap within a second
-            Assert.Contains("R$ 7.389,84", telefone.Fazer("tap Mostrar valores"));
+            Assert.Contains(liquido, telefone.Fazer("tap Mostrar valores"));
         }
 
         [Fact]
