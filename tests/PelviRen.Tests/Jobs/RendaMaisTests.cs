@@ -91,6 +91,8 @@ namespace PelviRen.Tests.Jobs
             var tela = telefone.Fazer("tap Investir", "pick 6 XP INVESTIMENTOS CCTVM S/A", "tap Agora e agendar mensalmente");
             Assert.Contains("Mercado aberto", tela);
             Assert.Contains("\"4.999,43\"", tela);
+            // Back from the bond's details, the amounts are still there.
+            Assert.Contains("\"4.999,43\"", telefone.Fazer("tap Ver detalhes", "back"));
             telefone.Fazer("type dd/mm/aaaa " + DateTime.Today.AddDays(5).ToString("dd/MM/yyyy"), "type Quantidade de meses 6");
             tela = telefone.Fazer("tap Avançar");
             Assert.Contains("== Resumo da Solicitação ==", tela);
@@ -106,6 +108,36 @@ namespace PelviRen.Tests.Jobs
                 Assert.Contains(ambiente.Backend.Operacoes.Last().Numero.ToString(), tela);
                 Assert.Contains(ambiente.Backend.Agendamentos.Last().Numero.ToString(), tela);
             }
+        }
+
+        [Fact]
+        public void Agendamento_mensal_leva_a_quantidade_de_meses()
+        {
+            var telefone = Simulacao();
+            telefone.Fazer("tap Investir", "pick 6 XP INVESTIMENTOS CCTVM S/A", "tap Agendar mensalmente");
+            telefone.Fazer("type dd/mm/aaaa " + DateTime.Today.AddDays(5).ToString("dd/MM/yyyy"), "type Quantidade de meses 6", "tap Avançar");
+            var tela = telefone.Fazer("tap Confirmar");
+            Assert.Contains("Seu agendamento no Renda+ foi registrado com sucesso!", tela);
+            lock (ambiente.Backend.Trava)
+            {
+                var ag = ambiente.Backend.Agendamentos.Last();
+                Assert.Contains(ag.Numero.ToString(), tela);
+                Assert.Equal(3, ag.Duracao);
+                Assert.Equal("6", ag.Detalhe);
+            }
+        }
+
+        [Fact]
+        public void Carrinho_sem_sessao_volta_do_login_com_as_instituicoes()
+        {
+            lock (ambiente.Backend.Trava)
+                ambiente.Backend.Dados.Mercado.Situacao = "aberto";
+            var telefone = new Telefone(ambiente);
+            telefone.Fazer("menu", "tap Minha Aposentadoria", "tap Invista Agora", "tap 2", "type 5 3000", "type 7 5000", "tap Simular");
+            // Without a session the duplicate-order query is refused before the cart sends the user to log in.
+            telefone.Fazer("tap Investir", "tap Agora", "tap Avançar", "answer OK");
+            telefone.Entrar(Investidores.Novo(ambiente), Investidores.Senha);
+            Assert.Contains("== Resumo da Solicitação ==", telefone.Fazer("pick 6 XP INVESTIMENTOS CCTVM S/A", "tap Avançar"));
         }
 
         [Fact]

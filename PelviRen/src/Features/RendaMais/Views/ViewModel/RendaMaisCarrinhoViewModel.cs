@@ -186,7 +186,7 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
 
         public void OnNavigatedFrom(INavigationParameters parameters)
         {
-            // Saves only when leaving by Back; forward navigation is saved by Avancar.
+            // Saves only when leaving by Back; forward navigation is saved by Avancar and Detalhes.
             if (parameters.GetNavigationMode() == NavigationMode.Back && TituloDisponivel != null)
             {
                 SalvaTituloEValorParaInvestirNaSessao();
@@ -244,8 +244,11 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                 else if (parameters.GetNavigationMode() == NavigationMode.Back)
                 {
                     // On return, the typed amounts are restored from the session instead of
-                    // reloading the bond from the service.
+                    // reloading the bond from the service. A return from login also brings the
+                    // user's brokers and shows their picker.
                     BuscaValoresParaInvestirNaSessao();
+                    CarregarListaInstituicoesUsuarioSessao();
+                    IsLogado = _dadosSessao.IsLogado();
                 }
             }
             catch (Exception e)
@@ -400,6 +403,8 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
             {
                 { "paramCodTituloRendaMaisInicial", TituloDisponivel.Titulo.Codigo }
             };
+            // Like Avancar, the amounts are stored before leaving, as the return restores them.
+            SalvaTituloEValorParaInvestirNaSessao();
             await _navigationService.NavigateAsync("RendaMaisDetalhesPage", parametros);
         }
         private void ExecuteAlterarVisualizacao()

@@ -272,9 +272,9 @@ namespace PelviRen.Features.RendaMais.Views.ViewModel
                     var response = await _agendarOperacaoUseCase.AgendarOperacao(InstituicaoFinanceiraSelectedItem.Codigo, 
                                                                                  titulos, 
                                                                                  UtilData.DateStringToDateTime(DataAgendamento),
-                                                                                 EnumDuracaoAgendamento.APENAS_INVESTIMENTO,
+                                                                                 EnumDuracaoAgendamento.ATE_NUM_OPER_PROG_INVESTIMENTO,
                                                                                  (int)EnumTipoAgendamento.INVESTIMENTO,
-                                                                                 string.Empty,
+                                                                                 QtdMeses,
                                                                                  (int)EnumModalidadeAgendamento.INVEST_PROG_VALOR,
                                                                                  TipoInvestimento);
 
