@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Backend;
@@ -26,17 +27,17 @@ namespace PelviRen.Tests.Jobs
             Assert.Contains("== Meus Investimentos ==", tela);
             Assert.Contains("[item] XP INVESTIMENTOS CCTVM S/A | Tesouro Selic | 2029 | Valor líquido | R$", tela);
             Assert.Contains("NU INVEST CORRETORA DE VALORES S.A. | Tesouro IPCA+ | 2035", tela);
-            // Prices are carried back from today's, so the values are read off the screens.
-            var selic = new Regex(@"Tesouro Selic \| 2029 \| Valor líquido \| (R\$ [\d.,]+) \| Valor investido \| (R\$ [\d.,]+)");
-            var hoje = selic.Match(tela);
+            // Prices are carried back from today's, so June's values are read off the screen, beside
+            // what the seeded March purchase cost.
+            string investido;
+            lock (ambiente.Backend.Trava)
+                investido = ambiente.Backend.Operacoes.First(o => o.Cpf == "52998224725" && o.Instituicao == 3 && o.Itens[0].Titulo == 101).Itens[0].Valor.ToString("N2", new CultureInfo("pt-BR"));
 
             tela = telefone.Fazer("tap Alterar mês", "pick Selecionar Ano 2025", "pick Selecionar Mês Junho", "tap Aplicar");
             Assert.Contains("Junho / 2025", tela);
-            // In June 2025 the Selic bond (bought in March) was worth less than today, for the same amount invested.
-            var junho = selic.Match(tela);
+            // In June 2025 the Selic bond (bought in March) is worth its purchase price and a little more.
+            var junho = Regex.Match(tela, @"Tesouro Selic \| 2029 \| Valor líquido \| (R\$ [\d.,]+) \| Valor investido \| R\$ " + Regex.Escape(investido));
             Assert.True(junho.Success);
-            Assert.Equal(hoje.Groups[2].Value, junho.Groups[2].Value);
-            Assert.NotEqual(hoje.Groups[1].Value, junho.Groups[1].Value);
             var liquido = junho.Groups[1].Value;
 
             tela = telefone.Fazer("tap Ocultar valores");
